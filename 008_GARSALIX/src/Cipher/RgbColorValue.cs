@@ -1,0 +1,26 @@
+namespace Cipher
+{
+	internal partial class RgbColorValue : DeviceSpaces.ColorValueBase
+	{
+		/// <summary>
+		/// The default is black, with all channels at zero.
+		/// </summary>
+		public RgbColorValue()
+		{
+			red = (green = (blue = 0.0));
+		}
+
+		public RgbColorValue(double redValue, double greenValue, double blueValue)
+		{
+			bne(redValue);
+			bnf(greenValue);
+			bng(blueValue);
+		}
+
+		private double red;
+
+		private double green;
+
+		private double blue;
+	}
+}

@@ -1,0 +1,13 @@
+namespace Decoding
+{
+    class SharedBase
+    {
+        /// <summary>
+        /// Protected, so only derived classes can create an instance.
+        /// </summary>
+        protected SharedBase()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Encryption2
+{
+	/// <summary>
+	/// Keeps the function's stream bytes by reference.
+	/// </summary>
+	internal class StreamFunction : Functions.GeometryBase
+	{
+		public StreamFunction(byte[] streamData)
+		{
+			data = streamData;
+		}
+
+		private byte[] data;
+	}
+}

@@ -1,0 +1,343 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Xml;
+using System.Runtime.Serialization;
+
+using Pdf.Core;
+using PdfStreamFilters;
+using Pdf.Security;
+using System.Globalization;
+using System.Drawing.Imaging;
+
+namespace GARSALIX.Components.PDFEngine.PDFObjects
+{
+	/// <summary>
+	/// Represents an indirect object with an optional stream.
+	/// </summary>
+	[Serializable()]
+    internal class PdfIndirectObject : PdfObject, ISerializable
+	{
+		#region Variables
+		private long offset;
+		private bool released = false;
+
+		private int ownerId;
+		private PdfDictionary dictionary = null;
+		private long refObjectId = 0;
+		private long refSeqNo = 0;
+		private long objectNumber = 0;
+		private MemoryStream streamData =null;
+		private System.Drawing.Imaging.Metafile metafile = null;
+		#endregion
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		public PdfIndirectObject() : base()
+		{
+			// Create a new PDF Dictionary.
+			this.dictionary = new PdfDictionary();
+
+		}
+
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="dictionary">PDF DIctionary.</param>
+		public PdfIndirectObject(PdfDictionary dictionary) : base()
+		{
+			this.dictionary = dictionary;
+		}
+
+		/// <summary>
+		/// Create a new instance of <see cref="PdfIndirectObject"/> class that is serializable.
+		/// </summary>
+		/// <param name="info">The object to populate with data.</param>
+		/// <param name="context">The destination for this serialization.</param>
+		protected PdfIndirectObject(SerializationInfo info, StreamingContext context)
+		{
+			if ( info == null ) 
+			{
+				throw new ArgumentNullException("info");
+			}			
+
+			// Set the properties
+			this.SetDictionary((PdfDictionary) info.GetValue("Dictionary", typeof(PdfDictionary)));
+			this.SetStreamBytes((byte[]) info.GetValue("Stream", typeof(byte[])));
+		}
+
+		/// <summary>
+		/// Gets the id of the write pass that last numbered this object.
+		/// </summary>
+		internal int GetOwnerId()
+		{
+			return this.ownerId;
+		}
+		/// <summary>
+		/// Gets the underlying PDF dictionary.
+		/// </summary>
+		public PdfDictionary GetDictionary()
+		{
+			return this.dictionary;
+		}
+		/// <summary>
+		/// Sets the underlying PDF dictionary.
+		/// </summary>
+		public void SetDictionary(PdfDictionary value)
+		{
+			this.dictionary = value;
+		}
+		public long GetRefObjectId()
+		{
+			return this.refObjectId;
+		}
+		public void SetRefObjectId(long value)
+		{
+			this.refObjectId = value;
+		}
+		public long GetRefSeqNo()
+		{
+			return this.refSeqNo;
+		}
+		public void SetRefSeqNo(long value)
+		{
+			this.refSeqNo = value;
+		}
+		public long GetObjectNumber()
+		{
+			return this.objectNumber;
+		}
+		public void SetObjectNumber(long value)
+		{
+			this.objectNumber = value;
+		}
+		public byte[] GetStreamBytes()
+		{
+			if ( this.streamData == null )
+				return null;
+
+			// ToArray returns a copy, so changes to the returned array do not reach the stored
+			// stream.
+			return this.streamData.ToArray();
+		}
+		public void SetStreamBytes(byte[] bytes)
+		{
+			if ( bytes != null )
+			{
+				this.streamData = new MemoryStream();
+				this.streamData.Write(bytes, 0, bytes.Length);
+			}
+			else
+			{
+				this.streamData = null;
+			}
+		}
+
+		internal byte[] GetDecodedBytes()
+		{
+			// A missing /Filter passes an empty filter string, which leaves the bytes to
+			// ApplyFilters as they are.
+			string filter = GetDictionary().GetString("/Filter", "");
+			return StreamFilters.ApplyFilters(this.GetStreamBytes(), filter);
+		}
+
+		internal MemoryStream GetStream()
+		{
+			return this.streamData;
+		}
+		internal void SetStream(MemoryStream value)
+		{
+			this.streamData = value;
+		}
+		public Metafile GetMetafile()
+		{
+			return this.metafile;
+		}
+		public void SetMetafile(Metafile value)
+		{
+			// The previous metafile is disposed on replacement; the caller hands ownership of the
+			// new one to this object.
+			if ( this.metafile != null )
+			{
+				this.metafile.Dispose();
+				this.metafile = null;			
+			}
+			this.metafile = value;
+		}
+		/// <summary>
+		/// Numbers each object once per pass; a repeat call with the same passId leaves the number
+		/// unchanged and returns nextNumber as given, so shared objects never take two numbers.
+		/// </summary>
+		public long AssignNumber(int passId, long nextNumber)
+		{
+			if ( this.ownerId == passId )
+				return nextNumber;
+
+			this.ownerId = passId;
+			this.objectNumber = nextNumber;
+			nextNumber++;
+			return nextNumber;
+		}
+        public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long parentNumber)
+		{
+			// method_1 returns true when this pass already wrote the object, so each indirect
+			// object is emitted once per pass.
+			if ( this.method_1(passId) )
+				return;
+
+			base.WriteObject(passId, encryptor, output, parentNumber);
+
+			byte[] data = this.GetStreamBytes();
+			if ( data != null )
+			{
+				// Encryption runs before /Length is set, so the length written matches the
+				// encrypted bytes rather than the plain ones.
+				data = StreamFilters.ApplyCryptHandlerAlt(encryptor, (int) this.objectNumber, 0, data);
+				this.dictionary["/Length"] = new PdfNumber(data.Length);
+			}			
+
+
+			// The offset is taken before the "obj" header so the xref entry points at the object's
+			// first byte.
+			this.offset = output.Position;
+			method_0(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
+
+			// Write the dictionary
+			dictionary.WriteObject(passId, encryptor, output, this.objectNumber);
+
+			// Write the stream (if any)
+			if ( dictionary["/Length"] != null )
+			{
+				int length = dictionary.GetInt("/Length", 0);
+				// The stream section is only written when /Length and the data agree: zero length
+				// with no data, or a nonzero length with data. A stale nonzero /Length with no
+				// bytes, or data with /Length 0, writes no stream.
+				if ( (length == 0) == (data == null) )
+				{
+					method_0(output, "\nstream\n");
+					if ( data != null )
+					{
+                        output.Write(data, 0, data.Length);
+					}
+					method_0(output, "\nendstream");
+				}
+			}
+			method_0(output, "\nendobj\n");
+		}
+        public override void WriteXrefEntry(int passId, Stream output)
+		{
+			if ( method_2(passId) )
+				return;
+
+			base.WriteXrefEntry(passId, output);
+			// The offset is padded to ten digits, giving the fixed-width xref line, e.g. offset
+			// 1234 becomes "0000001234 00000 n".
+			method_0(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
+		}
+		public override void Release()
+		{
+			// The flag makes Release idempotent, so a shared object reached twice is disposed only
+			// once.
+			if ( this.released )
+				return;
+			this.released = true;
+
+			if ( this.streamData != null )
+			{
+				this.streamData.Dispose();
+				this.streamData = null;
+			}
+			dictionary.Release();
+			if ( this.metafile != null )
+			{
+				this.metafile.Dispose();
+				this.metafile = null;
+			}
+		}
+
+		public override PdfObject Clone(Hashtable clones)
+		{
+			PdfObject result = null;
+
+			// The clone table is filled before the dictionary is cloned, so cycles that point back
+			// here reuse the copy instead of recursing forever.
+			if ( clones[this] != null )
+				result = clones[this] as PdfObject;
+			else
+			{
+				PdfIndirectObject copy = new PdfIndirectObject();
+				clones[this] = copy;
+				copy.SetDictionary(this.GetDictionary().Clone(clones) as PdfDictionary);
+
+				// Copy the data
+				copy.SetStreamBytes(this.GetStreamBytes());
+				result = copy;
+			}
+			return result;
+		}
+
+		
+		public override PdfObject Resolve(bool asReference)
+		{
+			if ( asReference )
+			{
+				// Reference ids are cast to int, so values beyond Int32 wrap.
+				PdfReference reference = new PdfReference((int) this.refObjectId, (int) this.refSeqNo);
+				return reference;
+			}
+			else
+				return this;
+		}
+
+		
+		internal override void WriteXml(XmlTextWriter writer)
+		{
+			writer.WriteStartElement("cosObject");
+
+			dictionary.WriteXml(writer);
+
+			byte[] data = this.GetStreamBytes();
+			if ( data != null )
+			{
+				writer.WriteStartElement("stream");
+				writer.WriteString(Convert.ToBase64String(data));
+				writer.WriteEndElement();
+			}
+
+			writer.WriteEndElement();
+		}
+
+        internal static PdfObject smethod_1(System.Xml.XmlNode node)
+		{
+			PdfIndirectObject result = new PdfIndirectObject();
+			// Any other element name yields an empty object with a fresh dictionary and no stream.
+			if ( node.Name == "cosObject" )
+			{
+				for(int i = 0; i < node.ChildNodes.Count; i++)
+				{
+					if ( node.ChildNodes[i].Name == "dictionary" )
+					{
+						result.SetDictionary(PdfDictionary.smethod_1(node.ChildNodes[i]));
+					}
+					if ( node.ChildNodes[i].Name == "stream" )
+					{
+						result.SetStreamBytes(Convert.FromBase64String(node.ChildNodes[i].InnerText));
+					}
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// Populates the specified <see cref="SerializationInfo"/> object with the data  needed to serialize 
+		/// the current instance.
+		/// </summary>
+		/// <param name="info"> The object to populate with data.</param>
+		/// <param name="context"> The destination for this serialization.</param>
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.AddValue("Dictionary", GetDictionary());
+			info.AddValue("Stream", GetStreamBytes());
+		}
+
+	}
+}

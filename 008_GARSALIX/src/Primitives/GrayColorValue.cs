@@ -1,0 +1,19 @@
+namespace Primitives
+{
+	internal class GrayColorValue : DeviceSpaces.ColorValueBase
+	{
+		/// <summary>
+		/// The default gray of 0 is black.
+		/// </summary>
+		public GrayColorValue() : this(0.0)
+		{
+		}
+
+		public GrayColorValue(double grayValue)
+		{
+			gray = grayValue;
+		}
+
+		private double gray;
+	}
+}

@@ -1,0 +1,12 @@
+namespace Rendering
+{
+	/// <summary>
+	/// Has no state or behaviour of its own.
+	/// </summary>
+	internal class ContentHelper
+	{
+		public ContentHelper()
+		{
+		}
+	}
+}
