@@ -1,0 +1,178 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+using TorveRex.Bizlogic;
+using TorveRex.Bizlogic.Common;
+using TorveRex.Bizlogic.@global;
+
+namespace TorveRex
+{
+    /// <summary>
+    /// 主窗口：标题与状态栏由 TBContext.ChageFormBasicInfo 设置，菜单来自 Resources.MenuBar。
+    /// 菜单项的键先按 [TBUI] 找类（地区改写的优先），找不到再当作模块类的全名；
+    /// IRunner 设上 TBContext 后运行，BaseForm 页面放进内容区并成为 CurrentBaseForm。
+    /// </summary>
+    public class frmMain : Form
+    {
+        private readonly TBContext m_TBContext;
+        private MenuStrip menuBar;
+        private Panel contentPanel;
+        private StatusStrip statusBar;
+        private ToolStripStatusLabel lblStatus;
+
+        public frmMain(TBContext context)
+        {
+            m_TBContext = context;
+            InitializeComponent();
+            LoadMenu(TorveRex.UI.DORRIRIA.Properties.Resources.MenuBar);
+            lblStatus.Text = "地区：" + context.BasicDB.SoftWareArea;
+            context.ChageFormBasicInfo(this, statusBar);
+        }
+
+        private void InitializeComponent()
+        {
+            this.menuBar = new MenuStrip();
+            this.contentPanel = new Panel();
+            this.statusBar = new StatusStrip();
+            this.lblStatus = new ToolStripStatusLabel();
+            this.SuspendLayout();
+            this.menuBar.Name = "menuBar";
+            this.contentPanel.Dock = DockStyle.Fill;
+            this.contentPanel.BackColor = Color.White;
+            this.contentPanel.Name = "contentPanel";
+            this.statusBar.Items.Add(this.lblStatus);
+            this.statusBar.Name = "statusBar";
+            this.lblStatus.Name = "lblStatus";
+            this.ClientSize = new Size(1000, 680);
+            this.Controls.Add(this.contentPanel);
+            this.Controls.Add(this.statusBar);
+            this.Controls.Add(this.menuBar);
+            this.MainMenuStrip = this.menuBar;
+            this.Icon = TorveRex.UI.DORRIRIA.Properties.Resources.OPENFOLD;
+            this.Name = "frmMain";
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        /// <summary>
+        /// MenuBar：&lt;MenuBar&gt;&lt;Menu Text&gt;&lt;Item Text Key [Param]/&gt;&lt;/Menu&gt;&lt;/MenuBar&gt;。
+        /// </summary>
+        private void LoadMenu(string menuBarXml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(menuBarXml);
+            foreach (XmlElement menu in doc.SelectNodes("/MenuBar/Menu"))
+            {
+                ToolStripMenuItem top = new ToolStripMenuItem(menu.GetAttribute("Text"));
+                foreach (XmlElement item in menu.SelectNodes("Item"))
+                {
+                    ToolStripMenuItem menuItem = new ToolStripMenuItem(item.GetAttribute("Text"));
+                    menuItem.Tag = item;
+                    menuItem.Click += MenuItem_Click;
+                    top.DropDownItems.Add(menuItem);
+                }
+                menuBar.Items.Add(top);
+            }
+        }
+
+        private void MenuItem_Click(object sender, EventArgs e)
+        {
+            XmlElement item = (XmlElement)((ToolStripMenuItem)sender).Tag;
+            if (item.HasAttribute("Param"))
+            {
+                RunModule(item.GetAttribute("Key"), item.GetAttribute("Param"));
+            }
+            else
+            {
+                RunModule(item.GetAttribute("Key"));
+            }
+        }
+
+        /// <summary>
+        /// 键对应的类：带 [TBUI(key)] 的类中 IsOverride 的优先；没有时按全名找类；都没有时为 null。
+        /// </summary>
+        public static Type FindModule(string key)
+        {
+            Type found = null;
+            bool foundOverride = false;
+            foreach (Type type in typeof(frmMain).Assembly.GetTypes())
+            {
+                foreach (TBUIAttribute attribute in type.GetCustomAttributes(typeof(TBUIAttribute), false))
+                {
+                    if (attribute.Key == key && (found == null || (attribute.IsOverride && !foundOverride)))
+                    {
+                        found = type;
+                        foundOverride = attribute.IsOverride;
+                    }
+                }
+            }
+            return found ?? typeof(frmMain).Assembly.GetType(key);
+        }
+
+        /// <summary>
+        /// 运行键对应的模块，或显示它的页面。返回建立的模块对象；键没有对应的类时提示并返回 null。
+        /// </summary>
+        public object RunModule(string key, params object[] parameters)
+        {
+            Type type = FindModule(key);
+            if (type == null)
+            {
+                MsgBoxA.ShowWarning("模块“" + key + "”尚未提供。");
+                return null;
+            }
+            object module = Activator.CreateInstance(type, true);
+            IRunner runner = module as IRunner;
+            BaseForm page = module as BaseForm;
+            if (runner != null)
+            {
+                runner.TBContext = m_TBContext;
+                runner.RunModule(parameters);
+            }
+            else if (page != null)
+            {
+                page.TBContext = m_TBContext;
+                ShowPage(page);
+            }
+            else
+            {
+                MsgBoxA.ShowWarning("“" + key + "”不是功能模块。");
+            }
+            return module;
+        }
+
+        /// <summary>
+        /// 把页面放进内容区。当前页面的 OnPrepareClose 返回 false 时不换页，返回 false。
+        /// </summary>
+        public bool ShowPage(BaseForm page)
+        {
+            BaseForm current = m_TBContext.CurrentBaseForm;
+            if (current != null)
+            {
+                if (!current.OnPrepareClose())
+                {
+                    page.Dispose();
+                    return false;
+                }
+                current.Close();
+                current.Dispose();
+            }
+            page.TopLevel = false;
+            page.FormBorderStyle = FormBorderStyle.None;
+            page.Dock = DockStyle.Fill;
+            page.FormClosed += delegate
+            {
+                if (m_TBContext.CurrentBaseForm == page)
+                {
+                    m_TBContext.CurrentBaseForm = null;
+                }
+            };
+            contentPanel.Controls.Add(page);
+            m_TBContext.CurrentBaseForm = page;
+            page.Show();
+            page.ShowLoad();
+            return true;
+        }
+    }
+}
