@@ -157,4 +157,21 @@ namespace Netca_SignSeal_COMLib
         int GetAutoUpdateSealTag();
 
     }
+
+    /// <summary>
+    /// Coclass interfaces: the names SESealClass and SignSealClass are created through.
+    /// </summary>
+    [Guid("803D7AA2-7C3B-4E76-9F56-136D2A012787")]
+    [CoClass(typeof(SESealClass))]
+    [ComImport]
+    public interface SESeal : ISESeal
+    {
+    }
+
+    [Guid("36FEFD36-88B1-4361-A22C-99BFE864E01A")]
+    [CoClass(typeof(SignSealClass))]
+    [ComImport]
+    public interface SignSeal : ISignSeal
+    {
+    }
 }

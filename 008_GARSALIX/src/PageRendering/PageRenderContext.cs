@@ -2,9 +2,11 @@ namespace PageRendering
 {
     using GARSALIX.Components.PDFEngine.PDFObjects;
     using GARSALIX.Components.PDFRender4NET;
+    using GARSALIX.Components.PDFRender4NET.Printing;
     using System;
     using System.Collections;
     using System.Collections.Generic;
+    using System.Drawing;
 
     /// <summary>
     /// Holds what a page needs during rendering. The font cache is shared and passed in by
@@ -26,6 +28,41 @@ namespace PageRendering
             this.pageInfo = pageInfo;
             this.fontCache = fontCache;
             this.resources = resources;
+        }
+
+        /// <summary>
+        /// Font substitutions: PDF font name to font file name.
+        /// </summary>
+        internal Dictionary<string, string> AlternativeFonts
+        {
+            get
+            {
+                return this.fontSubstitutions;
+            }
+            set
+            {
+                this.fontSubstitutions = value;
+            }
+        }
+
+        internal event EventHandler<PageRenderingErrorEventArgs> PageRenderingError
+        {
+            add
+            {
+                this.renderingError = (EventHandler<PageRenderingErrorEventArgs>)Delegate.Combine(this.renderingError, value);
+            }
+            remove
+            {
+                this.renderingError = (EventHandler<PageRenderingErrorEventArgs>)Delegate.Remove(this.renderingError, value);
+            }
+        }
+
+        /// <summary>
+        /// Draws the page's content on g, in points. The content interpreter is not part of the
+        /// build yet, so nothing is drawn so far.
+        /// </summary>
+        internal void ProcessPage(Graphics g, PDFPrintContent printContent, bool useOptionalContent, bool isPrinting, double penAdjust)
+        {
         }
     }
 }

@@ -238,7 +238,7 @@ namespace PdfStreamFilters
 				int length = (int)data[i];
 				if (length < 128)
 				{
-					if (i + 1 + length + 1 < data.Length)
+					if (i + 1 + length + 1 <= data.Length)
 					{
 						output.Write(data, i + 1, length + 1);
 					}
@@ -287,9 +287,10 @@ namespace PdfStreamFilters
 						break;
 					}
 				}
-				if (high != -1 && low != -1)
+				if (high != -1)
 				{
-					byte value = (byte)(high * 16 + low);
+					// An odd last digit is read as if followed by 0.
+					byte value = (byte)(high * 16 + ((low != -1) ? low : 0));
 					output.WriteByte(value);
 				}
 			}
@@ -360,8 +361,8 @@ namespace PdfStreamFilters
 				return null;
 			}
 			System.IO.MemoryStream input = new System.IO.MemoryStream(data);
-			ns4.FilterChain filterChain = new ns4.FilterChain(dictionary);
-			System.IO.MemoryStream memoryStream = filterChain.method_1(input);
+			Compression.Lzw.FilterChain filterChain = new Compression.Lzw.FilterChain(dictionary);
+			System.IO.MemoryStream memoryStream = filterChain.Decode(input);
 			return memoryStream.ToArray();
 		}
 

@@ -169,7 +169,7 @@ namespace Pdf.Core
             }
             if (encryptor != null)
             {
-                encryptor.set_FileId(id);
+                encryptor.FileId = id;
                 encryptor.InitializeEncryption(null);
                 encryptNumber = 1;
             }
@@ -2223,11 +2223,14 @@ namespace Pdf.Core
             {
                 return null;
             }
+            string unicodePassword = (this.userPassword != null) ? Encoding.UTF8.GetString(this.userPassword) : null;
             PdfEncryptor encryptor = new PdfEncryptor {
                 UserPassword = this.userPassword,
-                OwnerPassword = this.userPassword
+                OwnerPassword = this.userPassword,
+                UnicodeUserPassword = unicodePassword,
+                UnicodeOwnerPassword = unicodePassword
             };
-            encryptor.set_FileId(id);
+            encryptor.FileId = id;
             PdfDictionary encryptDictionary = null;
             PdfReference reference = encryptEntry as PdfReference;
             if (reference != null)
@@ -2250,8 +2253,8 @@ namespace Pdf.Core
             {
                 throw new PdfException2("Can not decrypt pdf file. Unknown encryption algorithm used.");
             }
-            encryptor.set_Revision(revision);
-            encryptor.set_Permissions(encryptDictionary.GetLong("/P", (long) -1L));
+            encryptor.Revision = revision;
+            encryptor.Permissions = encryptDictionary.GetLong("/P", (long) -1L);
             int keyLength = encryptDictionary.GetInt("/Length", 40);
             byte[] userHash = encryptDictionary.GetBytes("/U", null);
             if (userHash == null)
@@ -2277,11 +2280,11 @@ namespace Pdf.Core
                         {
                             if ((version == 5) && (revision == 6))
                             {
-                                encryptor.EncryptionAlgorithm = CryptoMethod.Aes256;
+                                encryptor.EncryptionAlgorithm = CryptoMethod.AesR6;
                             }
                             else
                             {
-                                encryptor.EncryptionAlgorithm = CryptoMethod.Aes128;
+                                encryptor.EncryptionAlgorithm = CryptoMethod.Aes;
                             }
                         }
                         else
@@ -2292,14 +2295,14 @@ namespace Pdf.Core
                 }
                 encryptor.EncryptMetadata = encryptDictionary.GetBoolean("/EncryptMetadata", true);
             }
-            encryptor.AllowPrint = (encryptor.get_Permissions() & 4L) == 4L;
-            encryptor.FullQualityPrint = (encryptor.get_Permissions() & 0x800L) == 0x800L;
-            encryptor.AllowModifyDocument = (encryptor.get_Permissions() & 8L) == 8L;
-            encryptor.AllowExtractContent = (encryptor.get_Permissions() & 0x10L) == 0x10L;
-            encryptor.AllowInteractiveEdit = (encryptor.get_Permissions() & 0x20L) == 0x20L;
-            encryptor.AllowFormsFill = (encryptor.get_Permissions() & 0x100L) == 0x100L;
-            encryptor.AllowAccessibilityExtractContent = (encryptor.get_Permissions() & 0x200L) == 0x200L;
-            encryptor.AllowAssembleDocument = (encryptor.get_Permissions() & 0x400L) == 0x400L;
+            encryptor.AllowPrint = (encryptor.Permissions & 4L) == 4L;
+            encryptor.FullQualityPrint = (encryptor.Permissions & 0x800L) == 0x800L;
+            encryptor.AllowModifyDocument = (encryptor.Permissions & 8L) == 8L;
+            encryptor.AllowExtractContent = (encryptor.Permissions & 0x10L) == 0x10L;
+            encryptor.AllowInteractiveEdit = (encryptor.Permissions & 0x20L) == 0x20L;
+            encryptor.AllowFormsFill = (encryptor.Permissions & 0x100L) == 0x100L;
+            encryptor.AllowAccessibilityExtractContent = (encryptor.Permissions & 0x200L) == 0x200L;
+            encryptor.AllowAssembleDocument = (encryptor.Permissions & 0x400L) == 0x400L;
             if (version == 1)
             {
                 encryptor.KeySize = KeyBits.Bits40;
@@ -2320,7 +2323,7 @@ namespace Pdf.Core
                     encryptor.KeySize = KeyBits.Bits40;
                 }
             }
-            encryptor.set_KeyLengthBytes(keyLength / 8);
+            encryptor.KeyLengthBytes = keyLength / 8;
             bool isUser;
             if (!(isUser = encryptor.ValidateUserPassword(userHash, ownerHash)) && !encryptor.ValidateOwnerPassword(userHash, ownerHash))
             {
@@ -2331,6 +2334,14 @@ namespace Pdf.Core
                 encryptor.DeriveFileKey(isUser, userHash, userKey, ownerHash, ownerKey, perms);
             }
             return encryptor;
+        }
+
+        /// <summary>
+        /// Loads the bookmark tree (/Outlines) into the catalog.
+        /// </summary>
+        internal void CreateOutlineTree(bool expand, bool unsafeMode, bool syncEncrypted, bool useEngine)
+        {
+            this.ResolveEntry(this.catalog.GetDictionary(), "/Outlines");
         }
 
         internal PdfIndirectObject GetPage(int pageIndex)

@@ -11,7 +11,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using ah;
-using Documents;
+using Pdf.Core;
 using Functions;
 using PageRendering;
 
@@ -24,7 +24,7 @@ namespace GARSALIX.Components.PDFRender4NET
     {
         private bool passwordReady;
 
-        private EventHandler<DocumentEventArgs> passwordReceived;
+        private EventHandler<PasswordEventArgs> passwordReceived;
 
         private Stream stream;
 
@@ -163,7 +163,7 @@ namespace GARSALIX.Components.PDFRender4NET
         {
             get
             {
-                return this.document.GetPageCount();
+                return this.document.PageCount();
             }
         }
 
@@ -195,7 +195,7 @@ namespace GARSALIX.Components.PDFRender4NET
             this.document = document;
             this.fileName = fileName;
             this.stream = stream;
-            this.pages = new PageInfo[document.GetPageCount()];
+            this.pages = new PageInfo[document.PageCount()];
             this.fonts = new Hashtable();
             this.desktopMode = false;
         }
@@ -255,9 +255,9 @@ namespace GARSALIX.Components.PDFRender4NET
             PdfDocument pDFDocument = new PdfDocument();
             // The handler is attached only for the duration of Open. It is detached right after,
             // so the parsed document keeps no reference back to this temporary instance.
-            pDFDocument.PasswordRequested += new EventHandler<DocumentEventArgs>(OnPasswordRequested);
-            bool num = pDFDocument.Open(stream, userPassword);
-            pDFDocument.PasswordRequested -= new EventHandler<DocumentEventArgs>(OnPasswordRequested);
+            pDFDocument.PasswordRequired += new EventHandler<PasswordEventArgs>(OnPasswordRequested);
+            bool num = pDFDocument.Parse(stream, userPassword);
+            pDFDocument.PasswordRequired -= new EventHandler<PasswordEventArgs>(OnPasswordRequested);
             if (num)
             {
                 pDFDocument.CreateOutlineTree(false, unsafeMode, SyncEncrypted, useGARSALIXEngine);
@@ -286,7 +286,7 @@ namespace GARSALIX.Components.PDFRender4NET
         /// With no subscriber, the request is cancelled at once, so Open fails instead of waiting
         /// for a password that cannot arrive.
         /// </summary>
-        internal void OnPasswordRequested(object sender, DocumentEventArgs e)
+        internal void OnPasswordRequested(object sender, PasswordEventArgs e)
         {
             if (this.passwordReceived != null)
             {
@@ -296,7 +296,7 @@ namespace GARSALIX.Components.PDFRender4NET
             else
             {
                 this.passwordReady = false;
-                e.Cancel(true);
+                e.Cancel = true;
             }
         }
 
@@ -332,11 +332,11 @@ namespace GARSALIX.Components.PDFRender4NET
             // it fresh each time.
             if (useCache)
             {
-                pDFCosObject = document.GetPageCatalogWithCaching(pageNumber);
+                pDFCosObject = document.GetPage(pageNumber);
             }
             else
             {
-                pDFCosObject = document.GetPageCatalog(pageNumber);
+                pDFCosObject = document.GetPage(pageNumber);
             }
             PageInfo pageProcessor = new PageInfo(pDFCosObject.GetDictionary());
             GraphicsState gState = g.Save();
@@ -558,7 +558,7 @@ namespace GARSALIX.Components.PDFRender4NET
                 int pageIndex = this.pagesToPrint[i];
                 if (this.pages[pageIndex] == null)
                 {
-                    PDFCosObject pageCatalog = this.document.GetPageCatalogWithCaching(pageIndex);
+                    PDFCosObject pageCatalog = this.document.GetPage(pageIndex);
                     this.pages[pageIndex] = new PageInfo(pageCatalog.GetDictionary());
                 }
             }
@@ -881,7 +881,7 @@ namespace GARSALIX.Components.PDFRender4NET
             // Releases the document, the cached page infos and the font cache. The underlying
             // stream is closed only when the file was opened by path. Caller-supplied streams stay
             // open.
-            this.document.Pages().ToString();
+            this.document.Pages.ToString();
             document.Dispose();
             for (int i = 0; i < pages.Length; i++)
             {
@@ -945,7 +945,7 @@ namespace GARSALIX.Components.PDFRender4NET
             {
                 throw new ArgumentOutOfRangeException("pageNumber", pageNumber, "The page number cannot be less than 0 or greater than PageCount");
             }
-            PageInfo pageProcessor = new PageInfo(this.document.Pages()[pageNumber].GetDictionary());
+            PageInfo pageProcessor = new PageInfo(this.document.Pages[pageNumber].GetDictionary());
             double[] mediaBox = pageProcessor.MediaBox;
             PDFSize pDFSize = new PDFSize((float)(mediaBox[2] - mediaBox[0]), (float)(mediaBox[3] - mediaBox[1]));
             if (pageProcessor.Rotate == 90 || pageProcessor.Rotate == 270 || pageProcessor.Rotate == -90)

@@ -303,7 +303,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         /// References are written as "N 0 R" rather than inline; other items are written with the
         /// same arguments.
         /// </summary>
-        public override void Write(int number, PdfEncryptor encryptor, Stream stream, long offset)
+        public override void WriteObject(int number, PdfEncryptor encryptor, Stream stream, long offset)
         {
             this.WriteAscii(stream, "[");
             for (int i = 0; i < this.items.Count; i++)
@@ -315,14 +315,14 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
                 }
                 else
                 {
-                    this.items[i].Write(number, encryptor, stream, offset);
+                    this.items[i].WriteObject(number, encryptor, stream, offset);
                     this.WriteAscii(stream, " ");
                 }
             }
             this.WriteAscii(stream, "]");
         }
 
-        public override void Reset()
+        public override void Release()
         {
             this.items.Clear();
         }
@@ -340,12 +340,12 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             return array;
         }
 
-        public override PdfObject CloneDirect(bool resolve)
+        public override PdfObject Resolve(bool resolve)
         {
             PdfArray array = new PdfArray();
             for (int i = 0; i < this.items.Count; i++)
             {
-                array.Add(this[i].CloneDirect(resolve));
+                array.Add(this[i].Resolve(resolve));
             }
             return array;
         }

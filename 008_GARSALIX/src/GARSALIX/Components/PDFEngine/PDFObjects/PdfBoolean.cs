@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             return "true";
         }
 
-        public override void Write(int number, PdfEncryptor encryptor, System.IO.Stream stream, long offset)
+        public override void WriteObject(int number, PdfEncryptor encryptor, System.IO.Stream stream, long offset)
         {
             this.WriteAscii(stream, this.ToString());
         }

@@ -138,7 +138,20 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			// A missing /Filter passes an empty filter string, which leaves the bytes to
 			// ApplyFilters as they are.
 			string filter = GetDictionary().GetString("/Filter", "");
-			return StreamFilters.ApplyFilters(this.GetStreamBytes(), filter);
+			byte[] data = StreamFilters.ApplyFilters(this.GetStreamBytes(), filter);
+			// ApplyFilters leaves the /DecodeParms predictor to the caller.
+			PdfDictionary parameters = GetDictionary().GetDictionary("/DecodeParms", null);
+			int predictor = (parameters != null) ? parameters.GetInt("/Predictor", 1) : 1;
+			if ( data != null && predictor > 1 )
+			{
+				int colors = parameters.GetInt("/Colors", 1);
+				int bits = parameters.GetInt("/BitsPerComponent", 8);
+				int columns = parameters.GetInt("/Columns", 1);
+				int rowLength = (colors * bits * columns + 7) / 8;
+				int rows = data.Length / ((predictor >= 10) ? rowLength + 1 : rowLength);
+				data = StreamFilters.ApplyPredictor(data, predictor, bits, rows, columns, colors, columns);
+			}
+			return data;
 		}
 
 		internal MemoryStream GetStream()

@@ -47,17 +47,17 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         /// <summary>
         /// The base only records the object number; subclasses write their own content.
         /// </summary>
-        public virtual void Write(int number, PdfEncryptor encryptor, Stream stream, long offset)
+        public virtual void WriteObject(int number, PdfEncryptor encryptor, Stream stream, long offset)
         {
             this.objectNumber = number;
         }
 
-        public virtual void SetGenerationNumber(int number, Stream stream)
+        public virtual void WriteXrefEntry(int number, Stream stream)
         {
             this.generationNumber = number;
         }
 
-        public virtual void Reset()
+        public virtual void Release()
         {
         }
 
@@ -69,9 +69,32 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         /// <summary>
         /// Falls back to Clone(null), so it throws for types that override neither method.
         /// </summary>
-        public virtual PdfObject CloneDirect(bool resolve)
+        public virtual PdfObject Resolve(bool resolve)
         {
             return this.Clone(null);
+        }
+
+        /// <summary>
+        /// The subclasses call the helpers above under these names.
+        /// </summary>
+        protected void method_0(Stream stream, string text)
+        {
+            this.WriteAscii(stream, text);
+        }
+
+        internal bool method_1(int number)
+        {
+            return this.HasObjectNumber(number);
+        }
+
+        internal bool method_2(int number)
+        {
+            return this.HasGenerationNumber(number);
+        }
+
+        internal static PdfObject smethod_0(XmlNode node)
+        {
+            return FromXml(node);
         }
 
         internal virtual void WriteXml(XmlTextWriter writer)
@@ -115,11 +138,11 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             }
             if (node.Name == "dictionary")
             {
-                return PdfDictionary.ParseDictionary(node);
+                return PdfDictionary.smethod_1(node);
             }
             if (node.Name == "cosObject")
             {
-                return PdfIndirectObject.ParseIndirectObject(node);
+                return PdfIndirectObject.smethod_1(node);
             }
             return null;
         }

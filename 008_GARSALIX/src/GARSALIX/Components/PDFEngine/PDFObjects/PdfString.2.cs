@@ -86,7 +86,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         }
 
         [System.Diagnostics.DebuggerNonUserCode]
-        public override void WriteTo(int level, Pdf.Security.PdfEncryptor encryptor, System.IO.Stream stream, long objectNumber)
+        public override void WriteObject(int level, Pdf.Security.PdfEncryptor encryptor, System.IO.Stream stream, long objectNumber)
         {
             // Text is converted first, but raw bytes replace it whenever set.
             byte[] b = PdfStreamFilters.PdfConversions.smethod_11(this.text);

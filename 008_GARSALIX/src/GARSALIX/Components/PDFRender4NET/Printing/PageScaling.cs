@@ -42,6 +42,11 @@ namespace GARSALIX.Components.PDFRender4NET.Printing
         /// <summary>
         /// Proportional variant of value 5.
         /// </summary>
-        MultiplePagesPerSheetProportional = 6
+        MultiplePagesPerSheetProportional = 6,
+
+        /// <summary>
+        /// Print the page at its own size, its origin on the corner of the paper.
+        /// </summary>
+        ActualSize = 7
     }
 }

@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using GARSALIX.Components.PDFEngine.PDFObjects;
+using GARSALIX.Components.PDFRender4NET;
+using GARSALIX.Components.PDFRender4NET.Exceptions;
+using Pdf.Core;
+using PdfStreamFilters;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class PdfEngine008Tests : IDisposable
+    {
+        const string Content = "0 0 1 rg 100 100 200 200 re f";
+        readonly string folder = Path.Combine(Path.GetTempPath(), "pdf008-" + Guid.NewGuid().ToString("N"));
+
+        public PdfEngine008Tests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        // ---- helpers: a minimal PDF writer, qpdf, and the filters' encoders ----
+
+        static byte[] Latin1(string text)
+        {
+            return Encoding.GetEncoding(28591).GetBytes(text);
+        }
+
+        static byte[] StreamObject(string entries, byte[] data)
+        {
+            var output = new MemoryStream();
+            var head = Latin1("<< " + entries + " /Length " + data.Length + " >>\nstream\n");
+            output.Write(head, 0, head.Length);
+            output.Write(data, 0, data.Length);
+            var tail = Latin1("\nendstream");
+            output.Write(tail, 0, tail.Length);
+            return output.ToArray();
+        }
+
+        // Objects are numbered from 1; object 1 is the catalog and the trailer may add /Info.
+        static byte[] BuildPdf(string trailerExtra, params byte[][] objects)
+        {
+            var output = new MemoryStream();
+            var offsets = new List<long>();
+            Action<string> write = text => { var bytes = Latin1(text); output.Write(bytes, 0, bytes.Length); };
+            write("%PDF-1.4\n");
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(output.Position);
+                write((i + 1) + " 0 obj\n");
+                output.Write(objects[i], 0, objects[i].Length);
+                write("\nendobj\n");
+            }
+            long xref = output.Position;
+            write("xref\n0 " + (objects.Length + 1) + "\n0000000000 65535 f \n");
+            foreach (long offset in offsets)
+            {
+                write(offset.ToString("0000000000") + " 00000 n \n");
+            }
+            write("trailer\n<< /Size " + (objects.Length + 1) + " /Root 1 0 R " + trailerExtra + " >>\nstartxref\n" + xref + "\n%%EOF\n");
+            return output.ToArray();
+        }
+
+        // Catalog, a page tree of three pages (one inherits MediaBox, one has its own and /Rotate 90,
+        // one sits in a nested node with /Rotate 270), a content stream and /Info.
+        static byte[] ThreePagePdf(string trailerExtra = "/Info 8 0 R")
+        {
+            return BuildPdf(trailerExtra,
+                Latin1("<< /Type /Catalog /Pages 2 0 R >>"),
+                Latin1("<< /Type /Pages /Kids [3 0 R 4 0 R 5 0 R] /Count 3 /MediaBox [0 0 595 842] >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /Contents 7 0 R /Resources << >> >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Rotate 90 /Contents 7 0 R >>"),
+                Latin1("<< /Type /Pages /Parent 2 0 R /Kids [6 0 R] /Count 1 /Rotate 270 >>"),
+                Latin1("<< /Type /Page /Parent 5 0 R /MediaBox [0 0 300 200] /Contents 7 0 R >>"),
+                StreamObject("", Latin1(Content)),
+                Latin1("<< /Title (Hello \\(PDF\\)) /Producer <48657821> >>"));
+        }
+
+        string Write(string name, byte[] data)
+        {
+            string path = Path.Combine(folder, name);
+            File.WriteAllBytes(path, data);
+            return path;
+        }
+
+        string Qpdf(string input, string output, string arguments)
+        {
+            string path = Path.Combine(folder, output);
+            var start = new ProcessStartInfo("qpdf", arguments + " " + input + " " + path) { UseShellExecute = false, RedirectStandardError = true };
+            using (var process = Process.Start(start))
+            {
+                string error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0 || process.ExitCode == 3, error);
+            }
+            return path;
+        }
+
+        static PdfDocument Parse(string path, string password)
+        {
+            var document = new PdfDocument();
+            using (var stream = File.OpenRead(path))
+            {
+                Assert.True(document.Parse(stream, password == null ? null : Encoding.UTF8.GetBytes(password)));
+            }
+            return document;
+        }
+
+        static byte[] Zlib(byte[] data)
+        {
+            var output = new MemoryStream();
+            output.WriteByte(0x78);
+            output.WriteByte(0x9C);
+            using (var deflate = new DeflateStream(output, CompressionMode.Compress, true))
+            {
+                deflate.Write(data, 0, data.Length);
+            }
+            uint a = 1, b = 0;
+            foreach (byte value in data)
+            {
+                a = (a + value) % 65521;
+                b = (b + a) % 65521;
+            }
+            output.Write(new[] { (byte)(b >> 8), (byte)b, (byte)(a >> 8), (byte)a }, 0, 4);
+            return output.ToArray();
+        }
+
+        static byte[] Ascii85(byte[] data)
+        {
+            var text = new StringBuilder();
+            for (int i = 0; i < data.Length; i += 4)
+            {
+                int count = Math.Min(4, data.Length - i);
+                uint value = 0;
+                for (int j = 0; j < 4; j++)
+                {
+                    value = (value << 8) | (j < count ? data[i + j] : (byte)0);
+                }
+                var digits = new char[5];
+                for (int j = 4; j >= 0; j--)
+                {
+                    digits[j] = (char)('!' + value % 85);
+                    value /= 85;
+                }
+                text.Append(digits, 0, count + 1);
+            }
+            return Latin1(text + "~>");
+        }
+
+        static byte[] Join(params byte[][] parts)
+        {
+            var output = new MemoryStream();
+            foreach (byte[] part in parts)
+            {
+                output.Write(part, 0, part.Length);
+            }
+            return output.ToArray();
+        }
+
+        // ---- jobs ----
+
+        [Fact]
+        public void Open_FromPathAndStream_GivesPageCountAndSizesWithInheritanceAndRotate()
+        {
+            string path = Write("pages.pdf", ThreePagePdf());
+            using (PDFFile file = PDFFile.Open(path))
+            {
+                Assert.Equal(3, file.PageCount);
+                Assert.Equal(new[] { 595f, 842f }, new[] { file.GetPageSize(0).Width, file.GetPageSize(0).Height });
+                Assert.Equal(new[] { 792f, 612f }, new[] { file.GetPageSize(1).Width, file.GetPageSize(1).Height });
+                Assert.Equal(new[] { 200f, 300f }, new[] { file.GetPageSize(2).Width, file.GetPageSize(2).Height });
+                Assert.Throws<ArgumentOutOfRangeException>(() => file.GetPageSize(3));
+            }
+            var stream = new MemoryStream(File.ReadAllBytes(path));
+            PDFFile fromStream = PDFFile.Open(stream);
+            Assert.Equal(3, fromStream.PageCount);
+            fromStream.Dispose();
+            Assert.True(stream.CanRead, "a caller's stream stays the caller's");
+        }
+
+        [Theory]
+        [InlineData("--allow-weak-crypto --encrypt u o 40 --", "/V 1")]
+        [InlineData("--allow-weak-crypto --encrypt u o 128 --use-aes=n --", "/V 2")]
+        [InlineData("--encrypt u o 128 --use-aes=y --", "/AESV2")]
+        [InlineData("--encrypt u o 256 --force-R5 --", "/R 5")]
+        [InlineData("--encrypt u o 256 --", "/R 6")]
+        public void Open_Encrypted_OpensWithUserOrOwnerPasswordAndDecrypts(string arguments, string marker)
+        {
+            string plain = Write("plain.pdf", ThreePagePdf());
+            string path = Qpdf(plain, "locked.pdf", arguments);
+            Assert.Contains(marker, Encoding.ASCII.GetString(File.ReadAllBytes(path)));
+
+            using (PDFFile file = PDFFile.Open(path, Encoding.UTF8.GetBytes("u")))
+            {
+                Assert.Equal(3, file.PageCount);
+            }
+            using (PDFFile file = PDFFile.Open(path, Encoding.UTF8.GetBytes("o")))
+            {
+                Assert.Equal(792f, file.GetPageSize(1).Width);
+            }
+            Assert.Throws<InvalidPasswordException>(() => PDFFile.Open(path, Encoding.UTF8.GetBytes("wrong")));
+            Assert.Throws<InvalidPasswordException>(() => PDFFile.Open(path));
+
+            PdfDocument document = Parse(path, "u");
+            var contents = (PdfIndirectObject)document.GetPage(0).GetDictionary()["/Contents"];
+            Assert.Equal(Content, Encoding.ASCII.GetString(contents.GetDecodedBytes()));
+            Assert.Equal("Hello (PDF)", document.GetInfoObject().GetDictionary().GetString("/Title", null));
+            Assert.Equal("Hex!", document.GetInfoObject().GetDictionary().GetString("/Producer", null));
+        }
+
+        [Fact]
+        public void Open_ObjectStreamsAndXrefStreamWithPredictor()
+        {
+            string path = Qpdf(Write("plain.pdf", ThreePagePdf()), "objstm.pdf", "--object-streams=generate");
+            Assert.Contains("/Predictor", Encoding.ASCII.GetString(File.ReadAllBytes(path)));
+            using (PDFFile file = PDFFile.Open(path))
+            {
+                Assert.Equal(3, file.PageCount);
+                Assert.Equal(300f, file.GetPageSize(2).Height);
+            }
+        }
+
+        [Fact]
+        public void Open_DamagedStartxref_RebuildsTheXref()
+        {
+            string text = Encoding.GetEncoding(28591).GetString(ThreePagePdf());
+            int at = text.LastIndexOf("startxref\n") + "startxref\n".Length;
+            text = text.Substring(0, at) + "12" + text.Substring(text.IndexOf('\n', at));
+            using (PDFFile file = PDFFile.Open(Write("damaged.pdf", Latin1(text))))
+            {
+                Assert.Equal(3, file.PageCount);
+            }
+        }
+
+        [Fact]
+        public void StreamFilters_EachFilterAndPredictorReadsBackTheOriginalBytes()
+        {
+            byte[] original = Latin1(Content);
+            // PNG rows of 4 bytes: None, Sub, Up, Average, Paeth; decoded rows are 1 2 3 4 / 5 6 7 8 ...
+            byte[] png = { 0, 1, 2, 3, 4, 1, 5, 1, 1, 1, 2, 4, 4, 4, 4, 3, 9, 3, 3, 3, 4, 4, 1, 1, 1 };
+            byte[] pngDecoded = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20 };
+            byte[] tiff = { 10, 1, 1, 1, 20, 2, 2, 2 };
+            byte[] tail = Latin1("rg 100 100 200 200 re f");
+            byte[] runLength = Join(new byte[] { 4 }, Latin1("0 0 1"), new byte[] { 254, 32, (byte)(tail.Length - 1) }, tail, new byte[] { 128 });
+            var streams = new[]
+            {
+                StreamObject("/Filter /FlateDecode", Zlib(original)),
+                StreamObject("/Filter /LZWDecode", new byte[] { 0x80, 0x0B, 0x60, 0x50, 0x22, 0x0C, 0x0C, 0x85, 0x01 }),
+                StreamObject("/Filter /ASCIIHexDecode", Latin1(BitConverter.ToString(original).Replace("-", " ") + ">")),
+                StreamObject("/Filter /ASCII85Decode", Ascii85(original)),
+                StreamObject("/Filter /RunLengthDecode", runLength),
+                StreamObject("/Filter [/ASCII85Decode /FlateDecode]", Ascii85(Zlib(original))),
+                StreamObject("/Filter /FlateDecode /DecodeParms << /Predictor 12 /Columns 4 >>", Zlib(png)),
+                StreamObject("/Filter /FlateDecode /DecodeParms << /Predictor 2 /Columns 4 >>", Zlib(tiff)),
+            };
+            var expected = new[] { original, Latin1("-----A---B"), original, original, Latin1("0 0 1   rg 100 100 200 200 re f"), original, pngDecoded, new byte[] { 10, 11, 12, 13, 20, 22, 24, 26 } };
+            var objects = new List<byte[]>
+            {
+                Latin1("<< /Type /Catalog /Pages 2 0 R >>"),
+                Latin1("<< /Type /Pages /Kids [3 0 R] /Count 1 >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 100 100] /Contents [4 0 R 5 0 R 6 0 R 7 0 R 8 0 R 9 0 R 10 0 R 11 0 R] >>"),
+            };
+            objects.AddRange(streams);
+            PdfDocument document = Parse(Write("filters.pdf", BuildPdf("", objects.ToArray())), null);
+            var contents = (PdfArray)document.GetPage(0).GetDictionary()["/Contents"];
+            for (int i = 0; i < expected.Length; i++)
+            {
+                Assert.Equal(expected[i], ((PdfIndirectObject)contents[i]).GetDecodedBytes());
+            }
+        }
+
+        [Theory]
+        [InlineData("RunLengthDecode", new byte[] { 2, 65, 66, 67 }, "ABC")]            // last literal run without EOD
+        [InlineData("RunLengthDecode", new byte[] { 255, 65, 0, 66, 128, 1, 67 }, "AAB")] // EOD ends the data
+        [InlineData("AsciiHexDecode", new byte[] { 52, 49, 32, 52, 62 }, "A@")]        // "41 4>": odd last digit is followed by 0
+        [InlineData("Ascii85Decode", new byte[] { 57, 106, 113, 111, 126, 62 }, "Man")] // "9jqo~>": partial last group
+        [InlineData("Ascii85Decode", new byte[] { 122, 126, 62 }, "\0\0\0\0")]            // "z~>"
+        public void StreamFilters_EdgeCases(string filter, byte[] data, string expected)
+        {
+            var method = typeof(StreamFilters).GetMethod(filter, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            Assert.Equal(Latin1(expected), (byte[])method.Invoke(null, new object[] { data }));
+        }
+
+        [Fact]
+        public void StreamFilters_Ascii85BadCharacterIsTheFiltersError()
+        {
+            var error = Assert.Throws<StreamFilterException>(() => StreamFilters.ApplyFilters(Latin1("9j{o~>"), "/ASCII85Decode"));
+            Assert.Contains("ASCII85", error.Message);
+        }
+    }
+}
