@@ -31,7 +31,7 @@ internal class CalRgbColorSpace : ColorSpace
         // Name reports device RGB whatever the dictionary holds, so callers comparing names treat
         // this space like DeviceRGB.
         this.name = "/DeviceRGB";
-        if (pdfArray.GetCount() > 1)
+        if (pdfArray.Count() > 1)
         {
             PdfDictionary dictionary = pdfArray[1] as PdfDictionary;
             if (dictionary == null)

@@ -28,7 +28,7 @@ internal class IndexedColorSpace : ColorSpace
 	internal int MaxIndex()
 	{
         // Returns the element count of the component array, not a highest index.
-        return this.componentArray.GetCount();
+        return this.componentArray.Count();
     }
 
 	internal ColorSpace BaseSpace()
@@ -45,7 +45,7 @@ internal class IndexedColorSpace : ColorSpace
         // Without a base-space entry the name stays device CMYK and no transform exists, so every
         // lookup yields black.
         this.name = "/DeviceCMYK";
-        if (pdfArray.GetCount() > 2)
+        if (pdfArray.Count() > 2)
         {
             PdfObject item = pdfArray[2];
             PdfArray itemArray = item as PdfArray;
@@ -59,7 +59,7 @@ internal class IndexedColorSpace : ColorSpace
                 this.baseSpace = ColorSpace.Create("", itemArray);
             }
             this.name = this.baseSpace.Name();
-            if (pdfArray.GetCount() > 3)
+            if (pdfArray.Count() > 3)
             {
                 this.tintTransform = TintTransform.Create(pdfArray[3]);
             }
@@ -86,7 +86,7 @@ internal class IndexedColorSpace : ColorSpace
         {
             color = this.colorCache[components[0]];
         }
-        else if (this.tintTransform != null && this.tintTransform.GetInputCount() == this.componentArray.GetCount())
+        else if (this.tintTransform != null && this.tintTransform.GetInputCount() == this.componentArray.Count())
         {
             // Four outputs are taken as CMYK only for a CMYK or ICC-based base name.
             if (this.tintTransform.GetOutputCount() == 4 && (this.name == "/DeviceCMYK" || this.name == "/ICCBased"))
