@@ -12,6 +12,7 @@ namespace Examples
         static readonly Dictionary<string, Func<string[], int>> Commands = new Dictionary<string, Func<string[], int>>
         {
             { "guid", Guid },
+            { "qingbiao", QingBiao },
         };
 
         [STAThread]

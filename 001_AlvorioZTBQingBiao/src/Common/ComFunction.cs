@@ -150,13 +150,16 @@ namespace Alvorio.ZTB.QingBiao.Common
 						string str = enumerator3.Current;
 						text3 = text3 + "|" + str;
 					}
-					// Every entry was prefixed with "|" above, so the first three characters are
-					// cut: one for the leading separator and, since the cut is fixed at 3, two
-					// more of the first entry. For example "|abc|de" becomes "c|de".
-					return text3.Substring(3, text3.Length - 3);
+					// Every entry was prefixed with "|" above, so the leading separator is cut.
+					return text3.Substring(1, text3.Length - 1);
 				}
 			}
 			return "";
+		}
+		public static string GetPDFWriterPath()
+		{
+			// 清单报表PDF生成程序(PDFWriter)所在目录
+			return (TBContext.IsMockQD ? TBContext.BinPathQD : Application.StartupPath) + AssemblyData.BinPath;
 		}
 		public static string GetEconType()
 		{
@@ -1232,12 +1235,12 @@ namespace Alvorio.ZTB.QingBiao.Common
 			{
 				XmlReader xmlReader = XmlReader.Create(stringReader);
 				// ReadOuterXml takes only the matched Marker subtree, which is why the path below
-				// starts at /root/Marker.
+				// starts at /Marker.
 				if (ComFunction.XmlReaderAttrFit(xmlReader, "Marker", "XSDCheckArea", ((AlvoRioQD.context.XSDCheckExtArea == null) ? AlvoRioQD.context.XSDCheckArea : AlvoRioQD.context.XSDCheckExtArea)))
 				{
 					XmlDocument xmlDocument = new XmlDocument();
 					xmlDocument.LoadXml(xmlReader.ReadOuterXml());
-					XmlNode xmlNode = xmlDocument.SelectSingleNode("/root/Marker/Tips");
+					XmlNode xmlNode = xmlDocument.SelectSingleNode("/Marker/Tips");
 					if (xmlNode != null)
 					{
 						text = xmlNode.InnerText;

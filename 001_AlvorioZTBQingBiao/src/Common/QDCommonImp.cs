@@ -1,8 +1,6 @@
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using Alvorio.Log;
-using Alvorio.ZTB.Common;
 namespace Alvorio.ZTB.QingBiao.Common
 {
     /// <summary>

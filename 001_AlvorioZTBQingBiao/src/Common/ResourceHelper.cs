@@ -79,7 +79,7 @@ namespace Alvorio.ZTB.QingBiao.Common
             try
             {
                 string ExePath = Application.ExecutablePath;
-                string binPath = ExePath.Substring(0, ExePath.LastIndexOf('\\'));
+                string binPath = System.IO.Path.GetDirectoryName(ExePath);
                 if (TBContext.IsMockQD)
                 {
                     binPath = TBContext.BinPathQD;

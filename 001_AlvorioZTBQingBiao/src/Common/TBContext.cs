@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using DotZLib;
 using Alvorio.ZTB;
-using Alvorio.ZTB.Entity;
 
 namespace Alvorio.ZTB.QingBiao.Common
 {

@@ -1,6 +1,5 @@
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Common.TBContext;
-using Alvorio.ZTB.QingBiao.Common.Log;
+using static Alvorio.ZTB.QingBiao.Common.TBContext;
 using System.Xml.Schema;
 
 namespace Alvorio.ZTB.QingBiao.DQImplementation._119

@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Common.TBContext;
-using Alvorio.ZTB.QingBiao.Common.Log;
+using static Alvorio.ZTB.QingBiao.Common.TBContext;
 using System.IO;
 using System.Xml;
 using System.Xml.Schema;

@@ -1,6 +1,6 @@
 using DelSole.DotZLibCompressor;
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Common.TBContext;
+using static Alvorio.ZTB.QingBiao.Common.TBContext;
 using System;
 using System.Data.Common;
 using System.Reflection;

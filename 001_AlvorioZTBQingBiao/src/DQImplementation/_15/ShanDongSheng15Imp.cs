@@ -1,4 +1,4 @@
-using Alvorio.ZTB.QingBiao.Common.TBContext;
+using static Alvorio.ZTB.QingBiao.Common.TBContext;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data.Common;

@@ -1,5 +1,5 @@
 using Alvorio.ZTB.QingBiao.Common;
-using Alvorio.ZTB.QingBiao.Common.TBContext;
+using static Alvorio.ZTB.QingBiao.Common.TBContext;
 using Alvorio.ZTB.QingBiao.Properties;
 using System;
 using System.Reflection;

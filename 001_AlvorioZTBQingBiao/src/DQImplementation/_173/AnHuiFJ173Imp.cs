@@ -6,7 +6,6 @@ using System.Xml;
 
 using Microsoft.Win32;
 using Alvorio.ZTB.QingBiao.Common;
-using DotZLib;
 
 namespace Alvorio.ZTB.QingBiao.DQImplementation._173
 {

@@ -6,7 +6,6 @@ using System.Xml;
 using Microsoft.Win32;
 using System.Data;
 using Alvorio.ZTB.QingBiao.Common;
-using DotZLib;
 
 namespace Alvorio.ZTB.QingBiao.DQImplementation._180
 {/// <summary>

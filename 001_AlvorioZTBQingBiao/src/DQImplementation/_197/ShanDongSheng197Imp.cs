@@ -7,7 +7,6 @@ using System.Xml;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using Alvorio.ZTB.QingBiao.Common;
-using DotZLib;
 
 namespace Alvorio.ZTB.QingBiao.DQImplementation._197
 {

@@ -46,7 +46,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._225
             {
                 return "该标书不属于当前项目，请下载当前项目的标书文件！";
             }
-            if (!FileOpi.Exists(XMLPath) || !XMLPath.ToLower().EndsWith(".dataicon"))
+            if (!FileOpi.Exists(XMLPath) || !XMLPath.ToLower().EndsWith(".bqi"))
             {
                 return "文件错误！";
             }

@@ -48,7 +48,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._225
             {
                 return "文件错误！";
             }
-            if (!FileOpi.Exists(XMLPath) || !XMLPath.ToLower().EndsWith(".dataicon"))
+            if (!FileOpi.Exists(XMLPath) || !XMLPath.ToLower().EndsWith(".bqi"))
             {
                 return "文件错误！";
             }
