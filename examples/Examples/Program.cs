@@ -12,6 +12,8 @@ namespace Examples
         static readonly Dictionary<string, Func<string[], int>> Commands = new Dictionary<string, Func<string[], int>>
         {
             { "guid", Guid },
+            { "controls", Controls },
+            { "compress", Compress },
         };
 
         [STAThread]

@@ -6,15 +6,10 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using DSkin;
-using DSkin.Common;
 using DSkin.DirectUI;
-using DSkin.Directx.Wic;
-using DSkin.Animations;
 using DSkin.Controls;
-using DSkin.Shadows;
 using TalreNex;
 using TalreNex.Template;
-using DSkin.Config;
 using System.Resources;
 
 
