@@ -58,7 +58,8 @@ namespace GarteRel
             compressThread.Interrupt();
             compressThread.Abort();
 
-            // Compress clears this flag only when every shape failed or the save failed.
+            // Compress clears this flag when every shape failed or the save failed, and Run clears it
+            // when Compress threw (the input could not be opened, for example).
             if (!IsCompressSuccess)
             {
                 //出错会抛出异常，外面捕获异常
@@ -98,11 +99,13 @@ namespace GarteRel
                         // A fresh GUID per picture keeps each picture's temporary files apart.
                         string picGuid = Guid.NewGuid().ToString();
                         string ext = FileFormatUtil.ImageTypeToExtension(shape.ImageData.ImageType);
-                        shape.ImageData.Save(Temp + picGuid + ext);
+                        // 图片文件放在临时文件夹里面，随它一起删除
+                        string picFile = Path.Combine(Temp, picGuid);
+                        shape.ImageData.Save(picFile + ext);
                         // A width and height of 0 keep the original size, so only the quality
                         // changes.
-                        GetPicThumbnail(Temp + picGuid + ext, Temp + picGuid + "_m" + ext, 0, 0, 20);
-                        shape.ImageData.SetImage(Temp + picGuid + "_m" + ext);
+                        GetPicThumbnail(picFile + ext, picFile + "_m" + ext, 0, 0, 20);
+                        shape.ImageData.SetImage(picFile + "_m" + ext);
                     }
                 }
                 catch (Exception ex)
@@ -286,7 +289,16 @@ namespace GarteRel
 
             internal void Run()
             {
-                owner.Compress(jmFilePath, outFilePath);
+                // 打不开的文件等错误若留在工作线程上会结束整个进程：记为失败，由 DoCompress 抛给调用方
+                try
+                {
+                    owner.Compress(jmFilePath, outFilePath);
+                }
+                catch (Exception ex)
+                {
+                    owner.IsCompressSuccess = false;
+                    logger.Error(jmFilePath + Environment.NewLine + ex.Message + Environment.NewLine + ex.StackTrace);
+                }
             }
         }
     }
