@@ -14,6 +14,7 @@ namespace Examples
             { "guid", Guid },
             { "controls", Controls },
             { "compress", Compress },
+            { "pdfinfo", PdfInfo },
         };
 
         [STAThread]
