@@ -1,8 +1,8 @@
 namespace IPCCheckServer.CheckBizlogic
 {
     /// <summary>
-    /// Member names carry letter prefixes a, b, e, h, so sorting by name keeps suggested repairs
-    /// first, then certificate, control and system checks.
+    /// Member names carry letter prefixes a, b, e, f, h, so sorting by name keeps suggested repairs
+    /// first, then certificate, control, mobile-certificate and system checks.
     /// </summary>
     public enum CheckGroup
     {
@@ -18,6 +18,10 @@ namespace IPCCheckServer.CheckBizlogic
         /// 控件检测
         /// </summary>
         e控件检测,
+        /// <summary>
+        /// 手机证书检测
+        /// </summary>
+        f手机证书检测,
         /// <summary>
         /// 系统检测
         /// </summary>

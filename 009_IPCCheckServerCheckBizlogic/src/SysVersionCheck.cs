@@ -19,8 +19,14 @@ namespace IPCCheckServer.CheckBizlogic
         {
             try
             {
-                string ieversion = new WebBrowser().Version.ToString();
-                int ieMajor = new WebBrowser().Version.Major;
+                // 用完即释放：Mono 下未释放的 WebBrowser 在终结时抛出异常，使进程崩溃
+                string ieversion;
+                int ieMajor;
+                using (WebBrowser browser = new WebBrowser())
+                {
+                    ieversion = browser.Version.ToString();
+                    ieMajor = browser.Version.Major;
+                }
 
                 // Only IE versions below 11 are looked at; Chrome is counted as installed if its
                 // App Paths key exists under either machine or user hive.
