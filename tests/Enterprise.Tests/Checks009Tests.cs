@@ -27,7 +27,7 @@ namespace Enterprise.Tests
         {
             AlvoRioCA.EpCAClose();
             Environment.SetEnvironmentVariable("ALVORIOCA_PFX", null);
-            DetectionContext.Load(Path.Combine(CheckMachine.Root, "none.xml"));
+            DetectionContext.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, DetectionContext.SettingsFileName));
         }
 
         [Fact]
@@ -100,7 +100,8 @@ namespace Enterprise.Tests
                 Assert.StartsWith("#证书有效期@", items["MobileCertValidDate"].Result.rtnExtends["CheckMsgTip"]);
                 Assert.True(passed("CheckIEVersion_mpca"));
                 Assert.True(passed("CheckSysVersion_mpca"));
-                Assert.False(items["CheckSysVersion_mpca"].Result.rtnExtends.ContainsKey("CheckMsgTip"));
+                // 主版本 5（XP/2003）才提示升级
+                Assert.Equal(Environment.OSVersion.Version.Major == 5, items["CheckSysVersion_mpca"].Result.rtnExtends.ContainsKey("CheckMsgTip"));
                 Assert.False(passed("RegCheck"));
                 Assert.True(passed("SSLCheck"));
                 Assert.True(passed("TimeCheck"));
