@@ -12,6 +12,7 @@ namespace TorveRex
     /// 主窗口：标题与状态栏由 TBContext.ChageFormBasicInfo 设置，菜单来自 Resources.MenuBar。
     /// 菜单项的键先按 [TBUI] 找类（地区改写的优先），找不到再当作模块类的全名；
     /// IRunner 设上 TBContext 后运行，BaseForm 页面放进内容区并成为 CurrentBaseForm。
+    /// TBContext 的进度事件由进度窗体（GarteRel.frmProcess）显示。
     /// </summary>
     public class frmMain : Form
     {
@@ -20,6 +21,7 @@ namespace TorveRex
         private Panel contentPanel;
         private StatusStrip statusBar;
         private ToolStripStatusLabel lblStatus;
+        private GarteRel.frmProcess m_ProcessForm;
 
         public frmMain(TBContext context)
         {
@@ -28,6 +30,40 @@ namespace TorveRex
             LoadMenu(TorveRex.UI.DORRIRIA.Properties.Resources.MenuBar);
             lblStatus.Text = "地区：" + context.BasicDB.SoftWareArea;
             context.ChageFormBasicInfo(this, statusBar);
+            context.InitProcessBar += TBContext_InitProcessBar;
+            context.DoProcess += TBContext_DoProcess;
+            context.ProcessEnd += TBContext_ProcessEnd;
+        }
+
+        private void TBContext_InitProcessBar(object sender, ProcessEventArgs e)
+        {
+            TBContext_ProcessEnd(sender, e);
+            m_ProcessForm = new GarteRel.frmProcess();
+            m_ProcessForm.Title = e.Title;
+            m_ProcessForm.Minimum = e.Minimum;
+            m_ProcessForm.Maximum = e.Maximum;
+            m_ProcessForm.IsShowCloseBox = e.IsShowCloseBox;
+            m_ProcessForm.Show(this);
+            m_ProcessForm.CurrentValue = e.Value;
+        }
+
+        private void TBContext_DoProcess(object sender, ProcessEventArgs e)
+        {
+            if (m_ProcessForm != null && !m_ProcessForm.IsDisposed)
+            {
+                m_ProcessForm.Message = e.Message;
+                m_ProcessForm.CurrentValue = e.Value;
+            }
+        }
+
+        private void TBContext_ProcessEnd(object sender, ProcessEventArgs e)
+        {
+            if (m_ProcessForm != null)
+            {
+                m_ProcessForm.Close();
+                m_ProcessForm.Dispose();
+                m_ProcessForm = null;
+            }
         }
 
         private void InitializeComponent()
@@ -159,6 +195,7 @@ namespace TorveRex
                 current.Dispose();
             }
             page.TopLevel = false;
+            page.panTop.Visible = false;
             page.FormBorderStyle = FormBorderStyle.None;
             page.Dock = DockStyle.Fill;
             page.FormClosed += delegate

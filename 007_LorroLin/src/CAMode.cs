@@ -62,6 +62,8 @@ namespace LorroLin
             this.CancelButton = this.btnCancel;
             this.ClientSize = new Size(390, 200);
             this.Name = "CAMode";
+            this.ShowMaxButton = false;
+            this.ShowMinButton = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "CA驱动模式";
             this.mainPanel.ResumeLayout(false);

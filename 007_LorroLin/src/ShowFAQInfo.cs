@@ -61,6 +61,8 @@ namespace LorroLin
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(800, 56 * PageSize + 34);
             this.Name = "ShowFAQInfo";
+            this.ShowMaxButton = false;
+            this.ShowMinButton = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "常见问题";
             this.mainPanel.ResumeLayout(false);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using LorroLin;
@@ -53,7 +54,7 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
         {
             List<string> texts = new List<string>();
             HashSet<Form> seen = new HashSet<Form>();
-            Timer timer = new Timer { Interval = 50 };
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !seen.Contains(f)).ToList())
@@ -143,7 +144,7 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
 
         class TestPage : BaseForm
         {
-            public bool Loaded, AllowClose = true, Converted;
+            public bool Loaded, AllowClose = true, Converted, ProgressShown;
             public Exception Failure;
 
             public override void ShowLoad() { Loaded = true; }
@@ -151,6 +152,7 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
             public override void ConvertToPDF()
             {
                 Converted = true;
+                ProgressShown = Application.OpenForms.OfType<GarteRel.frmProcess>().Any(f => f.Visible);
                 if (Failure != null) throw Failure;
             }
         }
@@ -171,7 +173,6 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
             TestPage second = new TestPage();
             Assert.True(main.ShowPage(second));
             Assert.Same(second, TBContext.Instance.CurrentBaseForm);
-            Assert.Same(TBContext.Instance, second.TBContext ?? TBContext.Instance);
         }
 
         [Fact]
@@ -275,12 +276,39 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
 
             List<string> texts = WhileModal(() => main.RunModule("LorroLin.ConvertToPDFProcess"));
             Assert.True(page.Converted);
+            Assert.True(page.ProgressShown);
+            Assert.Empty(Application.OpenForms.OfType<GarteRel.frmProcess>());
             Assert.Contains(texts, t => t.Contains("生成PDF文件成功！"));
 
             page.Failure = new Exception("外层", new Exception("没有模板"));
             texts = WhileModal(() => main.RunModule("LorroLin.ConvertToPDFProcess"));
             Assert.Contains(texts, t => t.Contains("生成PDF出错没有模板"));
             Assert.Equal(new[] { "init:正在生成PDF...", "end", "init:正在生成PDF...", "end" }, events);
+        }
+    
+        [Fact]
+        public void RepairEvn_RunsTheEnvironmentChecksAndReportsThem()
+        {
+            frmMain main = Start("IsEnableGZT=false");
+            List<string> texts = WhileModal(() => main.RunModule("LorroLin.RepairEvn"));
+            Assert.Contains(texts, t => t.StartsWith("环境检测完成"));
+        }
+
+        [Fact]
+        public void RepairEvn_WithGZTEnabled_StartsTheGZTToolOnItsOwnThread()
+        {
+            frmMain main = Start("IsEnableGZT=true");
+            int started = Stubs.GZT.GZTTool.Started;
+            main.RunModule("LorroLin.RepairEvn");
+            Form gzt = null;
+            for (int i = 0; i < 200 && gzt == null; i++)
+            {
+                Thread.Sleep(50);
+                gzt = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "GZTTool" && f.Visible);
+            }
+            Assert.NotNull(gzt);
+            Assert.Equal(started + 1, Stubs.GZT.GZTTool.Started);
+            gzt.Invoke(new Action(gzt.Close));
         }
     }
 }

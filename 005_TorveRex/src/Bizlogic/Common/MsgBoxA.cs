@@ -29,10 +29,8 @@ namespace TorveRex.Bizlogic.Common
 
         private static DialogResult Show(string msg, int type)
         {
-            using (Form form = new Form { Text = "提示", ClientSize = new System.Drawing.Size(420, 150), StartPosition = FormStartPosition.CenterScreen })
+            using (TalreNex.MessageForm form = new TalreNex.MessageForm(msg, type))
             {
-                form.Controls.Add(new Label { Text = msg, Dock = DockStyle.Fill });
-                form.Controls.Add(new Button { Text = type == 4 ? "是" : "确定", DialogResult = type == 4 ? DialogResult.Yes : DialogResult.OK, Dock = DockStyle.Bottom });
                 return form.ShowDialog();
             }
         }
