@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Alvorio.Data;
 using Alvorio.ZTB.QingBiao;
@@ -21,7 +23,7 @@ namespace Examples
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: qingbiao <init|dqtable|info|version|importcheck|show|calc> [args] [键=值...]");
+                Console.Error.WriteLine("usage: qingbiao <init|dqtable|info|version|importcheck|xsd|pdf|check|show|calc> [args] [键=值...]");
                 return 2;
             }
             string job = args[1];
@@ -67,10 +69,24 @@ namespace Examples
                     {
                         Console.WriteLine("GetQDVersion(招标清单): " + AlvoRioQD.GetQDVersion(rest[1], out final));
                     }
-                    string result = AlvoRioQD.QDImportCheck(rest[0]);
+                    // 有的地区校验时改写投标文件(去掉签名)：检查的是临时目录里的副本
+                    string copy = Path.Combine(Path.GetTempPath(), "qingbiao-importcheck", Path.GetFileName(rest[0]));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(rest[0], copy, true);
+                    AnswerMessageBoxes();
+                    string result = AlvoRioQD.QDImportCheck(copy);
                     Console.WriteLine("QDImportCheck: " + (result == "" ? "(通过)" : result));
                     Console.WriteLine("QDExtCheck: " + AlvoRioQD.QDExtCheck(rest[0]));
                     return result == "" ? 0 : 1;
+                case "xsd":
+                    // XSD 错误说明插件按地区名在 pdfdlls 下查找(DQHeBei.dll)
+                    string errors = AlvoRioQD.CheckQDXML(rest.Count > 1 ? rest[1] : "DQHeBei", rest[0]);
+                    Console.WriteLine("CheckQDXML: " + (errors == "" ? "(通过)" : errors));
+                    return errors == "" ? 0 : 1;
+                case "pdf":
+                    return QingBiaoPdf(rest[0], rest[1], rest.Count > 2 ? rest[2] : null);
+                case "check":
+                    return QingBiaoCheck(rest[0], rest[1], rest[2], rest.Count > 3 ? rest[3] : null);
                 case "show":
                     return QingBiaoShow(rest[0], rest[1], rest.Count > 2 ? int.Parse(rest[2]) : 0, rest.Count > 3 ? rest[3] : null);
             }
@@ -101,6 +117,56 @@ namespace Examples
             return 0;
         }
 
+        // pdf <清单> <输出目录> [附件]：评标程序加载清单报表插件，把它交给 ConvertXML2PDF，由地区处理类选方法
+        static int QingBiaoPdf(string qdPath, string outDir, string extFile)
+        {
+            Directory.CreateDirectory(outDir);
+            Type writerType = Assembly.LoadFile(Path.Combine(ComFunction.GetPDFWriterPath(), "PDFWriter.dll")).GetType(AssemblyData.PDFWriteClass);
+            string[] pdfs = { Path.Combine(outDir, "sm.pdf"), Path.Combine(outDir, "cover.pdf"), Path.Combine(outDir, "qd.pdf") };
+            AlvoRioQD.ConvertXML2PDF(Activator.CreateInstance(writerType), writerType, qdPath, pdfs[0], pdfs[1], pdfs[2], extFile == null ? null : new[] { extFile });
+            foreach (string pdf in pdfs)
+            {
+                Console.WriteLine(pdf + ": " + (File.Exists(pdf) ? new FileInfo(pdf).Length + " bytes" : "(not written)"));
+            }
+            return 0;
+        }
+
+        // check <招标清单> <投标清单> <清标结果库> [截图.png]：清标主处理(CallQDCheck)，再显示各结果表
+        static int QingBiaoCheck(string zbPath, string tbPath, string dbPath, string png)
+        {
+            string plugins = ComFunction.GetPDFWriterPath();
+            AlvoRioQD.qdBase.importProcess = (step, percent, time) => Console.WriteLine("导入: " + step + " " + percent + "% " + time);
+            AlvoRioQD.qdBase.qbProcess = (step, dw, dwgc, process) => Console.WriteLine("清标: " + step + " " + dw + " " + process + "%");
+            File.Delete(dbPath);
+            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + dbPath))
+            {
+                conn.Open();
+                AlvoRioQD.CallQDCheck(Path.Combine(plugins, "PDFWriter.dll"), Path.Combine(plugins, "QB.dll"), conn, null, zbPath, tbPath, "", "河北省");
+            }
+            foreach (string table in new[] { "Search", "QDError", "Risk", "QHFC", "SingleRate" })
+            {
+                Console.WriteLine("== " + table);
+                QingBiaoShow(dbPath, table, 0, table == "QDError" ? png : null);
+            }
+            return 0;
+        }
+
+        // 评标程序的用户：把清标库弹出的消息框打印出来并按下确定
+        static void AnswerMessageBoxes()
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    var text = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Console.WriteLine("MessageBox [" + box.Text + "] " + (text == null ? "" : text.GetValue(box)));
+                    box.Close();
+                }
+            };
+            timer.Start();
+        }
+
         // show <清标结果库> <表名> [模式] [截图.png]：清标导航树和结果表格
         static int QingBiaoShow(string dbPath, string tableName, int tp, string png)
         {
@@ -118,7 +184,7 @@ namespace Examples
             var db = new DB("Data Source=" + dbPath, ProviderType.SQLite);
             DataTable upper;
             Dictionary<string, string> tips;
-            AlvoRioQD.qdBase.ShowTableQB(grid, tableName, out upper, tableName, tp, db, new List<string>(), out tips, "DWGC", new Hashtable { { "E1", "编码不一致" }, { "E2", "工程量不一致" } });
+            AlvoRioQD.qdBase.ShowTableQB(grid, tableName, out upper, tableName, tp, db, new List<string>(), out tips, "DWGC", new Hashtable { { "E1", "编码不一致" }, { "E2", "工程量不一致" }, { "E3", "名称不一致" }, { "E4", "单位不一致" } });
             Application.DoEvents();
             Console.WriteLine("columns: " + string.Join(" | ", grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText)));
             foreach (DataGridViewRow row in grid.Rows)

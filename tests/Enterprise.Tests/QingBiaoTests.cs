@@ -18,7 +18,7 @@ namespace Enterprise.Tests
     /// 测试进程的程序不在 QingBiao.dll 旁边，所以按模拟清单方式(TBContext.IsMockQD)指明 QingBiao.dll 所在目录；
     /// 这种方式下清单版本由调用方设置(context.QDVersion)。
     /// </summary>
-    public class QingBiaoTests : IDisposable
+    public partial class QingBiaoTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"));
 
@@ -32,6 +32,7 @@ namespace Enterprise.Tests
         public void Dispose()
         {
             TBContext.IsMockQD = false;
+            messageBoxTimer?.Dispose();
             Directory.Delete(dir, true);
         }
 

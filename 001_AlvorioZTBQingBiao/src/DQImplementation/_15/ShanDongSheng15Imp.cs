@@ -99,5 +99,21 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._15
             //调用方法进行投标导入过程校验
             appType.GetMethod("CallQDCheckWeb", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) }).Invoke(app, new object[] { ComFunction.GetPDFWriterPath(), "exe_投标Z.txt", "exe_投标Z.txt", db, conn, DQInfo, AlvoRioQD.GetProjectInfor().XMType });
         }
+
+        /// <summary>
+        /// 清单报表插件(PDFApp、BDApp)的导入日志
+        /// </summary>
+        private void PDFApp_OnPDFAppLog(string log)
+        {
+            Golobal.Log.Info(log);
+        }
+
+        /// <summary>
+        /// 清标插件(BDQB)的清标日志
+        /// </summary>
+        private void QB_OnBDQBLog(string log)
+        {
+            Golobal.Log.Info(log);
+        }
     }
 }
