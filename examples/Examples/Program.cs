@@ -13,6 +13,7 @@ namespace Examples
         {
             { "guid", Guid },
             { "pdfinfo", PdfInfo },
+            { "pdf", Pdf },
         };
 
         [STAThread]

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
 using GARSALIX.Components.PDFEngine.PDFObjects;
 using GARSALIX.Components.PDFRender4NET;
 using GARSALIX.Components.PDFRender4NET.Exceptions;
+using GARSALIX.Components.PDFRender4NET.Printing;
 using Pdf.Core;
 using PdfStreamFilters;
 using Xunit;
@@ -166,6 +169,56 @@ namespace Enterprise.Tests
             return output.ToArray();
         }
 
+        // A one-page PDF, 200 x 200 pt unless pageExtra says otherwise: catalog, page tree,
+        // page (/Resources given, pageExtra added), content stream (Flate), then extra objects as 5, 6, ...
+        static byte[] PagePdf(string content, string resources, string pageExtra, params byte[][] extra)
+        {
+            var objects = new List<byte[]>
+            {
+                Latin1("<< /Type /Catalog /Pages 2 0 R >>"),
+                Latin1("<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 200 200] >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /Contents 4 0 R /Resources << " + resources + " >> " + pageExtra + " >>"),
+                StreamObject("/Filter /FlateDecode", Zlib(Latin1(content))),
+            };
+            objects.AddRange(extra);
+            return BuildPdf("", objects.ToArray());
+        }
+
+        Bitmap Render(byte[] pdf, double dpi)
+        {
+            using (PDFFile file = PDFFile.Open(Write("page.pdf", pdf)))
+            {
+                return file.GetPageImage(0, dpi);
+            }
+        }
+
+        // The pixel at (x, y) points from the page's top left corner.
+        static Color At(Bitmap image, double x, double y)
+        {
+            return image.GetPixel((int)(x * image.HorizontalResolution / 72), (int)(y * image.VerticalResolution / 72));
+        }
+
+        static void AssertColor(int r, int g, int b, Color actual)
+        {
+            Assert.True(Math.Abs(actual.R - r) <= 12 && Math.Abs(actual.G - g) <= 12 && Math.Abs(actual.B - b) <= 12, "expected " + r + "," + g + "," + b + " but was " + actual);
+        }
+
+        // How many pixels that are not white lie in the rectangle (points from the top left).
+        static int Ink(Bitmap image, double x, double y, double width, double height)
+        {
+            double scale = image.HorizontalResolution / 72;
+            int count = 0;
+            for (int j = (int)(y * scale); j < (int)((y + height) * scale); j++)
+            {
+                for (int i = (int)(x * scale); i < (int)((x + width) * scale); i++)
+                {
+                    Color c = image.GetPixel(i, j);
+                    count += c.R + c.G + c.B < 600 ? 1 : 0;
+                }
+            }
+            return count;
+        }
+
         // ---- jobs ----
 
         [Fact]
@@ -295,6 +348,40 @@ namespace Enterprise.Tests
         {
             var error = Assert.Throws<StreamFilterException>(() => StreamFilters.ApplyFilters(Latin1("9j{o~>"), "/ASCII85Decode"));
             Assert.Contains("ASCII85", error.Message);
+        }
+        [Theory]
+        [InlineData(72.0)]
+        [InlineData(144.0)]
+        public void GetPageImage_PathsColoursAndClipsAtTheResolution(double dpi)
+        {
+            const string content =
+                "1 0 0 rg 10 150 40 40 re f\n" +
+                "0 0 1 RG 6 w 60 160 m 100 160 l S\n" +
+                "q 1 0 0 1 110 150 cm 0.5 g 0 0 40 40 re f Q\n" +
+                "q 10 80 30 30 re W n 0 1 0 rg 0 0 200 200 re f Q\n" +
+                "0 0 0 1 k 60 80 30 30 re /Perceptual ri f\n" +
+                "/CS0 cs 0.5 scn 110 80 30 30 re f\n" +
+                "/CS1 cs 1 scn 150 80 30 30 re f\n" +
+                "0 0 1 rg 10 10 30 30 re 25 25 30 30 re f*";
+            const string resources = "/ColorSpace << /CS0 [/Separation /Spot /DeviceRGB << /FunctionType 2 /Domain [0 1] /C0 [1 1 1] /C1 [1 0 0] /N 1 >>] /CS1 [/Separation /Other /DeviceRGB 5 0 R] >>";
+            byte[] calculator = StreamObject("/FunctionType 4 /Domain [0 1] /Range [0 1 0 1 0 1]", Latin1("{ dup 0.5 mul exch 0 exch }"));
+            using (Bitmap image = Render(PagePdf(content, resources, "", calculator), dpi))
+            {
+                Assert.Equal((int)(200 * dpi / 72), image.Width);
+                Assert.Equal((int)(200 * dpi / 72), image.Height);
+                AssertColor(255, 0, 0, At(image, 30, 30));         // fill, y up
+                AssertColor(0, 0, 255, At(image, 80, 40));         // stroke, 6 pt wide
+                AssertColor(255, 255, 255, At(image, 80, 45));
+                AssertColor(128, 128, 128, At(image, 130, 30));    // cm inside q/Q
+                AssertColor(255, 255, 255, At(image, 160, 60));    // ... and Q restored the matrix
+                AssertColor(0, 255, 0, At(image, 25, 105));        // clipped fill
+                AssertColor(255, 255, 255, At(image, 60, 135));
+                Assert.True(At(image, 75, 105).R < 60, "an unknown operator keeps the path; CMYK black is dark");
+                AssertColor(255, 128, 128, At(image, 125, 105));   // Separation, exponential tint transform
+                AssertColor(128, 0, 255, At(image, 165, 105));     // Separation, PostScript calculator
+                AssertColor(0, 0, 255, At(image, 15, 185));        // even-odd: the squares' own parts
+                AssertColor(255, 255, 255, At(image, 32, 168));    // ... and not where they overlap
+            }
         }
     }
 }

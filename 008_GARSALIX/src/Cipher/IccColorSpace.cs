@@ -3,7 +3,7 @@ using GARSALIX.Components.PDFEngine.PDFObjects;
 
 namespace Cipher
 {
-	internal class IccColorSpace : ColorSpaceBase
+	internal partial class IccColorSpace : PdfColorSpaces.ColorSpace
 	{
 		/// <summary>
 		/// Expects an array whose second element is an ICC stream; anything else fails with a cast
@@ -13,8 +13,8 @@ namespace Cipher
 		{
 			PDFArray array = parameters as PDFArray;
 			PDFCosObject pdfcosObject = array[1] as PDFCosObject;
-			int componentCount = pdfcosObject.ana().ans("/N", 3);
-			alternateSpace = pdfcosObject.ana().GetString("/Alternate", "");
+			int componentCount = pdfcosObject.GetDictionary().GetInt("/N", 3);
+			alternateSpace = pdfcosObject.GetDictionary().GetString("/Alternate", "");
 			if (alternateSpace.Length == 0)
 			{
 				if (componentCount == 1)

@@ -1,6 +1,6 @@
 namespace Cipher
 {
-	internal partial class RgbColorValue : DeviceSpaces.ColorValueBase
+	internal partial class RgbColorValue : PdfColorSpaces.ColorValue
 	{
 		/// <summary>
 		/// The default is black, with all channels at zero.

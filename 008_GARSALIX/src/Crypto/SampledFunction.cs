@@ -4,7 +4,7 @@ namespace Crypto
 	/// Holds sampled-function inputs: grid size per input, bits per sample, order, encode and
 	/// decode arrays, and the raw sample bytes. Arrays are kept by reference, not copied.
 	/// </summary>
-	internal class SampledFunction : Functions.GeometryBase
+	internal partial class SampledFunction : Functions.GeometryBase
 	{
 		public SampledFunction(int[] sizes, int bitsPerSampleValue, int orderValue, double[] encodeValues, double[] decodeValues, byte[] sampleData)
 		{

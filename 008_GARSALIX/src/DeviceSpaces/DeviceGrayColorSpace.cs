@@ -3,7 +3,7 @@ using GARSALIX.Components.PDFEngine.PDFObjects;
 
 namespace DeviceSpaces
 {
-	internal class DeviceGrayColorSpace : ColorSpaceBase
+	internal class DeviceGrayColorSpace : PdfColorSpaces.DeviceColorSpace
 	{
 		public DeviceGrayColorSpace(string spaceName) : this(spaceName, null)
 		{

@@ -12,6 +12,8 @@ namespace Encryption
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System;
+    using PdfColorSpaces;
+    using LineCap = ai.LineCap;
 
     internal partial class PdfGraphicsState : IDisposable
     {
@@ -114,17 +116,17 @@ namespace Encryption
         /// </summary>
         internal PdfGraphicsState(PdfGraphicsState source)
         {
-            this.transformMatrix = new Matrix2(source.dkp());
-            this.deviceMatrix = new Matrix2(source.dkq());
-            this.strokeComponents = new double[source.dkp().Length];
-            Array.Copy(source.dkp(), this.strokeComponents, this.strokeComponents.Length);
-            this.strokeColor = source.dkp().__n4bf5122f344554c53bde2ebb();
-            this.fillComponents = new double[source.dkq().Length];
-            Array.Copy(source.dkq(), this.fillComponents, this.fillComponents.Length);
+            this.transformMatrix = new Matrix2(source.transformMatrix);
+            this.deviceMatrix = new Matrix2(source.deviceMatrix);
+            this.strokeComponents = new double[source.strokeComponents.Length];
+            Array.Copy(source.strokeComponents, this.strokeComponents, this.strokeComponents.Length);
+            this.strokeColor = ((ColorValue)source.strokeColor).Clone();
+            this.fillComponents = new double[source.fillComponents.Length];
+            Array.Copy(source.fillComponents, this.fillComponents, this.fillComponents.Length);
             // Stroke colour is cloned without a null check; only fill colour allows null.
-            if (source.dkq() != null)
+            if (source.fillColor != null)
             {
-                this.fillColor = source.dkq().__n4bf5122f344554c53bde2ebb();
+                this.fillColor = ((ColorValue)source.fillColor).Clone();
             }
             else
             {
@@ -133,44 +135,44 @@ namespace Encryption
             // The flags are set again so the copy rebuilds its GDI+ objects rather than reusing
             // the source's.
             this.strokeColorChanged = true;
-            this.strokeAlpha = source.dks();
-            this.fillAlpha = source.dkt();
+            this.strokeAlpha = source.strokeAlpha;
+            this.fillAlpha = source.fillAlpha;
             this.alphaChanged = true;
-            this.miterLimit = source.dku();
-            this.lineWidth = source.dkv();
-            this.lineCap = source.dkp();
-            this.lineJoin = source.dkp();
-            this.dashPhase = source.dkw();
-            if (source.dkr() != null)
+            this.miterLimit = source.miterLimit;
+            this.lineWidth = source.lineWidth;
+            this.lineCap = source.lineCap;
+            this.lineJoin = source.lineJoin;
+            this.dashPhase = source.dashPhase;
+            if (source.dashArray != null)
             {
-                this.dashArray = new double[source.dkr().Length];
-                Array.Copy(source.dkr(), 0, this.dashArray, 0, this.dashArray.Length);
+                this.dashArray = new double[source.dashArray.Length];
+                Array.Copy(source.dashArray, 0, this.dashArray, 0, this.dashArray.Length);
             }
-            this.strokeColorSpace = source.dkp();
-            this.fillColorSpace = source.dkq();
-            this.renderingIntent = source.dkp();
-            this.font = source.dkp();
-            this.fontSize = source.dlb();
-            this.fontName = source.dkp();
-            this.characterSpacing = source.dkx();
-            this.wordSpacing = source.dky();
-            this.horizontalScaling = source.dlc();
-            this.textRise = source.dkz();
-            this.leading = source.dla();
-            this.textLineMatrix = new Matrix2(source.dks());
-            this.textMatrix = new Matrix2(source.dkr());
-            this.blendMode = source.dkq();
-            this.softMaskName = source.dkr();
-            this.textRenderMatrix = new Matrix2(source.dkt());
-            this.rotation = source.dkp();
-            this.scaleX = source.dkq();
-            this.scaleY = source.dkr();
+            this.strokeColorSpace = source.strokeColorSpace;
+            this.fillColorSpace = source.fillColorSpace;
+            this.renderingIntent = source.renderingIntent;
+            this.font = source.font;
+            this.fontSize = source.fontSize;
+            this.fontName = source.fontName;
+            this.characterSpacing = source.characterSpacing;
+            this.wordSpacing = source.wordSpacing;
+            this.horizontalScaling = source.horizontalScaling;
+            this.textRise = source.textRise;
+            this.leading = source.leading;
+            this.textLineMatrix = new Matrix2(source.textLineMatrix);
+            this.textMatrix = new Matrix2(source.textMatrix);
+            this.blendMode = source.blendMode;
+            this.softMaskName = source.softMaskName;
+            this.textRenderMatrix = new Matrix2(source.textRenderMatrix);
+            this.rotation = source.rotation;
+            this.scaleX = source.scaleX;
+            this.scaleY = source.scaleY;
             // A new list lets clips added later stay out of the source, though the geometries
             // themselves are shared.
             this.clipPaths = new List<GeometryBase>();
-            for (int i = 0; i < source.dkp().Count; i++)
+            for (int i = 0; i < source.clipPaths.Count; i++)
             {
-                this.clipPaths.Add(source.dkp()[i]);
+                this.clipPaths.Add(source.clipPaths[i]);
             }
             this.isValid = true;
         }

@@ -3,7 +3,7 @@ namespace Encryption2
 	/// <summary>
 	/// Keeps the function's stream bytes by reference.
 	/// </summary>
-	internal class StreamFunction : Functions.GeometryBase
+	internal partial class StreamFunction : Functions.GeometryBase
 	{
 		public StreamFunction(byte[] streamData)
 		{

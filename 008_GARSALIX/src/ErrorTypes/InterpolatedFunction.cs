@@ -3,7 +3,7 @@ namespace ErrorTypes
 	/// <summary>
 	/// Holds the two endpoint value arrays and the exponent used to interpolate between them.
 	/// </summary>
-	internal class InterpolatedFunction : Functions.GeometryBase
+	internal partial class InterpolatedFunction : Functions.GeometryBase
 	{
 		public InterpolatedFunction(double[] startValues, double[] endValues, int exponentValue)
 		{

@@ -3,7 +3,7 @@ namespace Functions
 	/// <summary>
 	/// Base for function kinds; holds domain and range arrays that subclasses do not set here.
 	/// </summary>
-	internal abstract class GeometryBase
+	internal abstract partial class GeometryBase
 	{
 		protected GeometryBase()
 		{

@@ -5,7 +5,7 @@ using ErrorTypes;
 
 namespace Functions
 {
-	internal class PageRenderState
+	internal partial class PageRenderState
 	{
 		string fontName;
 		string baseFont;

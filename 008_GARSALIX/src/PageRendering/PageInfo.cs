@@ -46,6 +46,17 @@ namespace PageRendering
             }
         }
 
+        /// <summary>
+        /// The page dictionary, with the entries it inherits from the page tree.
+        /// </summary>
+        internal PDFDictionary PageDictionary
+        {
+            get
+            {
+                return this.pageDictionary;
+            }
+        }
+
         public object Clone()
         {
             return new PageInfo(this.pageDictionary);

@@ -5,7 +5,7 @@ namespace PdfColorSpaces
 /// Base for colour values. The default GDI colour is black with only alpha applied; subclasses
 /// override it.
 /// </summary>
-internal abstract class ColorValue
+internal abstract class ColorValue : DeviceSpaces.ColorValueBase
 {
 
     public virtual Color ToGdiColor()

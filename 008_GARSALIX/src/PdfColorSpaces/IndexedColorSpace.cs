@@ -42,6 +42,12 @@ internal class IndexedColorSpace : ColorSpace
         this.colorCache = new Dictionary<double, ColorValue>();
         PdfArray pdfArray = pdfObject as PdfArray;
         this.componentArray = pdfArray[1] as PdfArray;
+        // A Separation space names one colourant where a DeviceN space lists several.
+        if (this.componentArray == null)
+        {
+            this.componentArray = new PdfArray();
+            this.componentArray.Add(pdfArray[1]);
+        }
         // Without a base-space entry the name stays device CMYK and no transform exists, so every
         // lookup yields black.
         this.name = "/DeviceCMYK";

@@ -280,8 +280,9 @@ internal class OperatorParser
         {
             return PdfOperatorCode.UnknownOp;
         }
-        // Unmatched operators of one to three bytes fall through to EndPath rather than UnknownOp.
-        return PdfOperatorCode.EndPath;
+        // Unmatched operators of one to three bytes (ri, i, d0, d1, BMC, BDC, EMC, MP, DP, BX, EX)
+        // are unknown too, so they leave a path under construction alone.
+        return PdfOperatorCode.UnknownOp;
     }
 }
 }

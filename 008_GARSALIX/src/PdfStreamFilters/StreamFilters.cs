@@ -387,15 +387,52 @@ namespace PdfStreamFilters
 			bitmap.UnlockBits(bitmapData);
 			bitmap.Dispose();
 			memoryStream.Dispose();
-			byte[] result = new byte[width * height];
+			// A one-component (gray) JPEG gives one byte a pixel; any other gives R, G, B, which
+			// GDI+ stores as B, G, R.
+			int components = JpegComponents(data) == 1 ? 1 : 3;
+			// libgdiplus (Mono) converts a CMYK JPEG to B, G, R already, the reverse of its other
+			// formats.
+			bool swapped = JpegComponents(data) == 4 && System.Type.GetType("Mono.Runtime") != null;
+			byte[] result = new byte[width * height * components];
 			for (int i = 0; i < height; i++)
 			{
 				for (int j = 0; j < width; j++)
 				{
-					result[i * width + j] = pixels[i * stride + bytesPerPixel * j];
+					for (int k = 0; k < components; k++)
+					{
+						result[(i * width + j) * components + k] = pixels[i * stride + bytesPerPixel * j + (components == 1 ? 0 : swapped ? k : 2 - k)];
+					}
 				}
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// The number of components in the JPEG's start-of-frame segment, 3 when none is found.
+		/// </summary>
+		internal static int JpegComponents(byte[] data)
+		{
+			int position = 2;
+			while (position + 9 < data.Length)
+			{
+				if (data[position] != 0xFF)
+				{
+					position++;
+					continue;
+				}
+				byte marker = data[position + 1];
+				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+				{
+					return data[position + 9];
+				}
+				if (marker == 0xFF || marker == 0x01 || (marker >= 0xD0 && marker <= 0xD9))
+				{
+					position += marker == 0xFF ? 1 : 2;
+					continue;
+				}
+				position += 2 + (data[position + 2] << 8) + data[position + 3];
+			}
+			return 3;
 		}
 
 		internal static byte[] ApplyFilters(byte[] data, string filters)
@@ -423,7 +460,7 @@ namespace PdfStreamFilters
 					}
 					else
 					{
-						if (filter == "asciihexdecode")
+						if (filter == "asciihexdecode" || filter == "ahx")
 						{
 							data = StreamFilters.AsciiHexDecode(data);
 						}
@@ -441,13 +478,13 @@ namespace PdfStreamFilters
 								}
 								else
 								{
-									if (filter == "runlengthdecode")
+									if (filter == "runlengthdecode" || filter == "rl")
 									{
 										data = StreamFilters.RunLengthDecode(data);
 									}
 									else
 									{
-										if (filter == "lzwdecode")
+										if (filter == "lzwdecode" || filter == "lzw")
 										{
 											data = StreamFilters.ApplyDictionaryFilters(data, new GARSALIX.Components.PDFEngine.PDFObjects.PdfDictionary());
 										}

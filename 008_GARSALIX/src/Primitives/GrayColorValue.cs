@@ -1,6 +1,6 @@
 namespace Primitives
 {
-	internal class GrayColorValue : DeviceSpaces.ColorValueBase
+	internal partial class GrayColorValue : PdfColorSpaces.ColorValue
 	{
 		/// <summary>
 		/// The default gray of 0 is black.

@@ -7,7 +7,7 @@ using System.IO;
 using System.Text;
 using Cipher;
 using Crypto;
-using Documents;
+using Pdf.Core;
 using Encryption;
 using Functions;
 using GARSALIX.Components.PDFEngine.PDFObjects;
@@ -52,7 +52,7 @@ namespace Rendering
 		private void ApplyClip()
 		{
 			path.FillMode = FillMode.Alternate;
-			graphics.SetClip(path, CombineMode.Intersect);
+			IntersectClip(graphics, path);
 		}
 
 		private void MoveTo()
@@ -157,7 +157,7 @@ namespace Rendering
 					PDFCosObject pdfcosObject = pdfdictionary[text] as PDFCosObject;
 					if (pdfcosObject != null)
 					{
-						string subtype = pdfcosObject.ana().GetString("/Subtype", "");
+						string subtype = pdfcosObject.GetDictionary().GetString("/Subtype", "");
 						// Form XObjects take the form overload and every other subtype goes to the
 						// image overload keyed by resource name.
 						if (subtype == "/Form")
@@ -208,7 +208,7 @@ namespace Rendering
 			buffer[position] = 62;
 			buffer[1 + position] = 62;
 			PdfDocument document = new PdfDocument();
-			PDFDictionary dictionary = (PDFDictionary)(object)document.apm(buffer, 0L, 0L, true);
+			PDFDictionary dictionary = (PDFDictionary)(object)document.ParseObject(buffer, 0L, 0L, true);
 			// The parsed dictionary replaces all operands so the image-data operator finds it
 			// directly beneath the data.
 			operandStack.Clear();
@@ -219,7 +219,7 @@ namespace Rendering
 		{
 			byte[] data = (byte[])operandStack.Pop();
 			PDFDictionary dictionary = (PDFDictionary)operandStack.Pop();
-			dictionary.ans("/W", 0);
+			dictionary.GetInt("/W", 0);
 			PDFCosObject image = biv(dictionary, data);
 			biv("EmbeddedImage", image);
 		}
@@ -239,7 +239,7 @@ namespace Rendering
 		private void RestoreGraphicsState()
 		{
 			graphics.Restore(biv().azb());
-			Matrix matrix = biv().azb().fgb();
+			Matrix matrix = biv().DeviceMatrix().fgb();
 			graphics.Transform = matrix;
 			matrix.Dispose();
 			// The saved GraphicsState is cleared once used, since GDI+ cannot restore the same
@@ -267,13 +267,13 @@ namespace Rendering
 				values[3] = 9.999999747378752E-06;
 			}
 			biv().azc(new Matrix2(values[0], values[1], values[2], values[3], values[4], values[5]));
-			Matrix matrix = biv().azb().fgb();
+			Matrix matrix = biv().DeviceMatrix().fgb();
 			graphics.Transform = matrix;
 			matrix.Dispose();
 			matrix = biv().aze().fgb();
 			// Prepend applies the new matrix in user space before the existing device transform,
 			// which matches operator concatenation order.
-			graphics.MultiplyTransform(matrix, MatrixOrder.Prepend);
+			PrependTransform(graphics, matrix);
 			matrix.Dispose();
 			matrix = graphics.Transform;
 			currentTransform = new Matrix2(matrix);
@@ -336,7 +336,7 @@ namespace Rendering
 					PDFCosObject fontObject = fonts[fontName] as PDFCosObject;
 					if (fontObject != null)
 					{
-						font = PageRenderState.aut(fontObject.ana(), true, fontMap);
+						font = PageRenderState.aut(fontObject.GetDictionary(), true, fontMap);
 					}
 					else
 					{
@@ -404,7 +404,7 @@ namespace Rendering
 			matrix.Dispose();
 			biv().aze().bht(tx, ty);
 			graphics.TranslateTransform((float)tx, (float)ty, MatrixOrder.Prepend);
-			biv().azk(-ty);
+			biv().azm(-ty);
 			matrix = graphics.Transform;
 			currentTransform = new Matrix2(matrix);
 			matrix.Dispose();

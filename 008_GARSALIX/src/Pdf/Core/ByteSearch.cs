@@ -74,6 +74,26 @@ namespace Pdf.Core
             return -1;
         }
         /// <summary>
+        /// The start index of the first occurrence of pattern in data, or -1; data shorter than
+        /// the pattern has none.
+        /// </summary>
+        internal static int smethod_0(byte[] pattern, byte[] data)
+        {
+            for (int start = 0; start + pattern.Length <= data.Length; start++)
+            {
+                int i = 0;
+                while (i < pattern.Length && data[start + i] == pattern[i])
+                {
+                    i++;
+                }
+                if (i == pattern.Length)
+                {
+                    return start;
+                }
+            }
+            return -1;
+        }
+        /// <summary>
         /// Maps each byte to the distance from its last place in the pattern to the end, and absent
         /// bytes to the pattern length. For "abc": a gives 2, b gives 1, c gives 0, others give 3.
         /// </summary>

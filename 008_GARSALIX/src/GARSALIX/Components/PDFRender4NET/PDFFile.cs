@@ -324,7 +324,7 @@ namespace GARSALIX.Components.PDFRender4NET
         /// PageUnit changes below do not leak out. The watermark is drawn after the restore, in the
         /// caller's own coordinate space.
         /// </summary>
-        internal void DrawPageContent(int pageNumber, Graphics g, double x, double y, bool useAcroForm, PDFPrintContent printContent, bool useOptionalContent, bool isPrinting, double penAdjust)
+        internal void DrawPageContent(int pageNumber, Graphics g, double x, double y, bool useAcroForm, PDFPrintContent printContent, bool isPrinting, bool downscaleLargeImages, double penAdjust)
         {
             this.pageNumber = pageNumber;
             PDFCosObject pDFCosObject = null;
@@ -361,7 +361,7 @@ namespace GARSALIX.Components.PDFRender4NET
             PageRenderContext pageProcessor2 = new PageRenderContext(pageProcessor, oDic, fonts);
             pageProcessor2.AlternativeFonts = alternativeFonts;
             pageProcessor2.PageRenderingError += new EventHandler<PageRenderingErrorEventArgs>(OnPageRenderingError);
-            pageProcessor2.ProcessPage(g, printContent, useOptionalContent, isPrinting, penAdjust);
+            pageProcessor2.ProcessPage(g, printContent, isPrinting, downscaleLargeImages, penAdjust);
             pageProcessor2.PageRenderingError -= new EventHandler<PageRenderingErrorEventArgs>(OnPageRenderingError);
             pageProcessor2 = null;
             g.PageUnit = pageUnit;
@@ -450,10 +450,12 @@ namespace GARSALIX.Components.PDFRender4NET
         private void OnBeginPrint(object sender, PrintEventArgs e)
         {
             this.printPageIndex = 0;
+            // Settings made without PrinterSettings print on the document's printer.
+            PrinterSettings printerSettings = this.printSettings.PrinterSettings ?? ((PrintDocument)sender).PrinterSettings;
             string printRanges = this.printSettings.PrintRanges;
             if (printRanges == null || printRanges.Length == 0)
             {
-                if (this.printSettings.PrinterSettings.PrintRange == PrintRange.AllPages)
+                if (printerSettings.PrintRange == PrintRange.AllPages)
                 {
                     this.pagesToPrint = new int[this.PageCount];
                     for (int i = 0; i < this.pagesToPrint.Length; i++)
@@ -463,17 +465,17 @@ namespace GARSALIX.Components.PDFRender4NET
                 }
                 // CurrentPage and Selection have no page to refer to here, so both print only the
                 // first page.
-                if (this.printSettings.PrinterSettings.PrintRange == PrintRange.CurrentPage || this.printSettings.PrinterSettings.PrintRange == PrintRange.Selection)
+                if (printerSettings.PrintRange == PrintRange.CurrentPage || printerSettings.PrintRange == PrintRange.Selection)
                 {
                     this.pagesToPrint = new int[1];
                     this.pagesToPrint[0] = 0;
                 }
                 // A From/To range from the printer dialog is turned into the same "a-b" text
                 // syntax and parsed below. Reversed bounds are swapped first.
-                if (this.printSettings.PrinterSettings.PrintRange == PrintRange.SomePages)
+                if (printerSettings.PrintRange == PrintRange.SomePages)
                 {
-                    int fromPage = this.printSettings.PrinterSettings.FromPage;
-                    int toPage = this.printSettings.PrinterSettings.ToPage;
+                    int fromPage = printerSettings.FromPage;
+                    int toPage = printerSettings.ToPage;
                     if (fromPage > toPage)
                     {
                         int temp = fromPage;
@@ -540,15 +542,15 @@ namespace GARSALIX.Components.PDFRender4NET
             // make collated copies, and Copies is reset to 1. For example, pages [0,2] with 3
             // copies becomes 0,2,0,2,0,2. This writes Copies = 1 back into the caller's settings
             // object.
-            if (this.printSettings.PrinterSettings.Copies > this.printSettings.PrinterSettings.MaximumCopies)
+            if (printerSettings.Copies > printerSettings.MaximumCopies)
             {
-                int copies = this.printSettings.PrinterSettings.Copies;
+                int copies = printerSettings.Copies;
                 int[] allPages = new int[this.pagesToPrint.Length * copies];
                 for (int i = 0; i < allPages.Length; i++)
                 {
                     allPages[i] = this.pagesToPrint[i % this.pagesToPrint.Length];
                 }
-                this.printSettings.PrinterSettings.Copies = 1;
+                printerSettings.Copies = 1;
                 this.pagesToPrint = allPages;
             }
             // Builds PageInfo once for each distinct page in the job. These entries are only
