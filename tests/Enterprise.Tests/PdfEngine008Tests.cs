@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 using GARSALIX.Components.PDFEngine.PDFObjects;
 using GARSALIX.Components.PDFRender4NET;
@@ -381,6 +382,227 @@ namespace Enterprise.Tests
                 AssertColor(128, 0, 255, At(image, 165, 105));     // Separation, PostScript calculator
                 AssertColor(0, 0, 255, At(image, 15, 185));        // even-odd: the squares' own parts
                 AssertColor(255, 255, 255, At(image, 32, 168));    // ... and not where they overlap
+            }
+        }
+        [Fact]
+        public void GetPageImage_TextIsPlacedByTheFontsWidthsAndTextState()
+        {
+            string widths = string.Join(" ", new string('x', 95).Select(c => "1000"));
+            const string toUnicode = "/CIDInit /ProcSet findresource begin 12 dict begin begincmap 1 begincodespacerange <0000> <FFFF> endcodespacerange 1 beginbfchar <0001> <4E2D> endbfchar endcmap end end";
+            const string content =
+                "BT /F2 20 Tf 20 150 Td (II) Tj ET\n" +
+                "BT /F2 20 Tf 20 110 Td [(I) -1000 (I)] TJ ET\n" +
+                "BT /F1 10 Tf 100 100 Td 0 -20 TD (X) Tj T* (X) Tj ET\n" +
+                "BT /F3 20 Tf 120 150 Td <0001> Tj ET\n" +
+                "BT /F1 20 Tf 3 Tr 150 20 Td (X) Tj ET";
+            byte[] pdf = PagePdf(content, "/Font << /F1 5 0 R /F2 6 0 R /F3 7 0 R >>", "",
+                Latin1("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>"),
+                Latin1("<< /Type /Font /Subtype /TrueType /BaseFont /ArialMT /FirstChar 32 /LastChar 126 /Widths [" + widths + "] /Encoding /WinAnsiEncoding >>"),
+                Latin1("<< /Type /Font /Subtype /Type0 /BaseFont /ABCDEF+SimSun /Encoding /Identity-H /DescendantFonts [<< /Type /Font /Subtype /CIDFontType2 /BaseFont /SimSun /DW 1000 >>] /ToUnicode 8 0 R >>"),
+                StreamObject("", Latin1(toUnicode)));
+            using (Bitmap image = Render(pdf, 144))
+            {
+                // /Widths of 1000 put the second I one em (20 pt) after the first.
+                Assert.True(Ink(image, 20, 35, 10, 14) > 0);
+                Assert.Equal(0, Ink(image, 31, 35, 8, 14));
+                Assert.True(Ink(image, 40, 35, 10, 14) > 0);
+                // -1000 in TJ moves the next glyph one more em.
+                Assert.Equal(0, Ink(image, 41, 75, 18, 14));
+                Assert.True(Ink(image, 60, 75, 10, 14) > 0);
+                // TD sets the leading that T* moves by.
+                Assert.True(Ink(image, 100, 112, 9, 8) > 0);
+                Assert.True(Ink(image, 100, 132, 9, 8) > 0);
+                // A composite font's code goes through ToUnicode.
+                Assert.True(Ink(image, 120, 32, 20, 20) > 0);
+                // Rendering mode 3 draws nothing.
+                Assert.Equal(0, Ink(image, 150, 160, 20, 20));
+            }
+        }
+
+        [Fact]
+        public void GetPageImage_ImagesInlineImagesMasksAndSoftMasks()
+        {
+            var jpeg = new MemoryStream();
+            using (var red = new Bitmap(8, 8))
+            {
+                using (Graphics g = Graphics.FromImage(red))
+                {
+                    g.Clear(Color.Red);
+                }
+                red.Save(jpeg, ImageFormat.Jpeg);
+            }
+            const string content =
+                "q 40 0 0 40 10 150 cm /Im1 Do Q\n" +
+                "q 40 0 0 40 60 150 cm /Im2 Do Q\n" +
+                "q 40 0 0 20 110 150 cm /Im3 Do Q\n" +
+                "q 40 0 0 20 160 150 cm BI /W 2 /H 1 /CS /G /BPC 8 /F /AHx ID 00FF> EI Q\n" +
+                "q 1 0 0 rg 40 0 0 40 10 80 cm /Im4 Do Q\n" +
+                "q 40 0 0 40 60 80 cm /Im5 Do Q";
+            byte[] pdf = PagePdf(content, "/XObject << /Im1 5 0 R /Im2 6 0 R /Im3 7 0 R /Im4 8 0 R /Im5 9 0 R >>", "",
+                StreamObject("/Subtype /Image /Width 8 /Height 8 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode", jpeg.ToArray()),
+                StreamObject("/Subtype /Image /Width 2 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /FlateDecode", Zlib(new byte[] { 255, 0, 0, 0, 255, 0, 0, 0, 255, 255, 255, 255 })),
+                StreamObject("/Subtype /Image /Width 2 /Height 1 /ColorSpace [/Indexed /DeviceRGB 1 <FFFF000000FF>] /BitsPerComponent 2", new byte[] { 0x10 }),
+                StreamObject("/Subtype /Image /Width 2 /Height 1 /ImageMask true", new byte[] { 0x40 }),
+                StreamObject("/Subtype /Image /Width 2 /Height 1 /ColorSpace /DeviceRGB /BitsPerComponent 8 /SMask 10 0 R", new byte[] { 0, 0, 255, 0, 0, 255 }),
+                StreamObject("/Subtype /Image /Width 2 /Height 1 /ColorSpace /DeviceGray /BitsPerComponent 8", new byte[] { 255, 0 }));
+            using (Bitmap image = Render(pdf, 72))
+            {
+                Color jpegRed = At(image, 30, 30);
+                Assert.True(jpegRed.R > 220 && jpegRed.G < 40 && jpegRed.B < 40, jpegRed.ToString());
+                AssertColor(255, 0, 0, At(image, 70, 20));       // the first row is the top
+                AssertColor(0, 255, 0, At(image, 90, 20));
+                AssertColor(0, 0, 255, At(image, 70, 40));
+                AssertColor(255, 255, 0, At(image, 120, 40));    // indexed, 2 bits a sample
+                AssertColor(0, 0, 255, At(image, 140, 40));
+                AssertColor(0, 0, 0, At(image, 170, 40));        // inline, ASCIIHex
+                AssertColor(255, 255, 255, At(image, 190, 40));
+                AssertColor(255, 0, 0, At(image, 20, 100));      // stencil mask in the fill colour
+                AssertColor(255, 255, 255, At(image, 40, 100));
+                AssertColor(0, 0, 255, At(image, 70, 100));      // soft mask
+                AssertColor(255, 255, 255, At(image, 90, 100));
+            }
+        }
+
+        [Fact]
+        public void GetPageImage_RotatedPageWithAFormXObjectClippedToItsBox()
+        {
+            byte[] pdf = PagePdf("1 0 0 rg 0 0 20 20 re f /Fm1 Do", "/XObject << /Fm1 5 0 R >>", "/MediaBox [0 0 200 100] /Rotate 90",
+                StreamObject("/Subtype /Form /BBox [0 0 50 50] /Matrix [1 0 0 1 100 0]", Latin1("0 0 1 rg 0 0 100 100 re f")));
+            using (Bitmap image = Render(pdf, 72))
+            {
+                Assert.Equal(new Size(100, 200), image.Size);
+                AssertColor(255, 0, 0, At(image, 5, 5));         // the page's lower left corner is the top left
+                AssertColor(0, 0, 255, At(image, 25, 125));      // the form, moved by its matrix
+                AssertColor(255, 255, 255, At(image, 25, 175));  // ... and clipped to its box
+            }
+        }
+
+        [Fact]
+        public void GetBWPageImage_IsOneBitBlackWhereThePageIsDark()
+        {
+            using (PDFFile file = PDFFile.Open(Write("bw.pdf", PagePdf("1 0 0 rg 10 150 40 40 re f 0.9 g 100 150 40 40 re f", "", ""))))
+            using (Bitmap image = file.GetBWPageImage(0, 72))
+            {
+                Assert.Equal(PixelFormat.Format1bppIndexed, image.PixelFormat);
+                AssertColor(0, 0, 0, At(image, 30, 30));
+                AssertColor(255, 255, 255, At(image, 120, 30));
+                AssertColor(255, 255, 255, At(image, 80, 100));
+            }
+        }
+
+        [Fact]
+        public void RenderPage_DrawsOntoAGraphicsAtAnOffsetInPixels()
+        {
+            using (PDFFile file = PDFFile.Open(Write("offset.pdf", PagePdf("1 0 0 rg 10 150 40 40 re f", "", ""))))
+            using (var image = new Bitmap(300, 300))
+            {
+                image.SetResolution(96, 96);
+                using (Graphics g = Graphics.FromImage(image))
+                {
+                    g.Clear(Color.White);
+                    file.RenderPage(0, g, 48, 24);
+                }
+                // The square is 13 to 67 px from the page's corner, which is at (48, 24).
+                AssertColor(255, 0, 0, image.GetPixel(48 + 40, 24 + 40));
+                AssertColor(255, 255, 255, image.GetPixel(40, 40));
+            }
+        }
+
+        [Fact]
+        public void GetPageImagesAsMultipageTiff_WritesAReadableTiff()
+        {
+            using (PDFFile file = PDFFile.Open(Write("tiff.pdf", PagePdf("1 0 0 rg 10 150 40 40 re f", "", ""))))
+            using (MemoryStream tiff = file.GetPageImagesAsMultipageTiff(72))
+            {
+                tiff.Position = 0;
+                using (var image = new Bitmap(tiff))
+                {
+                    Assert.Equal(ImageFormat.Tiff.Guid, image.RawFormat.Guid);
+                    Assert.Equal(200, image.Width);
+                    AssertColor(255, 0, 0, image.GetPixel(30, 30));
+                }
+            }
+        }
+
+        [Fact]
+        public void PageRenderingError_ReportsABrokenOperatorAndCancelStopsThePage()
+        {
+            const string content = "0 0 1 rg 10 10 re f 1 0 0 rg 100 100 50 50 re f";
+            string path = Write("broken.pdf", PagePdf(content, "", ""));
+            var errors = new List<PageRenderingErrorEventArgs>();
+            using (PDFFile file = PDFFile.Open(path))
+            {
+                file.PageRenderingError += (sender, e) => errors.Add(e);
+                using (Bitmap image = file.GetPageImage(0, 72))
+                {
+                    AssertColor(255, 0, 0, At(image, 125, 75));  // the page goes on after the error
+                }
+            }
+            Assert.Single(errors);
+            Assert.Equal(PDFPageRenderingError.ContentStreamError, errors[0].PageRenderingError);
+            Assert.Equal(0, errors[0].PageNumber);
+            Assert.Contains("re", errors[0].ErrorMessage);
+            using (PDFFile file = PDFFile.Open(path))
+            {
+                file.PageRenderingError += (sender, e) => e.Cancel = true;
+                using (Bitmap image = file.GetPageImage(0, 72))
+                {
+                    AssertColor(255, 255, 255, At(image, 125, 75));
+                }
+            }
+        }
+
+        [Fact]
+        public void GetPageImage_DrawsAnnotationAppearancesAsPrintContentAsks()
+        {
+            byte[] pdf = PagePdf("", "", "/Annots [5 0 R 6 0 R]",
+                Latin1("<< /Type /Annot /Subtype /Widget /Rect [100 100 150 150] /F 4 /AP << /N 7 0 R >> >>"),
+                Latin1("<< /Type /Annot /Subtype /Square /Rect [10 100 60 150] /F 2 /AP << /N 7 0 R >> >>"),
+                StreamObject("/Subtype /Form /BBox [0 0 10 10]", Latin1("0 1 0 rg 0 0 10 10 re f")));
+            using (PDFFile file = PDFFile.Open(Write("annots.pdf", pdf)))
+            {
+                using (Bitmap image = file.GetPageImage(0, 72))
+                {
+                    AssertColor(0, 255, 0, At(image, 125, 75));      // the box fills the rectangle
+                    AssertColor(255, 255, 255, At(image, 35, 75));   // a hidden annotation
+                }
+                using (Bitmap image = file.GetPageImage(0, 72, PDFPrintContent.Page | PDFPrintContent.Annotations))
+                {
+                    AssertColor(255, 255, 255, At(image, 125, 75));  // form fields left out
+                }
+            }
+        }
+        [Fact]
+        public void Print_SendsTheChosenPagesThroughPrintDocumentToTheQueue()
+        {
+            // .ci/run sets up the CUPS queue PDF008; printing to a file gives the job as PostScript,
+            // which Ghostscript turns back into a picture.
+            byte[] pdf = BuildPdf("",
+                Latin1("<< /Type /Catalog /Pages 2 0 R >>"),
+                Latin1("<< /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 /MediaBox [0 0 200 200] >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /Contents 5 0 R >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /Contents 6 0 R >>"),
+                StreamObject("", Latin1("0 0 1 rg 10 150 40 40 re f")),
+                StreamObject("", Latin1("1 0 0 rg 10 150 40 40 re f")));
+            string job = Path.Combine(folder, "job.ps");
+            var printer = new System.Drawing.Printing.PrinterSettings { PrinterName = "PDF008", PrintToFile = true, PrintFileName = job };
+            var printed = new List<int>();
+            using (PDFFile file = PDFFile.Open(Write("print.pdf", pdf)))
+            {
+                file.PrintProgress += (sender, e) => printed.Add(e.PageNumber);
+                file.Print(new PDFPrintSettings(printer) { PageScaling = PageScaling.ActualSize, PrintRanges = "2" });
+            }
+            Assert.Equal(new[] { 2 }, printed);
+            Assert.Contains("%%Pages: 1", File.ReadAllText(job));
+            string png = Path.Combine(folder, "job.png");
+            using (var gs = Process.Start(new ProcessStartInfo("gs", "-q -dBATCH -dNOPAUSE -sDEVICE=png16m -r72 -o " + png + " " + job) { UseShellExecute = false }))
+            {
+                gs.WaitForExit();
+            }
+            using (var image = new Bitmap(png))
+            {
+                AssertColor(255, 0, 0, image.GetPixel(30, 30));
+                AssertColor(255, 255, 255, image.GetPixel(100, 100));
             }
         }
     }
