@@ -605,5 +605,16 @@ namespace Enterprise.Tests
                 AssertColor(255, 255, 255, image.GetPixel(100, 100));
             }
         }
+        [Fact]
+        public void GetPageImage_PageSizedClipsOfAnOfficePdfAt150Dpi()
+        {
+            // Office writers clip every page to its box, often twice; such clips are larger than
+            // libgdiplus can hold as path regions.
+            const string content = "q 0 0 595 842 re W n q 0 0.5 595 841 re W* n 1 0 0 rg 10 10 50 50 re f Q Q";
+            using (Bitmap image = Render(PagePdf(content, "", "/MediaBox [0 0 595 842]"), 150))
+            {
+                AssertColor(255, 0, 0, At(image, 35, 842 - 35));
+            }
+        }
     }
 }

@@ -398,9 +398,25 @@ namespace Functions
 
 		/// <summary>
 		/// The outline of the text in the system font, 1000 units to the em, baseline on y = 0 and
-		/// y upwards as in PDF text space; null when there is nothing to draw. The caller owns it.
+		/// y upwards as in PDF text space, at most width wide for a simple font; null when there is
+		/// nothing to draw. The caller owns it.
 		/// </summary>
-		internal GraphicsPath GlyphPath(string text)
+		internal GraphicsPath GlyphPath(string text, double width)
+		{
+			GraphicsPath path = this.GlyphPath(text);
+			double natural = path != null && width > 0.0 && this.subtype != "/Type0" ? this.MeasuredWidth(text) : 0.0;
+			// A system font wider than the PDF's glyph is narrowed to the PDF's width, so that its
+			// glyphs do not run into each other.
+			if (natural > width * 1.05)
+			{
+				Matrix narrow = new Matrix((float)(width / natural), 0f, 0f, 1f, 0f, 0f);
+				path.Transform(narrow);
+				narrow.Dispose();
+			}
+			return path;
+		}
+
+		private GraphicsPath GlyphPath(string text)
 		{
 			if (string.IsNullOrEmpty(text) || text.Trim().Length == 0)
 			{
@@ -454,12 +470,19 @@ namespace Functions
 				bool italic = lower.Contains("italic") || lower.Contains("oblique") || (flags & 64) != 0;
 				fontStyle = (bold ? FontStyle.Bold : FontStyle.Regular) | (italic ? FontStyle.Italic : FontStyle.Regular);
 				string familyName = name.Split(',', '-')[0];
-				foreach (string suffix in new string[] { "PSMT", "PS", "MT" })
+				// "ArialMT", "TimesNewRomanPSMT", "NimbusRomanRegular": the family is what comes
+				// before such endings.
+				bool cut = true;
+				while (cut)
 				{
-					if (familyName.Length > suffix.Length && familyName.EndsWith(suffix, StringComparison.Ordinal))
+					cut = false;
+					foreach (string suffix in new string[] { "PSMT", "PS", "MT", "Regular", "Bold", "Italic", "Oblique" })
 					{
-						familyName = familyName.Substring(0, familyName.Length - suffix.Length);
-						break;
+						if (familyName.Length > suffix.Length && familyName.EndsWith(suffix, StringComparison.Ordinal))
+						{
+							familyName = familyName.Substring(0, familyName.Length - suffix.Length);
+							cut = true;
+						}
 					}
 				}
 				string file;
@@ -473,7 +496,9 @@ namespace Functions
 				}
 				if (found == null)
 				{
-					found = Family((flags & 1) != 0 ? "Courier New" : (flags & 2) != 0 ? "Times New Roman" : "Arial", false);
+					bool fixedPitch = (flags & 1) != 0 || lower.Contains("mono") || lower.Contains("courier");
+					bool serif = (flags & 2) != 0 || lower.Contains("serif") && !lower.Contains("sans") || lower.Contains("roman") || lower.Contains("times") || lower.Contains("song") || lower.Contains("ming");
+					found = Family(fixedPitch ? "Courier New" : serif ? "Times New Roman" : "Arial", false);
 				}
 			}
 			if (!found.IsStyleAvailable(fontStyle))

@@ -394,10 +394,57 @@ namespace Rendering
 			GraphicsPath device = (GraphicsPath)clip.Clone();
 			device.Transform(matrix);
 			g.ResetTransform();
-			g.SetClip(device, CombineMode.Intersect);
+			RectangleF bounds = device.GetBounds();
+			if (IsRectangle(device.PathPoints, bounds))
+			{
+				// A rectangle stays a rectangle region: libgdiplus turns path regions into bitmaps
+				// of at most 256 KB when it combines them, too small for a page at 150 dpi.
+				g.SetClip(bounds, CombineMode.Intersect);
+			}
+			else
+			{
+				try
+				{
+					g.SetClip(device, CombineMode.Intersect);
+				}
+				catch (OutOfMemoryException)
+				{
+					// A clip too large for libgdiplus is left out; the drawing goes unclipped.
+				}
+			}
 			g.Transform = matrix;
 			device.Dispose();
 			matrix.Dispose();
+		}
+
+		/// <summary>
+		/// True when every point lies on a corner of bounds and every edge is level or upright: an
+		/// axis-aligned rectangle.
+		/// </summary>
+		private static bool IsRectangle(PointF[] points, RectangleF bounds)
+		{
+			if (points.Length < 4 || points.Length > 5)
+			{
+				return false;
+			}
+			for (int i = 0; i < points.Length; i++)
+			{
+				PointF point = points[i];
+				PointF next = points[(i + 1) % points.Length];
+				if (Math.Abs(point.X - next.X) >= 0.01f && Math.Abs(point.Y - next.Y) >= 0.01f)
+				{
+					return false;
+				}
+				bool left = Math.Abs(point.X - bounds.Left) < 0.01f;
+				bool right = Math.Abs(point.X - bounds.Right) < 0.01f;
+				bool top = Math.Abs(point.Y - bounds.Top) < 0.01f;
+				bool bottom = Math.Abs(point.Y - bounds.Bottom) < 0.01f;
+				if (!(left || right) || !(top || bottom))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		/// <summary>
@@ -689,7 +736,7 @@ namespace Rendering
 					}
 					else if (mode != 3 && size != 0.0)
 					{
-						GraphicsPath glyph = font.GlyphPath(glyphText);
+						GraphicsPath glyph = font.GlyphPath(glyphText, font.Width(code, glyphText));
 						if (glyph != null)
 						{
 							Matrix placement = new Matrix((float)(size * scaling / 1000.0), 0f, 0f, (float)(size / 1000.0), (float)x, (float)state.TextRise);
