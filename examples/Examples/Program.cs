@@ -16,6 +16,7 @@ namespace Examples
             { "compress", Compress },
             { "pdfinfo", PdfInfo },
             { "qingbiao", QingBiao },
+            { "pdf", Pdf },
         };
 
         [STAThread]
