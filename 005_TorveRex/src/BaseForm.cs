@@ -10,6 +10,20 @@ namespace TorveRex
     {
         public TBContext TBContext { get; set; }
 
+        private bool m_VisibleTitle = true;
+        /// <summary>
+        /// 是否显示标题栏（panTop）。
+        /// </summary>
+        public bool VisibleTitle
+        {
+            get { return m_VisibleTitle; }
+            set
+            {
+                m_VisibleTitle = value;
+                panTop.Visible = value;
+            }
+        }
+
         public virtual void ShowLoad()
         {
         }

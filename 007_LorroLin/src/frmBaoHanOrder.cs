@@ -189,8 +189,8 @@ namespace LorroLin
 			saveFileDialog.FileName = baohanFileName;
 			if (!string.IsNullOrEmpty(fileExtension))
 			{
-				// A value such as "*.pdf" becomes the filter "pdf files|pdf".
-				saveFileDialog.Filter = fileExtension.Replace("*.", "") + " files|" + fileExtension.Replace("*.", "");
+				// A value such as "*.pdf" becomes the filter "pdf files|*.pdf".
+				saveFileDialog.Filter = fileExtension.Replace("*.", "") + " files|*." + fileExtension.Replace("*.", "");
 			}
 			if (saveFileDialog.ShowDialog() != DialogResult.OK)
 			{

@@ -17,7 +17,7 @@ namespace Enterprise.Tests
     /// <summary>
     /// 投标文件制作工具：启动（设置、地区上下文、主窗口）和菜单调度，各模块经调度运行。
     /// </summary>
-    public class TenderToolTests
+    public partial class TenderToolTests
     {
         const string Cert = @"-----BEGIN CERTIFICATE-----
 MIICTzCCAbigAwIBAgIDGis8MA0GCSqGSIb3DQEBCwUAMEExCzAJBgNVBAYTAkNO

@@ -14,10 +14,15 @@ namespace TorveRex.Bizlogic
     public static class ComFunction
     {
         /// <summary>
-        /// 启动外部程序；启动不了时记日志并提示。
+        /// 启动外部程序；启动不了时记日志并提示。Windows 资源管理器（explorer）交给它的替身。
         /// </summary>
         public static void CallAppExRun(string exeName, string arguments)
         {
+            if (exeName.Equals("explorer", StringComparison.OrdinalIgnoreCase))
+            {
+                Stubs.Explorer.WindowsExplorer.Run(arguments);
+                return;
+            }
             try
             {
                 Process.Start(exeName, arguments);

@@ -123,6 +123,14 @@ namespace TorveRex.Bizlogic.@global
             return typeof(TBContext).Assembly.GetType(typeName);
         }
 
+        /// <summary>
+        /// 加密锁（Sense5）中存放本产品授权的模块：BasicDB.ini 的 [Sense5] 节，原样交给加密锁代理。
+        /// </summary>
+        public Dictionary<string, string> GetSense5Module()
+        {
+            return BasicDB.GetSection("Sense5");
+        }
+
         public void FireInitProcessBar(string title, int min, int max)
         {
             FireInitProcessBar(title, min, max, Common.ProcessEventArgs.SowType.Percent, true);
