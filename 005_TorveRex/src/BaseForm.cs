@@ -9,6 +9,12 @@ namespace TorveRex
     public class BaseForm : TalreNex.EpBaseForm
     {
         public TBContext TBContext { get; set; }
+        /// <summary>
+        /// 页面显示的项目树节点：名称、目录（FileCatalog）和显示类型（DisplayType）。
+        /// </summary>
+        public string OpenNodeName { get; set; }
+        public string FileCatalog { get; set; }
+        public string DisplayType { get; set; }
 
         public virtual void ShowLoad()
         {

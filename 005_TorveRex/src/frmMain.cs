@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
@@ -13,14 +15,18 @@ namespace TorveRex
     /// 菜单项的键先按 [TBUI] 找类（地区改写的优先），找不到再当作模块类的全名；
     /// IRunner 设上 TBContext 后运行，BaseForm 页面放进内容区并成为 CurrentBaseForm。
     /// TBContext 的进度事件由进度窗体（GarteRel.frmProcess）显示。
+    /// 左边的项目树列出打开的项目中投标文件的各节点，节点的 DisplayType 作为 [TBUI] 键选出显示它的页面。
     /// </summary>
     public class frmMain : Form
     {
         private readonly TBContext m_TBContext;
         private MenuStrip menuBar;
+        private TreeView tvProject;
+        private Splitter splitter;
         private Panel contentPanel;
         private StatusStrip statusBar;
         private ToolStripStatusLabel lblStatus;
+        private ToolStripStatusLabel lblMessage;
         private GarteRel.frmProcess m_ProcessForm;
 
         public frmMain(TBContext context)
@@ -69,19 +75,32 @@ namespace TorveRex
         private void InitializeComponent()
         {
             this.menuBar = new MenuStrip();
+            this.tvProject = new TreeView();
+            this.splitter = new Splitter();
             this.contentPanel = new Panel();
             this.statusBar = new StatusStrip();
             this.lblStatus = new ToolStripStatusLabel();
+            this.lblMessage = new ToolStripStatusLabel();
             this.SuspendLayout();
             this.menuBar.Name = "menuBar";
+            this.tvProject.Dock = DockStyle.Left;
+            this.tvProject.HideSelection = false;
+            this.tvProject.Name = "tvProject";
+            this.tvProject.Width = 260;
+            this.tvProject.AfterSelect += new TreeViewEventHandler(this.tvProject_AfterSelect);
+            this.splitter.Dock = DockStyle.Left;
             this.contentPanel.Dock = DockStyle.Fill;
             this.contentPanel.BackColor = Color.White;
             this.contentPanel.Name = "contentPanel";
             this.statusBar.Items.Add(this.lblStatus);
+            this.statusBar.Items.Add(this.lblMessage);
             this.statusBar.Name = "statusBar";
             this.lblStatus.Name = "lblStatus";
+            this.lblMessage.Name = "lblMessage";
             this.ClientSize = new Size(1000, 680);
             this.Controls.Add(this.contentPanel);
+            this.Controls.Add(this.splitter);
+            this.Controls.Add(this.tvProject);
             this.Controls.Add(this.statusBar);
             this.Controls.Add(this.menuBar);
             this.MainMenuStrip = this.menuBar;
@@ -113,10 +132,23 @@ namespace TorveRex
             }
         }
 
+        /// <summary>
+        /// 运行菜单项的模块（M_OpenFile 为打开项目文件并显示它的项目树）。
+        /// </summary>
         private void MenuItem_Click(object sender, EventArgs e)
         {
             XmlElement item = (XmlElement)((ToolStripMenuItem)sender).Tag;
-            if (item.HasAttribute("Param"))
+            if (item.GetAttribute("Key") == "M_OpenFile")
+            {
+                OpenFileDialog ofd = new OpenFileDialog();
+                ofd.Title = "打开项目文件";
+                ofd.Filter = ProjectFileInfo.GetFilter();
+                if (ofd.ShowDialog() == DialogResult.OK && m_TBContext.ProjectFileInfo.OpenProject(ofd.FileName))
+                {
+                    LoadProjectTree();
+                }
+            }
+            else if (item.HasAttribute("Param"))
             {
                 RunModule(item.GetAttribute("Key"), item.GetAttribute("Param"));
             }
@@ -124,6 +156,67 @@ namespace TorveRex
             {
                 RunModule(item.GetAttribute("Key"));
             }
+        }
+
+        /// <summary>
+        /// 项目树：根节点是标段名称，其下是投标文件的各节点（项目文件中 FileType 为 0 的文件）；
+        /// 目录编号（FileCatalog）以另一节点的编号开头的节点挂在那个节点下。没有打开项目文件时树是空的。
+        /// </summary>
+        public void LoadProjectTree()
+        {
+            tvProject.Nodes.Clear();
+            ProjectFileInfo projectFileInfo = m_TBContext.ProjectFileInfo;
+            if (projectFileInfo.GetProjectDB() == null)
+            {
+                return;
+            }
+            TreeNode root = tvProject.Nodes.Add(projectFileInfo.CurrentProject.GCMC);
+            Dictionary<string, TreeNode> nodes = new Dictionary<string, TreeNode>();
+            foreach (DataRowView row in projectFileInfo.ExecuteDataView("select FileCatalog, RealName, DisplayType from TBFiles where FileType='0' order by FileCatalog, ID"))
+            {
+                string catalog = row["FileCatalog"].ToString();
+                TreeNode parent = null;
+                for (int length = catalog.Length - 1; length > 0 && parent == null; length--)
+                {
+                    nodes.TryGetValue(catalog.Substring(0, length), out parent);
+                }
+                TreeNode node = (parent ?? root).Nodes.Add(row["RealName"].ToString());
+                node.Tag = row.Row;
+                if (!nodes.ContainsKey(catalog))
+                {
+                    nodes.Add(catalog, node);
+                }
+            }
+            root.ExpandAll();
+        }
+
+        private void tvProject_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            DataRow row = e.Node.Tag as DataRow;
+            if (row != null)
+            {
+                ShowNodePage(row["RealName"].ToString(), row["FileCatalog"].ToString(), row["DisplayType"].ToString());
+            }
+        }
+
+        /// <summary>
+        /// 显示项目树节点的页面：DisplayType 作为 [TBUI] 键找页面类。没有这样的页面时在状态栏说明，返回 null。
+        /// </summary>
+        public BaseForm ShowNodePage(string nodeName, string fileCatalog, string displayType)
+        {
+            Type type = string.IsNullOrEmpty(displayType) ? null : FindModule(displayType);
+            if (type == null || !typeof(BaseForm).IsAssignableFrom(type))
+            {
+                lblMessage.Text = "“" + nodeName + "”没有可显示的页面（显示类型 " + displayType + "）。";
+                return null;
+            }
+            lblMessage.Text = "";
+            BaseForm page = (BaseForm)Activator.CreateInstance(type, true);
+            page.TBContext = m_TBContext;
+            page.OpenNodeName = nodeName;
+            page.FileCatalog = fileCatalog;
+            page.DisplayType = displayType;
+            return ShowPage(page) ? page : null;
         }
 
         /// <summary>
@@ -165,6 +258,8 @@ namespace TorveRex
             {
                 runner.TBContext = m_TBContext;
                 runner.RunModule(parameters);
+                // 模块可能新建、打开或改动了项目（新建项目文件、导入答疑文件）
+                LoadProjectTree();
             }
             else if (page != null)
             {

@@ -35,7 +35,7 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
 +8vYjgQudtZd1jnq8YWQndV+tA==
 -----END CERTIFICATE-----";
 
-        static frmMain Start(string settings = "")
+        internal static frmMain Start(string settings = "")
         {
             string file = Path.Combine(Path.GetTempPath(), "TenderTool_BasicDB.ini");
             File.WriteAllText(file, "[BasicDB]\nArea=dradarix\nAreaAliasName=比德\nSoftWareArea=比德\nFileFilter=.bdz\n" + settings
@@ -50,7 +50,24 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
         /// <summary>
         /// 运行 run；其间出现的每个模态窗口先交给 handle，再（若还开着）关闭。返回这些窗口里的全部文字。
         /// </summary>
-        static List<string> WhileModal(Action run, Action<Form> handle = null)
+        internal static List<string> WhileModal(Action run, Action<Form> handle = null)
+        {
+            return Drive(run, form =>
+            {
+                if (handle != null)
+                {
+                    handle(form);
+                }
+                return null;
+            });
+        }
+
+        /// <summary>
+        /// 运行 run；其间出现的每个模态窗口先收下文字，再交给 handle：它给出的操作在窗口自己的消息循环里执行
+        /// （Mono 的计时器不重入，这样操作中打开的模态窗口也能接着处理）；给出 null 的窗口（若还开着）随即关闭。
+        /// 返回这些窗口里的全部文字。
+        /// </summary>
+        internal static List<string> Drive(Action run, Func<Form, Action> handle)
         {
             List<string> texts = new List<string>();
             HashSet<Form> seen = new HashSet<Form>();
@@ -61,11 +78,12 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
                 {
                     seen.Add(form);
                     texts.AddRange(AllTexts(form));
-                    if (handle != null)
+                    Action action = handle(form);
+                    if (action != null)
                     {
-                        handle(form);
+                        form.BeginInvoke(action);
                     }
-                    if (!form.IsDisposed && form.Visible)
+                    else if (!form.IsDisposed && form.Visible)
                     {
                         form.Close();
                     }
@@ -84,7 +102,7 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
             return texts;
         }
 
-        static IEnumerable<string> AllTexts(Control control)
+        internal static IEnumerable<string> AllTexts(Control control)
         {
             yield return control.Text;
             foreach (Control child in control.Controls)
@@ -96,7 +114,7 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
             }
         }
 
-        static T Find<T>(Control control) where T : Control
+        internal static T Find<T>(Control control) where T : Control
         {
             return control.Controls.OfType<T>().FirstOrDefault() ?? control.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
         }

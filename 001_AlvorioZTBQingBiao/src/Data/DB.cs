@@ -48,15 +48,22 @@ namespace Alvorio.Data
             string dataSource = builder.ContainsKey("Data Source") ? builder["Data Source"].ToString() : connectionString;
             conn = new SqliteConnection("Data Source=" + dataSource + ";Version=3");
             conn.Open();
+            DBProviderType = providerType;
         }
 
         /// <summary>
-        /// 查询，返回数据视图
+        /// 数据库类型
         /// </summary>
-        public DataView ExecuteDataView(string sql)
+        public ProviderType DBProviderType { get; private set; }
+
+        /// <summary>
+        /// 查询，返回数据视图；values 依次是 SQL 中的参数 @p0、@p1……
+        /// </summary>
+        public DataView ExecuteDataView(string sql, params object[] values)
         {
             DataTable table = new DataTable();
-            using (SqliteDataAdapter adapter = new SqliteDataAdapter(sql, conn))
+            using (SqliteCommand cmd = CreateCommand(sql, values))
+            using (SqliteDataAdapter adapter = new SqliteDataAdapter(cmd))
             {
                 adapter.Fill(table);
             }
@@ -64,20 +71,31 @@ namespace Alvorio.Data
         }
 
         /// <summary>
+        /// 执行增删改，返回受影响的行数；values 依次是参数 @p0、@p1……
+        /// </summary>
+        public int ExecuteNonQuery(string sql, params object[] values)
+        {
+            using (SqliteCommand cmd = CreateCommand(sql, values))
+            {
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
         /// 查询第一行第一列，转为整数(无结果为0)
         /// </summary>
-        public int ExecuteToInt(string sql)
+        public int ExecuteToInt(string sql, params object[] values)
         {
-            object value = ExecuteScalar(sql);
+            object value = ExecuteScalar(sql, values);
             return (value == null || value == DBNull.Value) ? 0 : Convert.ToInt32(value);
         }
 
         /// <summary>
         /// 查询第一行第一列，转为字符串(无结果为空串)
         /// </summary>
-        public string ExecuteToString(string sql)
+        public string ExecuteToString(string sql, params object[] values)
         {
-            object value = ExecuteScalar(sql);
+            object value = ExecuteScalar(sql, values);
             return (value == null || value == DBNull.Value) ? "" : value.ToString();
         }
 
@@ -89,12 +107,22 @@ namespace Alvorio.Data
             conn.Close();
         }
 
-        private object ExecuteScalar(string sql)
+        private object ExecuteScalar(string sql, object[] values)
         {
-            using (SqliteCommand cmd = new SqliteCommand(sql, conn))
+            using (SqliteCommand cmd = CreateCommand(sql, values))
             {
                 return cmd.ExecuteScalar();
             }
+        }
+
+        private SqliteCommand CreateCommand(string sql, object[] values)
+        {
+            SqliteCommand cmd = new SqliteCommand(sql, conn);
+            for (int i = 0; i < values.Length; i++)
+            {
+                cmd.Parameters.Add(new SqliteParameter("@p" + i, values[i] ?? DBNull.Value));
+            }
+            return cmd;
         }
     }
 }

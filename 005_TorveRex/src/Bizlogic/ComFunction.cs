@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Xml;
 using IPCCheckServer.Bizlogic;
 using IPCCheckServer.CheckBizlogic;
 using TorveRex.Bizlogic.Common;
@@ -104,6 +107,108 @@ namespace TorveRex.Bizlogic
                 fileName = fileName.Replace(c.ToString(), "");
             }
             return fileName;
+        }
+
+        /// <summary>
+        /// 两份文件内容是否相同；null 与空内容相同。
+        /// </summary>
+        public static bool ComparyBinFile(byte[] file1, byte[] file2)
+        {
+            return (file1 ?? new byte[0]).SequenceEqual(file2 ?? new byte[0]);
+        }
+
+        /// <summary>
+        /// 两份 XML 文件（或 "NoNode"，即没有这一部分）是否不同：不同时为 true。
+        /// </summary>
+        public static bool CompareXML2(string xmlFile1, string xmlFile2)
+        {
+            if (xmlFile1 == xmlFile2)
+            {
+                return false;
+            }
+            if (!File.Exists(xmlFile1) || !File.Exists(xmlFile2))
+            {
+                return true;
+            }
+            XmlDocument doc1 = new XmlDocument();
+            doc1.Load(xmlFile1);
+            XmlDocument doc2 = new XmlDocument();
+            doc2.Load(xmlFile2);
+            return doc1.DocumentElement.OuterXml != doc2.DocumentElement.OuterXml;
+        }
+
+        /// <summary>
+        /// 各章说明 smjXml（/SMJ/Chapter[@FileCatalog]）中 fileCatalog 这一章，存为 smjXml 旁的单独文件并返回其路径；
+        /// smjXml 不存在时先从 pbzbXml 分出。没有这一章时返回 "NoNode"。
+        /// </summary>
+        public static string GetSMJFilePath(string smjXml, string pbzbXml, string fileCatalog)
+        {
+            if (!File.Exists(smjXml) && CutXmlNode(smjXml, pbzbXml, "/XiangMuInfo/SMJ") == "NoNode")
+            {
+                return "NoNode";
+            }
+            string chapterFile = Path.Combine(Path.GetDirectoryName(smjXml), "SMJ_" + ReplaceFileName(fileCatalog) + ".xml");
+            string quote = fileCatalog.Contains("'") ? "\"" : "'";
+            return CutXmlNode(chapterFile, smjXml, "/SMJ/Chapter[@FileCatalog=" + quote + fileCatalog + quote + "]");
+        }
+
+        /// <summary>
+        /// PBZB.xml 中的货物清单（/XiangMuInfo/BiaoShu/HWQD）存为 outFile，返回其路径；没有时返回 "NoNode"。
+        /// </summary>
+        public static string GetHWQDFilePath(string outFile, string pbzbXml)
+        {
+            return CutXmlNode(outFile, pbzbXml, "/XiangMuInfo/BiaoShu/HWQD");
+        }
+
+        /// <summary>
+        /// PBZB.xml 中的开标一览表（/XiangMuInfo/BiaoShu/KBYiLanBiao）存为 outFile，返回其路径；没有时返回 "NoNode"。
+        /// </summary>
+        public static string GetKBInfoFilePath(string outFile, string pbzbXml)
+        {
+            return CutXmlNode(outFile, pbzbXml, "/XiangMuInfo/BiaoShu/KBYiLanBiao");
+        }
+
+        /// <summary>
+        /// PBZB.xml 中的技术文件（/XiangMuInfo/BiaoShu/TechFile）存为 outFile，返回其路径；没有时返回 "NoNode"。
+        /// </summary>
+        public static string GetTechFilePath(string outFile, string pbzbXml)
+        {
+            return CutXmlNode(outFile, pbzbXml, "/XiangMuInfo/BiaoShu/TechFile");
+        }
+
+        /// <summary>
+        /// 把 xmlFile 中 xpath 所指的节点存为 outFile（先删去旧文件），返回 outFile；没有这个节点时返回 "NoNode"。
+        /// </summary>
+        internal static string CutXmlNode(string outFile, string xmlFile, string xpath)
+        {
+            if (File.Exists(outFile))
+            {
+                File.Delete(outFile);
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.Load(xmlFile);
+            XmlNode node = doc.SelectSingleNode(xpath);
+            if (node == null)
+            {
+                return "NoNode";
+            }
+            XmlDocument nodeDoc = new XmlDocument();
+            nodeDoc.AppendChild(nodeDoc.ImportNode(node, true));
+            nodeDoc.Save(outFile);
+            return outFile;
+        }
+
+        /// <summary>
+        /// 按 groupColumn 重新排列各行：同一组的行排在一起，各组按组的值排序，组内保持原来的次序。
+        /// </summary>
+        public static DataView TransformationDV(DataView dv, string groupColumn)
+        {
+            DataTable table = dv.Table.Clone();
+            foreach (DataRowView row in dv.Cast<DataRowView>().OrderBy(r => r[groupColumn].ToString(), StringComparer.Ordinal))
+            {
+                table.ImportRow(row.Row);
+            }
+            return table.DefaultView;
         }
     }
 }

@@ -68,7 +68,7 @@ namespace TorveRex.Bizlogic.@global
         public event ProcessEventHandler ProcessEnd;
 
         /// <summary>
-        /// 按设置建立上下文：地区版本的类（TorveRex.Bizlogic.{Area}.TBContext）存在时用它。
+        /// 按设置建立上下文：地区版本的类（TorveRex.Bizlogic.{Area}.TBContext、ProjectFileInfo）存在时用它。
         /// </summary>
         public static TBContext CreateInstance(BasicDB basicDB)
         {
@@ -83,7 +83,7 @@ namespace TorveRex.Bizlogic.@global
             context.ZTBFileViewPath = Application.StartupPath + "\\";
             context.CAContext = new CAContext();
             context.FileOpi = new FileOpi();
-            context.ProjectFileInfo = new ProjectFileInfo();
+            context.ProjectFileInfo = (ProjectFileInfo)Activator.CreateInstance(context.GetExtType("TorveRex.Bizlogic." + basicDB.Area + ".ProjectFileInfo") ?? typeof(ProjectFileInfo));
             string certFile = basicDB.GetValue("CACertFile");
             context.ZtbCaExternalProxy = new ZtbCaExternalProxy
             {

@@ -1,0 +1,56 @@
+using System.Drawing;
+using System.Windows.Forms;
+using GARSALIX.Components.PDFRender4NET;
+
+namespace TorveRex.UI
+{
+    /// <summary>
+    /// 文件显示控件：ShowFile 用 PDFFile 把 PDF 文件的各页画成图片，自上而下排列显示。
+    /// </summary>
+    public class FileShowCtl : UserControl
+    {
+        private const int PageGap = 10;
+        private Panel pnlPages;
+
+        public FileShowCtl()
+        {
+            this.pnlPages = new Panel();
+            this.pnlPages.AutoScroll = true;
+            this.pnlPages.BackColor = Color.Gray;
+            this.pnlPages.Dock = DockStyle.Fill;
+            this.pnlPages.Name = "pnlPages";
+            this.Controls.Add(this.pnlPages);
+            this.Name = "FileShowCtl";
+        }
+
+        /// <summary>
+        /// 显示的文件。
+        /// </summary>
+        public string FilePath { get; private set; }
+
+        /// <summary>
+        /// 显示 PDF 文件的全部页面（每英寸 96 点）。isSign 表示文件是为签章打开的；签章由页面自己处理，这里只显示。
+        /// </summary>
+        public void ShowFile(string path, bool isSign)
+        {
+            foreach (Control page in pnlPages.Controls)
+            {
+                ((PictureBox)page).Image.Dispose();
+            }
+            pnlPages.Controls.Clear();
+            pnlPages.AutoScrollPosition = Point.Empty;
+            FilePath = path;
+            using (PDFFile pdf = PDFFile.Open(path))
+            {
+                int top = PageGap;
+                for (int i = 0; i < pdf.PageCount; i++)
+                {
+                    // 页面图片随 PDFFile 释放，这里留一份副本
+                    Bitmap image = new Bitmap(pdf.GetPageImage(i, 96));
+                    pnlPages.Controls.Add(new PictureBox { Image = image, Location = new Point(PageGap, top), Size = image.Size });
+                    top += image.Height + PageGap;
+                }
+            }
+        }
+    }
+}
