@@ -352,11 +352,6 @@ namespace TorveRex.Bizlogic.@global
         /// 所用招标模板的代码。
         /// </summary>
         public string UseZBTempCode { get; set; }
-
-        /// <summary>
-        /// 工程编号。
-        /// </summary>
-        public string GCBH { get; set; }
         /// <summary>
         /// 1 为资格预审。
         /// </summary>
