@@ -61,9 +61,12 @@ namespace Enterprise.Tests
             return path;
         }
 
-        static byte[] Pdf()
+        /// <summary>
+        /// 一页 200×100 的 PDF；page 是页面字典中 MediaBox 之后的部分，extra 是其后的对象（从 4 号起）。
+        /// </summary>
+        internal static byte[] Pdf(string page = "", params string[] extra)
         {
-            string[] objects = { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>", "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] >>" };
+            string[] objects = new[] { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>", "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100]" + page + " >>" }.Concat(extra).ToArray();
             StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
             List<int> offsets = new List<int>();
             for (int i = 0; i < objects.Length; i++)
@@ -72,15 +75,15 @@ namespace Enterprise.Tests
                 pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
             }
             int xref = pdf.Length;
-            pdf.Append("xref\n0 4\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
-            pdf.Append("trailer\n<< /Size 4 /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            pdf.Append("xref\n0 " + (objects.Length + 1) + "\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
+            pdf.Append("trailer\n<< /Size " + (objects.Length + 1) + " /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
             return Encoding.ASCII.GetBytes(pdf.ToString());
         }
 
         /// <summary>
         /// 由招标文件包建立项目文件并打开。
         /// </summary>
-        static void MakeProject(string project, string package)
+        internal static void MakeProject(string project, string package)
         {
             ZBFileInfo zbFileInfo = ZBFileInfo.CreateInstance("dradarix", Path.Combine(Dir, "unpack"));
             zbFileInfo.InitFormFile(package);
@@ -92,7 +95,7 @@ namespace Enterprise.Tests
         /// <summary>
         /// Mono 的文件、目录对话框是一个窗体，它的 owner 字段是对话框对象。
         /// </summary>
-        static CommonDialog DialogOf(Form form)
+        internal static CommonDialog DialogOf(Form form)
         {
             FieldInfo owner = form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
             return owner == null ? null : owner.GetValue(form) as CommonDialog;
@@ -107,7 +110,7 @@ namespace Enterprise.Tests
             form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
         }
 
-        static void Click(Form form, string name)
+        internal static void Click(Form form, string name)
         {
             ((Button)form.Controls.Find(name, true)[0]).PerformClick();
         }

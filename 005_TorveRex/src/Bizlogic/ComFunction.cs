@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using IPCCheckServer.Bizlogic;
 using IPCCheckServer.CheckBizlogic;
@@ -12,7 +14,7 @@ using TorveRex.Bizlogic.Common;
 namespace TorveRex.Bizlogic
 {
     /// <summary>
-    /// 公用函数：启动外部程序、打开网页、环境检测与修复。
+    /// 公用函数：启动外部程序、打开网页、环境检测与修复、读写网页表单。
     /// </summary>
     public static class ComFunction
     {
@@ -214,6 +216,76 @@ namespace TorveRex.Bizlogic
                 table.ImportRow(row.Row);
             }
             return table.DefaultView;
+        }
+
+        /// <summary>
+        /// 网页表单中有 id 的各个输入元素（input、textarea、select）的 id。没有网页（浏览器未载入页面）时为空。
+        /// </summary>
+        public static ArrayList GetHtmlAllElemnts(HtmlDocument doc)
+        {
+            ArrayList ids = new ArrayList();
+            if (doc != null)
+            {
+                foreach (string tag in new[] { "input", "textarea", "select" })
+                {
+                    foreach (HtmlElement element in doc.GetElementsByTagName(tag))
+                    {
+                        if (!string.IsNullOrEmpty(element.Id))
+                        {
+                            ids.Add(element.Id);
+                        }
+                    }
+                }
+            }
+            return ids;
+        }
+
+        /// <summary>
+        /// 网页中 id 元素的值；没有这个元素（或没有网页）时为空串。
+        /// </summary>
+        public static string GetHtmlValue(HtmlDocument doc, string id)
+        {
+            HtmlElement element = doc == null ? null : doc.GetElementById(id);
+            return element == null ? "" : element.GetAttribute("value") ?? "";
+        }
+
+        /// <summary>
+        /// 设置网页中 id 元素的值。
+        /// </summary>
+        public static void SetHtmlValue(HtmlDocument doc, string id, string value)
+        {
+            HtmlElement element = doc == null ? null : doc.GetElementById(id);
+            if (element != null)
+            {
+                element.SetAttribute("value", value);
+            }
+        }
+
+        /// <summary>
+        /// 设置网页中名为 name 的全部元素：输入元素设值，其他元素设文字。isEdit 为 false 时输入元素设为只读。
+        /// </summary>
+        public static void SetHtmlValueMult(HtmlDocument doc, string name, string value, bool isEdit)
+        {
+            if (doc == null)
+            {
+                return;
+            }
+            foreach (HtmlElement element in doc.All.GetElementsByName(name))
+            {
+                string tag = element.TagName.ToLowerInvariant();
+                if (tag == "input" || tag == "textarea" || tag == "select")
+                {
+                    element.SetAttribute("value", value);
+                    if (!isEdit)
+                    {
+                        element.SetAttribute("readOnly", "true");
+                    }
+                }
+                else
+                {
+                    element.InnerText = value;
+                }
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using GARSALIX.Components.PDFRender4NET;
 
@@ -33,11 +34,13 @@ namespace TorveRex.UI
         /// </summary>
         public void ShowFile(string path, bool isSign)
         {
-            foreach (Control page in pnlPages.Controls)
+            // 先去掉显示旧页面的控件（连同它们待画的消息），再释放页面图片
+            foreach (PictureBox page in pnlPages.Controls.OfType<PictureBox>().ToList())
             {
-                ((PictureBox)page).Image.Dispose();
+                Image image = page.Image;
+                page.Dispose();
+                image.Dispose();
             }
-            pnlPages.Controls.Clear();
             pnlPages.AutoScrollPosition = Point.Empty;
             FilePath = path;
             using (PDFFile pdf = PDFFile.Open(path))

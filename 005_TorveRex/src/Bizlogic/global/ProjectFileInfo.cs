@@ -3,6 +3,9 @@ using System.Data;
 using System.IO;
 using System.Xml;
 using Alvorio.Data;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 using TorveRex.Bizlogic.Common;
 
 namespace TorveRex.Bizlogic.@global
@@ -104,6 +107,41 @@ namespace TorveRex.Bizlogic.@global
             {
                 File.WriteAllBytes(PbzbPath, (byte[])pbzb[0]["BinFile"]);
             }
+            string waterDir;
+            project.WaterPath = GetFilePathByFileType(WaterFileType, out waterDir, 0);
+        }
+
+        /// <summary>
+        /// 招标文件包中水印文件（一页的 PDF）的 FileType。
+        /// </summary>
+        public const string WaterFileType = "108";
+
+        /// <summary>
+        /// 给 PDF 的每一页盖上水印（waterPath 的第一页，按比例放大到页面中间），存为新文件并返回其路径；
+        /// 没有水印文件时原样返回 pdf。
+        /// </summary>
+        public string MergeWithWater(string pdf, string waterPath, TBContext context)
+        {
+            if (!FileOpi.Exists(waterPath))
+            {
+                return pdf;
+            }
+            string waterPdf = Path.Combine(Path.GetDirectoryName(pdf), Path.GetFileNameWithoutExtension(pdf) + "_water.pdf");
+            using (PdfDocument document = PdfReader.Open(pdf, PdfDocumentOpenMode.Modify))
+            using (XPdfForm water = XPdfForm.FromFile(waterPath))
+            {
+                foreach (PdfPage page in document.Pages)
+                {
+                    double width = page.Width.Point, height = page.Height.Point;
+                    double scale = Math.Min(width / water.PointWidth, height / water.PointHeight);
+                    using (XGraphics graphics = XGraphics.FromPdfPage(page, XGraphicsPdfPageOptions.Append))
+                    {
+                        graphics.DrawImage(water, (width - water.PointWidth * scale) / 2, (height - water.PointHeight * scale) / 2, water.PointWidth * scale, water.PointHeight * scale);
+                    }
+                }
+                document.Save(waterPdf);
+            }
+            return waterPdf;
         }
 
         public DataView ExecuteDataView(string sql)
@@ -314,13 +352,13 @@ namespace TorveRex.Bizlogic.@global
         }
 
         /// <summary>
-        /// 把查询结果第一行的内容写到 path；没有内容时删去 path 上的旧文件。
+        /// 把查询结果第一行的内容写到 path；没有内容（或内容为空）时删去 path 上的旧文件。
         /// </summary>
         private static void ExportBinary(string path, DataView dv, string column)
         {
             DirectoryOpi.Exists(Path.GetDirectoryName(path), true);
             byte[] data = dv.Count > 0 ? dv[0][column] as byte[] : null;
-            if (data == null)
+            if (data == null || data.Length == 0)
             {
                 File.Delete(path);
             }
@@ -356,5 +394,9 @@ namespace TorveRex.Bizlogic.@global
         /// 1 为资格预审。
         /// </summary>
         public int IsZGYS { get; set; }
+        /// <summary>
+        /// 招标文件的水印文件（打开项目时写出），没有水印时为空串。
+        /// </summary>
+        public string WaterPath { get; set; }
     }
 }

@@ -97,7 +97,7 @@ namespace TorveRex.UI.DORRIRIA
             // The converter needs a real extension, so a copy named with the detected type is made
             // next to the stored file. If tagex is empty the name ends in a bare ".".
             string xlsPath = docPath + "." + tagex;
-            base.TBContext.FileOpi.Copy(docPath, xlsPath, false);
+            base.TBContext.FileOpi.Copy(docPath, xlsPath, true);
             pdfPath = docPath + ".pdf";
             base.TBContext.FireDoProcess("", 30);//进度条触发
             string strPdfMsg = new ZtbFileExternalProxy().ConvertFile2PDF(xlsPath, pdfPath, true, !IsOnGen);          
