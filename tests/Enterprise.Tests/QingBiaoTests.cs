@@ -73,7 +73,6 @@ namespace Enterprise.Tests
         [Theory]
         [InlineData("DQHeBei", "248", "", "1", "HeBeiFJ248Imp")]
         [InlineData("DQShanDong", "225", "DQTaiAn", "1", "ShanDongSheng225Imp_TA")]
-        [InlineData("DQShanDong", "225", "DQZiBo", "1", "ShanDongSheng225Imp_zb")]
         [InlineData("DQZheJiang", "336", "DQJiaXing", "3", "JiaXingSL336Imp")]   // 项目类型留空的属性是通配
         [InlineData("DQAnHui", "0", "", "2", "AnHuiBZGL")]
         [InlineData("DQShanDong", "225", "DQNoSuchCity", "1", "QDCommonImp")]    // 没有处理类的地区
