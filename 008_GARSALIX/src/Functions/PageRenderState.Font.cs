@@ -54,9 +54,10 @@ namespace Functions
 		}
 
 		/// <summary>
-		/// Reads a font dictionary. loadFontFile keeps a reference to the embedded font program;
-		/// substitutions maps a PDF font name (no style suffix, e.g. "Arial") to a font file that
-		/// draws it instead of the nearest system font.
+		/// Reads a font dictionary. loadFontFile loads nothing: embedded font programs are not
+		/// rasterised, the nearest system font draws the glyphs. substitutions maps a PDF font name
+		/// (no style suffix, e.g. "Arial") to a font file that draws it instead of the nearest
+		/// system font.
 		/// </summary>
 		internal static PageRenderState aut(PdfDictionary font, bool loadFontFile, Dictionary<string, string> substitutions)
 		{
@@ -106,25 +107,9 @@ namespace Functions
 			if (descriptor != null)
 			{
 				flags = descriptor.GetInt("/Flags", 0);
-				state.ascent = descriptor.GetNumber("/Ascent", 0.0);
-				state.descent = descriptor.GetNumber("/Descent", 0.0);
-				state.capHeight = descriptor.GetNumber("/CapHeight", 0.0);
-				state.italicAngle = descriptor.GetNumber("/ItalicAngle", 0.0);
-				state.stemV = descriptor.GetNumber("/StemV", 0.0);
 				state.missingWidth = descriptor.GetNumber("/MissingWidth", 0.0);
-				string[] keys = new string[] { "/FontFile", "/FontFile2", "/FontFile3" };
-				for (int i = 0; i < keys.Length && loadFontFile; i++)
-				{
-					PdfIndirectObject program = descriptor[keys[i]] as PdfIndirectObject;
-					if (program != null)
-					{
-						state.fontFile = new FontFile(keys[i], program);
-						state.isEmbedded = true;
-					}
-				}
 			}
 			state.family = FindFamily(state.baseFont, flags, descriptor != null ? descriptor.GetNumber("/FontWeight", 400.0) : 400.0, substitutions, out state.style);
-			state.fontName = state.family.Name;
 			return state;
 		}
 
@@ -136,7 +121,6 @@ namespace Functions
 		private void ReadSimpleEncoding(PdfDictionary font, PdfDictionary descriptor)
 		{
 			this.firstChar = font.GetInt("/FirstChar", 0);
-			this.lastChar = font.GetInt("/LastChar", 255);
 			PdfArray widthArray = font.GetArray("/Widths", null);
 			this.widths = widthArray != null ? widthArray.ToFloatArray() : null;
 			int flags = descriptor != null ? descriptor.GetInt("/Flags", 0) : 0;
@@ -171,7 +155,6 @@ namespace Functions
 			PdfArray differences = encodingDictionary != null ? encodingDictionary.GetArray("/Differences", null) : null;
 			if (differences != null)
 			{
-				List<string> names = new List<string>();
 				int code = 0;
 				for (int i = 0; i < differences.Count(); i++)
 				{
@@ -183,11 +166,9 @@ namespace Functions
 					else if (item is PdfName && code >= 0 && code < 256)
 					{
 						this.glyphNames[code] = StreamFilters.DecodeNameEscapes(item.ToString()).TrimStart('/');
-						names.Add(this.glyphNames[code]);
 						code++;
 					}
 				}
-				this.differences = names.ToArray();
 				if (kind == CMapEncoding.const_5)
 				{
 					kind = CMapEncoding.const_0;

@@ -389,10 +389,11 @@ namespace PdfStreamFilters
 			memoryStream.Dispose();
 			// A one-component (gray) JPEG gives one byte a pixel; any other gives R, G, B, which
 			// GDI+ stores as B, G, R.
-			int components = JpegComponents(data) == 1 ? 1 : 3;
+			int declared = JpegComponents(data);
+			int components = declared == 1 ? 1 : 3;
 			// libgdiplus (Mono) converts a CMYK JPEG to B, G, R already, the reverse of its other
 			// formats.
-			bool swapped = JpegComponents(data) == 4 && System.Type.GetType("Mono.Runtime") != null;
+			bool swapped = declared == 4 && System.Type.GetType("Mono.Runtime") != null;
 			byte[] result = new byte[width * height * components];
 			for (int i = 0; i < height; i++)
 			{

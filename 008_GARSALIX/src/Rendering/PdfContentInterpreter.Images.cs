@@ -360,11 +360,6 @@ namespace Rendering
 						int at = row + i;
 						value = at < data.Length ? data[at] : 0;
 					}
-					else if (bits == 16)
-					{
-						int at = row + 2 * i;
-						value = at < data.Length ? data[at] : 0;
-					}
 					else
 					{
 						long bit = (long)row * 8 + (long)i * bits;
@@ -377,11 +372,6 @@ namespace Rendering
 					}
 					values[y * perRow + i] = value;
 				}
-			}
-			if (bits == 16)
-			{
-				// 16-bit samples keep their high byte, read as 8-bit ones.
-				return values;
 			}
 			return values;
 		}

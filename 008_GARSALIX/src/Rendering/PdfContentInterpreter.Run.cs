@@ -902,9 +902,6 @@ namespace Rendering
 			double sy = height != 0.0 ? (rectangle[3] - rectangle[1]) / height : 1.0;
 			Matrix2 fitted = new Matrix2(sx, 0.0, 0.0, sy, rectangle[0] - left * sx, rectangle[1] - bottom * sy);
 			fitted.bht(matrix);
-			Matrix start = graphics.Transform;
-			biv().azb(new Matrix2(start));
-			start.Dispose();
 			PDFDictionary appearanceResources = dictionary.GetDictionary("/Resources", null);
 			RunNested(appearance.GetDecodedBytes(), appearanceResources ?? defaultResources, fitted, box);
 		}

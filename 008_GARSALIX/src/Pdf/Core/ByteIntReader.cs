@@ -493,36 +493,22 @@ namespace Pdf.Core
             return output.ToArray();
         }
 
+        /// <summary>
+        /// The digits up to the closing '&gt;' are read as the ASCIIHex filter reads them.
+        /// </summary>
         private static byte[] ReadHexString(byte[] data, int start, out int position)
         {
-            MemoryStream output = new MemoryStream();
-            output.WriteByte(35);
-            int high = -1;
-            position = start + 1;
-            while (position < data.Length && data[position] != 62)
+            int end = Array.IndexOf(data, (byte) 62, start + 1);
+            if (end < 0)
             {
-                int digit = HexValue(data[position++]);
-                if (digit < 0)
-                {
-                    continue;
-                }
-                if (high < 0)
-                {
-                    high = digit;
-                }
-                else
-                {
-                    output.WriteByte((byte) (high * 16 + digit));
-                    high = -1;
-                }
+                end = data.Length;
             }
-            if (high >= 0)
-            {
-                // An odd last digit is followed by an assumed 0.
-                output.WriteByte((byte) (high * 16));
-            }
-            position = Math.Min(position + 1, data.Length);
-            return output.ToArray();
+            byte[] decoded = PdfStreamFilters.StreamFilters.AsciiHexDecode(Slice(data, start + 1, end));
+            byte[] token = new byte[decoded.Length + 1];
+            token[0] = 35;
+            Array.Copy(decoded, 0, token, 1, decoded.Length);
+            position = Math.Min(end + 1, data.Length);
+            return token;
         }
 
         /// <summary>
@@ -705,23 +691,6 @@ namespace Pdf.Core
         {
             int position = 0;
             return ScanDigits(token, ref position) && position == token.Length;
-        }
-
-        private static int HexValue(byte digit)
-        {
-            if (digit >= 48 && digit <= 57)
-            {
-                return digit - 48;
-            }
-            if (digit >= 65 && digit <= 70)
-            {
-                return digit - 55;
-            }
-            if (digit >= 97 && digit <= 102)
-            {
-                return digit - 87;
-            }
-            return -1;
         }
 
         private static byte[] Slice(byte[] data, int start, int end)
