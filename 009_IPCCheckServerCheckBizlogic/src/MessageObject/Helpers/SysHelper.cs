@@ -70,7 +70,8 @@ namespace MessageObject.Helpers
         /// </summary>
         public static string GetOfficeVersion()
         {
-            switch (GetOfficeMajor())
+            int major = GetOfficeMajor();
+            switch (major)
             {
                 case 0: return null;
                 case 9: return "office 2000";
@@ -79,7 +80,7 @@ namespace MessageObject.Helpers
                 case 12: return "office 2007";
                 case 14: return "office 2010";
                 case 15: return "office 2013";
-                default: return "office " + GetOfficeMajor() + ".0";
+                default: return "office " + major + ".0";
             }
         }
 
