@@ -26,14 +26,11 @@ namespace XceedZipLib
             return false;
         }
 
-        /// <summary>读一遍压缩包的目录：不是 zip 文件时抛出异常</summary>
+        /// <summary>读一遍压缩包的目录（打开时即读）：不是 zip 文件时抛出异常</summary>
         public void ListZipContents()
         {
-            using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(ZipFilename))
+            using (new ICSharpCode.SharpZipLib.Zip.ZipFile(ZipFilename))
             {
-                foreach (ZipEntry entry in zip)
-                {
-                }
             }
         }
 
