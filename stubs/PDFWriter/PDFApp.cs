@@ -13,20 +13,18 @@ namespace PDFWriter
 
     public class PDFApp
     {
-        internal const string FileInfoTable = "FileInfo";
-
         public event PDFAppLogHandler OnPDFAppLog;
 
         public string DQInfo { get; set; }
 
         public void ImportZBQDWeb(string writerPath, string reportName, Database db, DbConnection conn)
         {
-            QDStore.Prepare(conn, FileInfoTable, reportName);
+            QDStore.Prepare(conn, QDStore.FileInfoTable, reportName);
         }
 
         public void ImportTBQD(string writerPath, string reportName, string fileName, byte[] xml, Database db, DbConnection conn, string xmType, string biaoDuanType)
         {
-            QDList list = QDStore.Save(conn, FileInfoTable, reportName, fileName, xml, DQInfo, xmType, biaoDuanType);
+            QDList list = QDStore.Save(conn, QDStore.FileInfoTable, reportName, fileName, xml, DQInfo, xmType, biaoDuanType);
             Log(OnPDFAppLog, "导入投标清单 " + fileName + "：" + list.Units.Count + " 个单位工程");
         }
 
@@ -47,12 +45,12 @@ namespace PDFWriter
 
         public void ImportZBQDWeb(string writerPath, Database db, DbConnection conn)
         {
-            QDStore.Prepare(conn, PDFApp.FileInfoTable, QDStore.ZBIndex);
+            QDStore.Prepare(conn, QDStore.FileInfoTable, QDStore.ZBIndex);
         }
 
         public void ImportTBQD(string writerPath, byte[] xml, Database db, DbConnection conn, string xmType, string biaoDuanType)
         {
-            QDList list = QDStore.Save(conn, PDFApp.FileInfoTable, QDStore.ZBIndex, "招标清单", xml, DQInfo, xmType, biaoDuanType);
+            QDList list = QDStore.Save(conn, QDStore.FileInfoTable, QDStore.ZBIndex, "招标清单", xml, DQInfo, xmType, biaoDuanType);
             PDFApp.Log(OnPDFAppLog, "导入招标清单：" + list.Units.Count + " 个单位工程");
         }
     }

@@ -62,13 +62,13 @@ namespace QB
 
         public void CallQDCheckWeb(string writerPath, Database db, DbConnection conn, string dqInfo, string xmType)
         {
-            new QDQB().StartQingBiao("FileInfo", db, conn, dqInfo, xmType);
+            new QDQB().StartQingBiao(QDStore.FileInfoTable, db, conn, dqInfo, xmType);
             Log("招标清单检查完成");
         }
 
         public void CallQDCheckWeb(string writerPath, string index, string name, Database db, DbConnection conn, string dqInfo, string xmType)
         {
-            new QDQB().StartQingBiaoGuanLian("FileInfo", index, name, db, conn, dqInfo, xmType);
+            new QDQB().StartQingBiaoGuanLian(QDStore.FileInfoTable, index, name, db, conn, dqInfo, xmType);
             Log("投标清单 " + name + " 清标完成");
         }
 

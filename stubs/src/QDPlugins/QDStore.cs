@@ -11,6 +11,9 @@ namespace QDPlugins
         /// <summary>招标清单的序号</summary>
         public const string ZBIndex = "ZB";
 
+        /// <summary>山东临沂(_15)的清单信息表：PDFApp、BDApp 写入，BDQB 读取（两个插件都不由宿主传表名）</summary>
+        public const string FileInfoTable = "FileInfo";
+
         /// <summary>
         /// 建清单信息表（没有时），清掉该序号以前导入的清单
         /// </summary>
