@@ -1,24 +1,9 @@
-using System.IO;
-
 namespace TorveRex.Bizlogic.Common
 {
-    public static class DirectoryOpi
+    /// <summary>
+    /// 目录操作：清标引擎（QingBiao.dll，项目文件的数据库也在其中）的 DirectoryOpi，放在本程序的命名空间下。
+    /// </summary>
+    public class DirectoryOpi : Alvorio.ZTB.QingBiao.Common.DirectoryOpi
     {
-        /// <summary>
-        /// 目录是否存在；create 为 true 时不存在就建立，并返回 true。
-        /// </summary>
-        public static bool Exists(string path, bool create)
-        {
-            if (Directory.Exists(path))
-            {
-                return true;
-            }
-            if (create)
-            {
-                Directory.CreateDirectory(path);
-                return true;
-            }
-            return false;
-        }
     }
 }

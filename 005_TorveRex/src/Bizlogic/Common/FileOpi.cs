@@ -2,13 +2,11 @@ using System.IO;
 
 namespace TorveRex.Bizlogic.Common
 {
-    public class FileOpi
+    /// <summary>
+    /// 文件操作：Exists 即清标引擎（QingBiao.dll）的 FileOpi.Exists。
+    /// </summary>
+    public class FileOpi : Alvorio.ZTB.QingBiao.Common.FileOpi
     {
-        public static bool Exists(string path)
-        {
-            return !string.IsNullOrEmpty(path) && File.Exists(path);
-        }
-
         /// <summary>
         /// 复制文件，目标目录不存在时先建立。
         /// </summary>
