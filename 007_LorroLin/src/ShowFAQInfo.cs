@@ -29,7 +29,6 @@ namespace LorroLin
 
         private void pager1_EventPaging(EventArgs e)
         {
-            pager1.TotalCount = faqList.Count;
             panList.Controls.Clear();
             int first = (pager1.CurrentPage - 1) * PageSize;
             for (int i = first; i < faqList.Count && i < first + PageSize; i++)
