@@ -46,7 +46,7 @@ namespace Enterprise.Tests
             return Zip(parts.ToDictionary(p => p.Key, p => Encoding.UTF8.GetBytes(p.Value)));
         }
 
-        static byte[] Zip(Dictionary<string, byte[]> files)
+        internal static byte[] Zip(Dictionary<string, byte[]> files)
         {
             using (MemoryStream data = new MemoryStream())
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -46,18 +45,12 @@ namespace Enterprise.Tests
         static string Package(string name, string pbzb, params string[] files)
         {
             string path = Path.Combine(Dir, name);
-            File.Delete(path);
-            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            Dictionary<string, byte[]> entries = files.ToDictionary(f => f, f => f.EndsWith(".pdf") ? Pdf() : Encoding.UTF8.GetBytes("内容：" + f));
+            if (pbzb != null)
             {
-                foreach (KeyValuePair<string, byte[]> file in files.Select(f => new KeyValuePair<string, byte[]>(f, f.EndsWith(".pdf") ? Pdf() : Encoding.UTF8.GetBytes("内容：" + f)))
-                    .Concat(pbzb == null ? new KeyValuePair<string, byte[]>[0] : new[] { new KeyValuePair<string, byte[]>("PBZB.xml", Encoding.UTF8.GetBytes(pbzb)) }))
-                {
-                    using (Stream stream = zip.CreateEntry(file.Key).Open())
-                    {
-                        stream.Write(file.Value, 0, file.Value.Length);
-                    }
-                }
+                entries.Add("PBZB.xml", Encoding.UTF8.GetBytes(pbzb));
             }
+            File.WriteAllBytes(path, TenderPagesTests.Zip(entries));
             return path;
         }
 
