@@ -290,7 +290,7 @@ namespace TorveRex
                 current.Dispose();
             }
             page.TopLevel = false;
-            page.panTop.Visible = false;
+            page.VisibleTitle = false;
             page.FormBorderStyle = FormBorderStyle.None;
             page.Dock = DockStyle.Fill;
             page.FormClosed += delegate
