@@ -210,7 +210,6 @@ namespace Encryption
             this.strokeColorSpace = space;
             this.strokeComponents = components;
             this.strokeColor = color;
-            this.strokeColorChanged = true;
         }
 
         internal void SetFillColor(ColorSpace space, double[] components, ColorValue color)
@@ -226,16 +225,10 @@ namespace Encryption
             get { return (ColorValue)this.fillColor; }
         }
 
-        internal ColorValue StrokeColor
-        {
-            get { return (ColorValue)this.strokeColor; }
-        }
-
         internal void SetAlpha(double stroke, double fill)
         {
             this.strokeAlpha = stroke;
             this.fillAlpha = fill;
-            this.alphaChanged = true;
             this.DropBrush();
         }
 
@@ -270,7 +263,6 @@ namespace Encryption
             }
             double width = Math.Max(this.lineWidth + penAdjust, minimumWidth);
             Pen pen = new Pen(((ColorValue)this.strokeColor).ToGdiColor(this.strokeAlpha), (float)width);
-            this.strokeColorChanged = false;
             System.Drawing.Drawing2D.LineCap cap = this.lineCap == LineCap.Round ? System.Drawing.Drawing2D.LineCap.Round : this.lineCap == LineCap.Square ? System.Drawing.Drawing2D.LineCap.Square : System.Drawing.Drawing2D.LineCap.Flat;
             pen.SetLineCap(cap, cap, this.lineCap == LineCap.Round ? DashCap.Round : DashCap.Flat);
             pen.LineJoin = this.lineJoin;

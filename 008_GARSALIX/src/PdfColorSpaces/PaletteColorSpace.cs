@@ -36,11 +36,6 @@ internal class PaletteColorSpace : ColorSpace
         }
     }
 
-    internal int HighValue()
-    {
-        return this.highValue;
-    }
-
     /// <summary>
     /// The component is the index itself, not a fraction; it is rounded and kept within 0 to
     /// hival. Table entries missing at the end read as 0.

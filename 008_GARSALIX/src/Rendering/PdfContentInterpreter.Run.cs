@@ -77,17 +77,6 @@ namespace Rendering
 			}
 		}
 
-		/// <summary>
-		/// True once a PageRenderingError handler asked to stop.
-		/// </summary>
-		internal bool Aborted
-		{
-			get
-			{
-				return aborted;
-			}
-		}
-
 		private RenderState biv()
 		{
 			return (RenderState)stateStack.Peek();
