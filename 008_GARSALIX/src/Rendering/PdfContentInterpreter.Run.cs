@@ -479,23 +479,7 @@ namespace Rendering
 			if (path.PointCount > 0)
 			{
 				path.FillMode = mode;
-				if (fill)
-				{
-					Brush brush = biv().FillBrush();
-					if (brush != null)
-					{
-						graphics.FillPath(brush, path);
-					}
-				}
-				if (stroke)
-				{
-					Pen pen = biv().StrokePen(OnePixel(), penAdjust);
-					if (pen != null)
-					{
-						graphics.DrawPath(pen, path);
-						pen.Dispose();
-					}
-				}
+				Paint(path, fill, stroke);
 				if (pendingClip.HasValue)
 				{
 					if (pendingClip.Value == FillMode.Alternate)
@@ -511,6 +495,31 @@ namespace Rendering
 			}
 			pendingClip = null;
 			path.Reset();
+		}
+
+		/// <summary>
+		/// Fills and strokes a path (the current path or the glyphs of a string) in the current
+		/// colours; a pattern colour paints nothing.
+		/// </summary>
+		private void Paint(GraphicsPath target, bool fill, bool stroke)
+		{
+			if (fill)
+			{
+				Brush brush = biv().FillBrush();
+				if (brush != null)
+				{
+					graphics.FillPath(brush, target);
+				}
+			}
+			if (stroke)
+			{
+				Pen pen = biv().StrokePen(OnePixel(), penAdjust);
+				if (pen != null)
+				{
+					graphics.DrawPath(pen, target);
+					pen.Dispose();
+				}
+			}
 		}
 
 		private void SetExtendedGraphicsState()
@@ -749,23 +758,7 @@ namespace Rendering
 
 		private void PaintGlyphs(GraphicsPath glyphs, int mode)
 		{
-			if (mode == 0 || mode == 2 || mode == 4 || mode == 6)
-			{
-				Brush brush = biv().FillBrush();
-				if (brush != null)
-				{
-					graphics.FillPath(brush, glyphs);
-				}
-			}
-			if (mode == 1 || mode == 2 || mode == 5 || mode == 6)
-			{
-				Pen pen = biv().StrokePen(OnePixel(), penAdjust);
-				if (pen != null)
-				{
-					graphics.DrawPath(pen, glyphs);
-					pen.Dispose();
-				}
-			}
+			Paint(glyphs, mode == 0 || mode == 2 || mode == 4 || mode == 6, mode == 1 || mode == 2 || mode == 5 || mode == 6);
 			if (mode >= 4)
 			{
 				GraphicsPath clip = (GraphicsPath)glyphs.Clone();
