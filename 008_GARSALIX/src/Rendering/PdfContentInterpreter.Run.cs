@@ -728,13 +728,14 @@ namespace Rendering
 				{
 					int code = length == 2 ? item[at] * 256 + item[at + 1] : item[at];
 					string glyphText = font.IsType3() ? null : font.Text(item, at, length);
+					double width = font.Width(code, glyphText);
 					if (font.IsType3())
 					{
 						DrawType3Glyph(font, code, x, size, scaling, state.TextRise);
 					}
 					else if (mode != 3 && size != 0.0)
 					{
-						GraphicsPath glyph = font.GlyphPath(glyphText, font.Width(code, glyphText));
+						GraphicsPath glyph = font.GlyphPath(glyphText, width);
 						if (glyph != null)
 						{
 							Matrix placement = new Matrix((float)(size * scaling / 1000.0), 0f, 0f, (float)(size / 1000.0), (float)x, (float)state.TextRise);
@@ -745,7 +746,7 @@ namespace Rendering
 						}
 					}
 					double spacing = state.CharacterSpacing + (length == 1 && code == 32 ? state.WordSpacing : 0.0);
-					x += (font.Width(code, glyphText) / 1000.0 * size + spacing) * scaling;
+					x += (width / 1000.0 * size + spacing) * scaling;
 				}
 			}
 			if (glyphs.PointCount > 0)
