@@ -201,11 +201,7 @@ namespace PageRendering
                     continue;
                 }
                 PDFCosObject appearance = appearances["/N"] as PDFCosObject;
-                if (appearance != null && appearance.GetStreamBytes() == null)
-                {
-                    appearance = appearance.GetDictionary()[annotation.GetString("/AS", "/Off")] as PDFCosObject;
-                }
-                if (appearance == null)
+                if (appearance == null || appearance.GetStream() == null)
                 {
                     PDFDictionary states = appearances.GetDictionary("/N", null);
                     appearance = states != null ? states[annotation.GetString("/AS", "/Off")] as PDFCosObject : null;
