@@ -77,17 +77,6 @@ namespace Rendering
 			}
 		}
 
-		/// <summary>
-		/// True once a PageRenderingError handler asked to stop.
-		/// </summary>
-		internal bool Aborted
-		{
-			get
-			{
-				return aborted;
-			}
-		}
-
 		private RenderState biv()
 		{
 			return (RenderState)stateStack.Peek();
@@ -490,23 +479,7 @@ namespace Rendering
 			if (path.PointCount > 0)
 			{
 				path.FillMode = mode;
-				if (fill)
-				{
-					Brush brush = biv().FillBrush();
-					if (brush != null)
-					{
-						graphics.FillPath(brush, path);
-					}
-				}
-				if (stroke)
-				{
-					Pen pen = biv().StrokePen(OnePixel(), penAdjust);
-					if (pen != null)
-					{
-						graphics.DrawPath(pen, path);
-						pen.Dispose();
-					}
-				}
+				Paint(path, fill, stroke);
 				if (pendingClip.HasValue)
 				{
 					if (pendingClip.Value == FillMode.Alternate)
@@ -522,6 +495,31 @@ namespace Rendering
 			}
 			pendingClip = null;
 			path.Reset();
+		}
+
+		/// <summary>
+		/// Fills and strokes a path (the current path or the glyphs of a string) in the current
+		/// colours; a pattern colour paints nothing.
+		/// </summary>
+		private void Paint(GraphicsPath target, bool fill, bool stroke)
+		{
+			if (fill)
+			{
+				Brush brush = biv().FillBrush();
+				if (brush != null)
+				{
+					graphics.FillPath(brush, target);
+				}
+			}
+			if (stroke)
+			{
+				Pen pen = biv().StrokePen(OnePixel(), penAdjust);
+				if (pen != null)
+				{
+					graphics.DrawPath(pen, target);
+					pen.Dispose();
+				}
+			}
 		}
 
 		private void SetExtendedGraphicsState()
@@ -730,13 +728,14 @@ namespace Rendering
 				{
 					int code = length == 2 ? item[at] * 256 + item[at + 1] : item[at];
 					string glyphText = font.IsType3() ? null : font.Text(item, at, length);
+					double width = font.Width(code, glyphText);
 					if (font.IsType3())
 					{
 						DrawType3Glyph(font, code, x, size, scaling, state.TextRise);
 					}
 					else if (mode != 3 && size != 0.0)
 					{
-						GraphicsPath glyph = font.GlyphPath(glyphText, font.Width(code, glyphText));
+						GraphicsPath glyph = font.GlyphPath(glyphText, width);
 						if (glyph != null)
 						{
 							Matrix placement = new Matrix((float)(size * scaling / 1000.0), 0f, 0f, (float)(size / 1000.0), (float)x, (float)state.TextRise);
@@ -747,7 +746,7 @@ namespace Rendering
 						}
 					}
 					double spacing = state.CharacterSpacing + (length == 1 && code == 32 ? state.WordSpacing : 0.0);
-					x += (font.Width(code, glyphText) / 1000.0 * size + spacing) * scaling;
+					x += (width / 1000.0 * size + spacing) * scaling;
 				}
 			}
 			if (glyphs.PointCount > 0)
@@ -760,23 +759,7 @@ namespace Rendering
 
 		private void PaintGlyphs(GraphicsPath glyphs, int mode)
 		{
-			if (mode == 0 || mode == 2 || mode == 4 || mode == 6)
-			{
-				Brush brush = biv().FillBrush();
-				if (brush != null)
-				{
-					graphics.FillPath(brush, glyphs);
-				}
-			}
-			if (mode == 1 || mode == 2 || mode == 5 || mode == 6)
-			{
-				Pen pen = biv().StrokePen(OnePixel(), penAdjust);
-				if (pen != null)
-				{
-					graphics.DrawPath(pen, glyphs);
-					pen.Dispose();
-				}
-			}
+			Paint(glyphs, mode == 0 || mode == 2 || mode == 4 || mode == 6, mode == 1 || mode == 2 || mode == 5 || mode == 6);
 			if (mode >= 4)
 			{
 				GraphicsPath clip = (GraphicsPath)glyphs.Clone();
