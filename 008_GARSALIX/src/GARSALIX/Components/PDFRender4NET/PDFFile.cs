@@ -28,8 +28,6 @@ namespace GARSALIX.Components.PDFRender4NET
 
         private Stream stream;
 
-        private bool useCache;
-
         private string fileName;
 
         private bool unsafeMode;
@@ -327,17 +325,7 @@ namespace GARSALIX.Components.PDFRender4NET
         internal void DrawPageContent(int pageNumber, Graphics g, double x, double y, bool useAcroForm, PDFPrintContent printContent, bool isPrinting, bool downscaleLargeImages, double penAdjust)
         {
             this.pageNumber = pageNumber;
-            PDFCosObject pDFCosObject = null;
-            // The caching lookup keeps the page catalog for later calls. The plain lookup fetches
-            // it fresh each time.
-            if (useCache)
-            {
-                pDFCosObject = document.GetPage(pageNumber);
-            }
-            else
-            {
-                pDFCosObject = document.GetPage(pageNumber);
-            }
+            PDFCosObject pDFCosObject = document.GetPage(pageNumber);
             PageInfo pageProcessor = new PageInfo(pDFCosObject.GetDictionary());
             GraphicsState gState = g.Save();
             // The offset arrives in device pixels and is converted to points, because PageUnit is
