@@ -159,8 +159,7 @@ namespace Pdf.Core
             }
             if ((first >= 48 && first <= 57) || first == 43 || first == 45 || first == 46)
             {
-                int next = position;
-                if (ScanDigits(data, ref next) && SkipSeparator(data, ref next) && ScanDigits(data, ref next) && SkipSeparator(data, ref next) && IsKeyword(data, next, "obj"))
+                if (SkipObjectHeader(data, position) >= 0)
                 {
                     return PdfTokenKind.IndirectObject;
                 }
@@ -182,7 +181,7 @@ namespace Pdf.Core
         /// </summary>
         public static byte[] GetObjectBody(byte[] data)
         {
-            int position = SkipObjectHeader(data);
+            int position = SkipObjectHeader(data, 0);
             if (position < 0)
             {
                 return null;
@@ -201,7 +200,7 @@ namespace Pdf.Core
         /// </summary>
         public static byte[] GetStreamData(byte[] data, int length)
         {
-            int position = SkipObjectHeader(data);
+            int position = SkipObjectHeader(data, 0);
             if (position < 0)
             {
                 return null;
@@ -595,15 +594,15 @@ namespace Pdf.Core
         }
 
         /// <summary>
-        /// Position after "N G obj", or -1 when the data does not start so.
+        /// Position after the "N G obj" at start, or -1 when none stands there.
         /// </summary>
-        private static int SkipObjectHeader(byte[] data)
+        private static int SkipObjectHeader(byte[] data, int start)
         {
             if (data == null)
             {
                 return -1;
             }
-            int position = SkipSpaces(data, 0);
+            int position = SkipSpaces(data, start);
             if (ScanDigits(data, ref position) && SkipSeparator(data, ref position) && ScanDigits(data, ref position) && SkipSeparator(data, ref position) && IsKeyword(data, position, "obj"))
             {
                 return position + 3;
