@@ -21,6 +21,21 @@ namespace DSkin.Controls
             BackColor = Color.Transparent;
         }
 
+        private bool autoSize = true;
+
+        // 默认按文字定大小；没有文字的（只画背景图的按钮）保持设定的大小
+        public override bool AutoSize
+        {
+            get { return base.AutoSize; }
+            set { autoSize = value; base.AutoSize = value && !string.IsNullOrEmpty(Text); }
+        }
+
+        protected override void OnTextChanged(System.EventArgs e)
+        {
+            base.AutoSize = autoSize && !string.IsNullOrEmpty(Text);
+            base.OnTextChanged(e);
+        }
+
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             base.OnPaintBackground(e);

@@ -78,6 +78,13 @@ namespace DSkin.Forms
 
         public bool ShowSystemButtons { get; set; }
 
+        // 这里没有阴影边框可压（窗体设 -4 贴边），负的内边距当 0：内容不伸到窗体外被截掉
+        public new Padding Padding
+        {
+            get { return base.Padding; }
+            set { base.Padding = new Padding(System.Math.Max(0, value.Left), System.Math.Max(0, value.Top), System.Math.Max(0, value.Right), System.Math.Max(0, value.Bottom)); }
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
