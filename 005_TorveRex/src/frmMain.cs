@@ -145,6 +145,7 @@ namespace TorveRex
                 ofd.Filter = ProjectFileInfo.GetFilter();
                 if (ofd.ShowDialog() == DialogResult.OK && m_TBContext.ProjectFileInfo.OpenProject(ofd.FileName))
                 {
+                    ClosePage();
                     LoadProjectTree();
                 }
             }
@@ -257,8 +258,13 @@ namespace TorveRex
             if (runner != null)
             {
                 runner.TBContext = m_TBContext;
+                object projectDB = m_TBContext.ProjectFileInfo.GetProjectDB();
                 runner.RunModule(parameters);
-                // 模块可能新建、打开或改动了项目（新建项目文件、导入答疑文件）
+                // 模块可能新建、打开或改动了项目（新建项目文件、导入答疑文件）；换了项目文件时旧项目的页面关掉
+                if (m_TBContext.ProjectFileInfo.GetProjectDB() != projectDB)
+                {
+                    ClosePage();
+                }
                 LoadProjectTree();
             }
             else if (page != null)
@@ -274,21 +280,31 @@ namespace TorveRex
         }
 
         /// <summary>
+        /// 关掉内容区的页面（项目换了，页面属于旧项目，不再保存）。
+        /// </summary>
+        private void ClosePage()
+        {
+            BaseForm current = m_TBContext.CurrentBaseForm;
+            if (current != null)
+            {
+                current.Close();
+                current.Dispose();
+                m_TBContext.CurrentBaseForm = null;
+            }
+        }
+
+        /// <summary>
         /// 把页面放进内容区。当前页面的 OnPrepareClose 返回 false 时不换页，返回 false。
         /// </summary>
         public bool ShowPage(BaseForm page)
         {
             BaseForm current = m_TBContext.CurrentBaseForm;
-            if (current != null)
+            if (current != null && !current.OnPrepareClose())
             {
-                if (!current.OnPrepareClose())
-                {
-                    page.Dispose();
-                    return false;
-                }
-                current.Close();
-                current.Dispose();
+                page.Dispose();
+                return false;
             }
+            ClosePage();
             page.TopLevel = false;
             page.VisibleTitle = false;
             page.FormBorderStyle = FormBorderStyle.None;
