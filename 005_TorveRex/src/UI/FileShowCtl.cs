@@ -48,10 +48,13 @@ namespace TorveRex.UI
                 int top = PageGap;
                 for (int i = 0; i < pdf.PageCount; i++)
                 {
-                    // 页面图片随 PDFFile 释放，这里留一份副本
-                    Bitmap image = new Bitmap(pdf.GetPageImage(i, 96));
-                    pnlPages.Controls.Add(new PictureBox { Image = image, Location = new Point(PageGap, top), Size = image.Size });
-                    top += image.Height + PageGap;
+                    // 显示的是一份副本（Mono 下直接显示 GetPageImage 的 24 位图片，页面起初是灰的），画出的原图随即释放
+                    using (Bitmap rendered = pdf.GetPageImage(i, 96))
+                    {
+                        Bitmap image = new Bitmap(rendered);
+                        pnlPages.Controls.Add(new PictureBox { Image = image, Location = new Point(PageGap, top), Size = image.Size });
+                        top += image.Height + PageGap;
+                    }
                 }
             }
         }
