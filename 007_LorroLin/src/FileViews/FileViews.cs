@@ -1,11 +1,10 @@
-using System.Windows.Forms;
 using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.@global;
 
 namespace LorroLin.FileViews
 {
     /// <summary>
-    /// 查看文件：选一个文件，交给文件查看工具（ZTBFileViewPath 下的“文件查看工具.exe”）打开。
+    /// 查看文件的模块：各地区的查看类（[TBUI] 覆盖）选一个文件，交给文件查看工具打开。
     /// </summary>
     public abstract class FileView : IRunner
     {
@@ -16,58 +15,34 @@ namespace LorroLin.FileViews
             set { m_TBContext = value; }
         }
 
-        /// <summary>
-        /// 选择文件对话框的过滤串。
-        /// </summary>
-        protected abstract string Filter { get; }
-
-        public virtual void RunModule(params object[] parameters)
-        {
-            OpenFileDialog ofd = new OpenFileDialog();
-            ofd.Filter = Filter;
-            if (ofd.ShowDialog() == DialogResult.OK)
-            {
-                ComFunction.CallAppExRun(TBContext.ZTBFileViewPath + "文件查看工具.exe", ofd.FileName);
-            }
-        }
+        public abstract void RunModule(params object[] parameters);
     }
 
     /// <summary>
-    /// 查看投标文件（扩展名中的“.”换成“.n”，以 TF/SF 结尾）。
+    /// 查看投标文件。
     /// </summary>
-    [TBUI("M_ViewTBFile")]
-    public class TBFileView : FileView
+    public abstract class TBFileView : FileView
     {
-        protected override string Filter
-        {
-            get { return "投标文件、资格预审申请文件|*" + TBContext.BasicDB.FileFilter.Replace(".", ".n") + "TF;*" + TBContext.BasicDB.FileFilter.Replace(".", ".n") + "SF"; }
-        }
     }
 
-    [TBUI("M_ViewZBFile")]
-    public class ZBFileView : FileView
+    /// <summary>
+    /// 查看招标文件。
+    /// </summary>
+    public abstract class ZBFileView : FileView
     {
-        protected override string Filter
-        {
-            get { return "招标文件、资格审查文件|*" + TBContext.BasicDB.FileFilter + "ZF;*" + TBContext.BasicDB.FileFilter + "ZS"; }
-        }
     }
 
-    [TBUI("M_ViewDYFile")]
-    public class DYFileView : FileView
+    /// <summary>
+    /// 查看答疑文件。
+    /// </summary>
+    public abstract class DYFileView : FileView
     {
-        protected override string Filter
-        {
-            get { return "答疑文件、资审澄清文件|*" + TBContext.BasicDB.FileFilter + "CF;*" + TBContext.BasicDB.FileFilter + "CS"; }
-        }
     }
 
-    [TBUI("M_ViewBDFile")]
-    public class BDFileView : FileView
+    /// <summary>
+    /// 查看控制价文件。
+    /// </summary>
+    public abstract class BDFileView : FileView
     {
-        protected override string Filter
-        {
-            get { return "控制价文件|*" + TBContext.BasicDB.FileFilter + "BF"; }
-        }
     }
 }
