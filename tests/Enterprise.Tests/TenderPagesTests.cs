@@ -238,5 +238,16 @@ namespace Enterprise.Tests
             Assert.Equal(2, Find<Panel>(show).Controls.Count);
             help.Close();
         }
+
+        [Fact]
+        public void Manual_OpensAsTheCurrentPage()
+        {
+            // Mono 的 WebBrowser 没有引擎：TB_Manual.html 载不进来，Url 读回 null
+            frmMain main = Start();
+            main.Show();
+            LorroLin.ManualForm manual = (LorroLin.ManualForm)main.RunModule("LorroLin.ManualForm");
+            Assert.Same(manual, TBContext.Instance.CurrentBaseForm);
+            Assert.True(manual.Visible);
+        }
     }
 }

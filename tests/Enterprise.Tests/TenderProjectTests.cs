@@ -120,6 +120,8 @@ namespace Enterprise.Tests
             string package = Package("新建.bdzZF", Pbzb("T01", Node("01", "第一章", "") + Node("0101", "投标函", "函") + Node("02", "第二章", ""), ZBFile("101", "正文.pdf")), "正文.pdf");
             string project = Path.Combine(Dir, "新建.bdzXM");
             File.Delete(project);
+            BaseForm oldPage = new BaseForm();
+            main.ShowPage(oldPage);
             List<string> filters = new List<string>();
             bool dwNameEnabled = true;
             string dwNameAfterLogin = null;
@@ -166,6 +168,8 @@ namespace Enterprise.Tests
 
             ProjectFileInfo projectFileInfo = TBContext.Instance.ProjectFileInfo;
             Assert.Equal(project, projectFileInfo.FileName);
+            Assert.True(oldPage.IsDisposed);
+            Assert.Null(TBContext.Instance.CurrentBaseForm);
             Assert.Equal("BD-01", projectFileInfo.CurrentProject.GCBH);
             Assert.Equal("比德测试投标单位", TBContext.Instance.TBDW);
             Assert.Equal(new[] { "DanWeiGuid", "TBDW" }, projectFileInfo.GetProjectInforEx().Cast<DataRowView>().Select(r => r["KeyName"].ToString()).OrderBy(k => k));
@@ -258,6 +262,9 @@ namespace Enterprise.Tests
             Dictionary<string, string> changes = null;
             string shownFile = null;
             object unchangedChosen = null;
+            bool changesLocked = false;
+            BaseForm page = new BaseForm();
+            main.ShowPage(page);
             List<string> texts = Drive(() => main.RunModule("TorveRex.UI.DORRIRIA.DYFileCompare"), form => DialogOf(form) is FileDialog ? () => ChooseFile(form, packages.Dequeue()) : (Action)null);
             Assert.Contains("导入的答疑文件范本跟目前制作的文件范本不一致，请使用答疑文件新建！", texts);
             Assert.Equal(0, projectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles"));
@@ -279,6 +286,7 @@ namespace Enterprise.Tests
                     shownFile = Find<TorveRex.UI.FileShowCtl>(form).FilePath;
                     DataGridViewRow unchanged = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells[1].Value.ToString() == "投标函");
                     unchangedChosen = unchanged.Cells[3].Value;
+                    changesLocked = grid.Rows.Cast<DataGridViewRow>().Where(r => r.Cells[2].Value.ToString() != "不变").All(r => r.Cells[3].ReadOnly);
                     unchanged.Cells[3].Value = true;
                     Click(form, "btnImport");
                 };
@@ -286,7 +294,9 @@ namespace Enterprise.Tests
             Assert.Equal(new Dictionary<string, string> { { "投标函", "不变" }, { "承诺书", "修改" }, { "新表", "新增" }, { "附录", "删除" } }, changes);
             Assert.EndsWith("说明.pdf", shownFile);
             Assert.Equal(false, unchangedChosen);
+            Assert.True(changesLocked);
             Assert.Contains("答疑文件导入成功！", texts);
+            Assert.Same(page, TBContext.Instance.CurrentBaseForm);
 
             DataView files = projectFileInfo.ExecuteDataView("select RealName, ZBDYTimes, BinFile from TBFiles where FileType='0' order by FileCatalog");
             Assert.Equal(new[] { "投标函:1", "承诺书:1", "新表:1" }, files.Cast<DataRowView>().Select(r => r["RealName"] + ":" + r["ZBDYTimes"]));
