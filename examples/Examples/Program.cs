@@ -17,6 +17,7 @@ namespace Examples
             { "pdfinfo", PdfInfo },
             { "qingbiao", QingBiao },
             { "pdf", Pdf },
+            { "checks", Checks },
         };
 
         [STAThread]
