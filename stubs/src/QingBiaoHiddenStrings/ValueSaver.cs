@@ -1,5 +1,5 @@
 // 替身：清标部分隐藏字符串的两个加载器 ValueSaver 与 l2vD8Fitdl8qSVEp19.mEqmoE9UxRmX9ogcto。
-// 不解码任何字符串：按 PLAN.md 返回由编号组成的标记 "#" + n。
+// 不解码任何字符串：返回由编号组成的标记 "#" + n。
 namespace Alvorio.ZTB.QingBiao.Common
 {
     public static class ValueSaver
