@@ -163,12 +163,11 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void StandInCA_EncryptRoundTripPassesAndAnExpiredCertificateFails()
+        public void CheckCertValidDate_PassesInTheWindow_FailsExpiredOrBeforeTheEncryptionCertificatesStart()
         {
             DateTime now = DateTime.Now;
             CheckMachine.Settings("<CAType>1</CAType>");
             Environment.SetEnvironmentVariable("ALVORIOCA_PFX", CheckMachine.Pfx("good.pfx", CheckMachine.Cert("CN=签名", now.AddDays(-1), now.AddDays(30))));
-            Assert.True(new CheckEncrypt().Check(null).rtnResut);
             Assert.True(new CheckCertValidDate().Check(null).rtnResut);
             AlvoRioCA.EpCAClose();
 

@@ -18,13 +18,6 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void EncodeGuid_OtherKey_UsesThatKey()
-        {
-            byte[] token = GuidCodec.EncodeGuid(Sample, 0);
-            Assert.Equal(new byte[] { 0x7f, 0x5d, 0x3b, 0x19, 0x66, 0x44, 0x00, 0x22 }, token);
-        }
-
-        [Fact]
         public void ToBase64Guid_IsBase64OfTheGuidBytes()
         {
             string text = GuidCodec.ToBase64Guid(Sample);

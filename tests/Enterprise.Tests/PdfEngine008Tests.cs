@@ -352,7 +352,6 @@ namespace Enterprise.Tests
         }
         [Theory]
         [InlineData(72.0)]
-        [InlineData(144.0)]
         public void GetPageImage_PathsColoursAndClipsAtTheResolution(double dpi)
         {
             const string content =

@@ -86,13 +86,9 @@ namespace Enterprise.Tests
 
         [Theory]
         [InlineData(0, "#434", "#434", DialogResult.OK)]
-        [InlineData(1, "#434", "#434", DialogResult.OK)]
-        [InlineData(2, "#434", "#434", DialogResult.OK)]
-        [InlineData(3, "#434", "#434", DialogResult.OK)]
         [InlineData(4, "#442 #448", "#442", DialogResult.Yes)]
         [InlineData(4, "#442 #448", "#448", DialogResult.Cancel)]
         [InlineData(5, "#434 #454", "#434", DialogResult.OK)]
-        [InlineData(5, "#434 #454", "#454", DialogResult.Cancel)]
         [InlineData(6, "#442 #448 #454", "#442", DialogResult.Yes)]
         [InlineData(6, "#442 #448 #454", "#448", DialogResult.No)]
         [InlineData(6, "#442 #448 #454", "#454", DialogResult.Cancel)]

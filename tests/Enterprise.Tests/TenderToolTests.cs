@@ -130,15 +130,16 @@ DPilAcCKon9fn0aVa8I9ezJqZibfEKVhvLKU4UDGXYIvt7O+HAwyWe7FO3aeCE0o
         }
 
         [Fact]
-        public void MenuBar_EveryKeyIsAModuleOnceBuilt_AndThisIssuesModulesAreFound()
+        public void MenuBar_EveryKeyButOpenFileFindsAModuleOrPage_AndTheMenuReachesTheseModules()
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(new System.Resources.ResourceManager("TorveRex.UI.DORRIRIA.Properties.Resources", typeof(frmMain).Assembly).GetString("MenuBar"));
             List<string> keys = doc.SelectNodes("//Item/@Key").Cast<XmlNode>().Select(n => n.Value).ToList();
-            foreach (string key in keys)
+            // M_OpenFile 由主窗口自己打开项目文件
+            foreach (string key in keys.Where(k => k != "M_OpenFile"))
             {
                 Type type = frmMain.FindModule(key);
-                Assert.True(type == null || typeof(IRunner).IsAssignableFrom(type) || typeof(BaseForm).IsAssignableFrom(type), key);
+                Assert.True(type != null && (typeof(IRunner).IsAssignableFrom(type) || typeof(BaseForm).IsAssignableFrom(type)), key);
             }
             foreach (Type module in new[] { typeof(CAModel), typeof(DocCollege), typeof(EBidder), typeof(Instruction), typeof(QuestionCA), typeof(Qusetion), typeof(ConvertToPDFProcess) })
             {
