@@ -75,6 +75,8 @@ namespace Enterprise.Tests
         [InlineData("DQShanDong", "225", "DQTaiAn", "1", "ShanDongSheng225Imp_TA")]
         [InlineData("DQZheJiang", "336", "DQJiaXing", "3", "JiaXingSL336Imp")]   // 项目类型留空的属性是通配
         [InlineData("DQAnHui", "0", "", "2", "AnHuiBZGL")]
+        [InlineData("DQRiZhao", "258", "", "1", "ShanDongSheng258Imp")]
+        [InlineData("DQXinJiangNew", "210", "", "3", "BZSL305Imp")]
         [InlineData("DQShanDong", "225", "DQNoSuchCity", "1", "QDCommonImp")]    // 没有处理类的地区
         [InlineData("DQShanDong", "999", "", "1", "QDCommonImp")]                // 未知的校验代码
         [InlineData("DQNoSuchArea", "248", "", "1", "QDCommonImp")]              // 没有组态资源的安装地区
