@@ -51,7 +51,7 @@ namespace Examples
                         + " QDVersion=" + context.QDVersion + " QDType=" + context.QDType + " QBInfo tables=" + (context.QBInfo == null ? 0 : context.QBInfo.Count));
                     return 0;
                 case "dqtable":
-                    Console.WriteLine(AlvoRioQD.GenDQTable("", rest[0], AlvoRioQD.GetProjectInfor().XMType));
+                    Console.WriteLine(AlvoRioQD.GenDQTable(Path.Combine(ComFunction.GetPDFWriterPath(), "PDFWriter.dll"), rest[0], AlvoRioQD.GetProjectInfor().XMType));
                     return 0;
                 case "info":
                     return QingBiaoInfo(rest[0]);
