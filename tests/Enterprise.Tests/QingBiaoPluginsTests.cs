@@ -204,7 +204,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void Version_ReadsPackedLists_DotZLibAndXceedZip()
+        public void Version_ReadsDotZLibLists_AndXceedZipIsNotLicensed()
         {
             Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=1", "标段类型=1", "招标造价文件类型=DotZLib");
             string packed = Path.Combine(dir, "zb.HBZB");
@@ -213,10 +213,11 @@ namespace Enterprise.Tests
             Assert.Equal("HB2019", AlvoRioQD.GetQDVersion(packed, out final));
             Assert.Equal(HeBeiList("HB2019"), File.ReadAllText(AlvoRioQD.qdBase.GetEconZBFile(packed)));
 
-            // 货物项目：ZBQD 元素里 Base64 的 Xceed 加密压缩包(MDB)
+            // 货物项目：ZBQD 元素里 Base64 的 Xceed 加密压缩包(MDB)。Xceed 组件未获许可，拒绝解压：版本从未解开的文件本身读，为空
             Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=" + AssemblyData.clsProjectHW, "标段类型=1");
-            Assert.Equal("HB2013", AlvoRioQD.GetQDVersion(Write("zb.xml", QingBiaoFiles.Ocx(HeBeiList("HB2013"))), out final));
-            Assert.Equal("zip.txt", Path.GetFileName(final));
+            string mdb = Write("zb.xml", QingBiaoFiles.Ocx(HeBeiList("HB2013")));
+            Assert.Equal("", AlvoRioQD.GetQDVersion(mdb, out final));
+            Assert.Equal(mdb, final);
         }
     }
 
