@@ -69,12 +69,8 @@ namespace Examples
                     {
                         Console.WriteLine("GetQDVersion(招标清单): " + AlvoRioQD.GetQDVersion(rest[1], out final));
                     }
-                    // 有的地区校验时改写投标文件(去掉签名)：检查的是临时目录里的副本
-                    string copy = Path.Combine(Path.GetTempPath(), "qingbiao-importcheck", Path.GetFileName(rest[0]));
-                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                    File.Copy(rest[0], copy, true);
                     AnswerMessageBoxes();
-                    string result = AlvoRioQD.QDImportCheck(copy);
+                    string result = AlvoRioQD.QDImportCheck(rest[0]);
                     Console.WriteLine("QDImportCheck: " + (result == "" ? "(通过)" : result));
                     Console.WriteLine("QDExtCheck: " + AlvoRioQD.QDExtCheck(rest[0]));
                     return result == "" ? 0 : 1;

@@ -183,6 +183,8 @@ namespace Enterprise.Tests
             string good = Path.Combine(dir, "good.zlib");
             File.WriteAllBytes(good, signed);
             Assert.Equal("", AlvoRioQD.QDImportCheck(good));
+            // 检查不改动投标人的文件：签名还在
+            Assert.Equal(signed, File.ReadAllBytes(good));
 
             // 签名之后改了内容
             byte[] changed = QingBiaoFiles.DotZLib(Encoding.UTF8.GetBytes(xml.Replace("某河道", "另一河道")));

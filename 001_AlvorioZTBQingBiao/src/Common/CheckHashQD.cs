@@ -87,14 +87,18 @@ namespace Alvorio.ZTB.QingBiao.Common
                 byte[] readbyte = GetFileData(@file);
                 byte[] readbyte2 = new byte[readbyte.Length - 128];
                 byte[] readbyte1 = new byte[128];
+                string srcFile = @file;
                 if (ztbFlag != 1)
                 {
                      Array.Copy(readbyte, 0, readbyte2, 0, readbyte.Length - 128);
                      Array.Copy(readbyte, readbyte2.Length, readbyte1, 0, 128);
-                    WriteByteToFile(readbyte2, @file);
+                    srcFile = Path.GetTempFileName();
+                    WriteByteToFile(readbyte2, srcFile);
                 }
                 string tempDeFilePath = Path.Combine(Path.GetTempPath(), "1.xml");
-                DelSole.DotZLibCompressor.DotZLib.Decompress(@file, tempDeFilePath);                
+                DelSole.DotZLibCompressor.DotZLib.Decompress(srcFile, tempDeFilePath);
+                if (srcFile != @file)
+                    File.Delete(srcFile);
                 if (File.Exists(tempDeFilePath))
                 {
                     if (ztbFlag != 1)
