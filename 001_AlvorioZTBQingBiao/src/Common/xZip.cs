@@ -129,14 +129,14 @@ namespace Alvorio.ZTB.QingBiao.Common {
             internal Int16 wMilliseconds;
         }
 
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
         public struct xcdZipCommentParamsA {
             int wStructSize;
             IntPtr hZip;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 1024)]
             internal string szCommit;
         }
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
         public struct xcdUnzipPreprocessingFileParamsA {
             int wStructSize;
             IntPtr hZip;
@@ -166,7 +166,7 @@ namespace Alvorio.ZTB.QingBiao.Common {
             int lCompressedSizeHigh;
         }
 
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
         public struct xcdUnzippingMemoryFileParamsA {
             Int32 wStructSize;
             IntPtr hZip;
@@ -395,12 +395,20 @@ namespace Alvorio.ZTB.QingBiao.Common {
                         }
                         break;
                     // Copies the native buffer because it is only valid during the callback.
-                    // Dictionary.Add throws on a duplicate entry name.
+                    // Data arriving again under the same entry name is appended.
                     case XM_UNZIPPINGMEMORYFILE: {
                             xcdUnzippingMemoryFileParamsA S = (xcdUnzippingMemoryFileParamsA)Marshal.PtrToStructure(lParam, typeof(xcdUnzippingMemoryFileParamsA));
                             byte[] bytes = new byte[S.dwDataSize];
                             Marshal.Copy(S.pbUncompressedData, bytes, 0, S.dwDataSize);
-                            DicbufMemo.Add(S.szFilename, bytes);
+                            byte[] prev;
+                            if (DicbufMemo.TryGetValue(S.szFilename, out prev)) {
+                                byte[] merged = new byte[prev.Length + bytes.Length];
+                                Buffer.BlockCopy(prev, 0, merged, 0, prev.Length);
+                                Buffer.BlockCopy(bytes, 0, merged, prev.Length, bytes.Length);
+                                DicbufMemo[S.szFilename] = merged;
+                            } else {
+                                DicbufMemo.Add(S.szFilename, bytes);
+                            }
                         } break;
                     default:
                         break;
