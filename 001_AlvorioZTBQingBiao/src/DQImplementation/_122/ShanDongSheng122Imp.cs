@@ -127,7 +127,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._122
                     } 
                     else
                     {
-                        bfnameInXML = zbSectionNode.Attributes["BiaoDuanMingCheng"].Value;
+                        bfnameInXML = zbSectionNode != null ? zbSectionNode.Attributes["BiaoDuanMingCheng"].Value : "";
                     }
                      
 
