@@ -105,7 +105,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._131
                     XMType,
                     BiaoDuanType,
                     AreaName,
-                    ExtFile[0],
+                    ExtFile != null ? ExtFile[0] : "",
                     ""
                 });
             }
