@@ -96,10 +96,9 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._158
                 return "导入文件存在语法错误！";
             }
 
-            // A missing attribute gives null. Null on the tender side throws here, while null on
-            // the bid side only produces the mismatch message. When both versions are empty, the
-            // check passes.
-            if (!QDEconVersion.Equals(XMLEconVersion))
+            // A missing attribute gives null. Null on either side produces the mismatch message
+            // unless both are null; when both versions are empty, the check passes.
+            if (!string.Equals(QDEconVersion, XMLEconVersion))
             {
                 result = "导入文件与招标文件的清单版本不一致，请核查！";
                 return result;
