@@ -106,6 +106,13 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._197
                 Golobal.Log.Error("发生异常，请检查文件路径和被操作文件是否正确", ex);
                 return "发生异常，请检查文件路径和被操作文件是否正确";
             }
+            finally
+            {
+                if (xmlReader != null)
+                {
+                    xmlReader.Close();
+                }
+            }
             return "";
         }
         public override void ConvertXML2PDF(object obj, Type tp, string XMLPath, string SMPDFFile, string CoverPDFFile, string OutPDF, string XMType, string BiaoDuanType, string AreaName,string[] ExtFile=null)
