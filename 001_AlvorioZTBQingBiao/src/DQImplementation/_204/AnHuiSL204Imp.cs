@@ -72,7 +72,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._204
             }
             else
             {
-                base.ConvertXML2PDF(obj, tp, XMLPath, SMPDFFile, CoverPDFFile, OutPDF, XMType, BiaoDuanType, AreaName);
+                base.ConvertXML2PDF(obj, tp, XMLPath, SMPDFFile, CoverPDFFile, OutPDF, XMType, BiaoDuanType, AreaName, ExtFile);
             }
         }
     }
