@@ -215,7 +215,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
             XmlNodeList feeUnitNodes = document.SelectNodes(l2vD8Fitdl8qSVEp19.mEqmoE9UxRmX9ogcto.qZdWvqGMnV(7406));
             if (feeUnitNodes.Count == 0)
             {
-                document.SelectNodes(l2vD8Fitdl8qSVEp19.mEqmoE9UxRmX9ogcto.qZdWvqGMnV(4348));
+                feeUnitNodes = document.SelectNodes(l2vD8Fitdl8qSVEp19.mEqmoE9UxRmX9ogcto.qZdWvqGMnV(4348));
                 for (int k = 0; k < feeUnitNodes.Count; k++)
                 {
                     string unitCode = feeUnitNodes.Item(k).Attributes.GetNamedItem(l2vD8Fitdl8qSVEp19.mEqmoE9UxRmX9ogcto.qZdWvqGMnV(7842)).Value;
