@@ -257,9 +257,10 @@ namespace Enterprise.Tests
             Assert.Equal(7m, ScriptCalc.CalcStr("(1+2)*3-4/2"));
             Assert.Equal(14m, new BiaoJiaCalc().GetValue("2×(3+4)"));
             Assert.ThrowsAny<Exception>(() => new BiaoJiaCalc().GetValue("FBFXF+1"));
-            // 辽宁243的计算器只用来检查公式能否计算：括号公式在它这里抛出异常
+            // 辽宁243的计算器只用来检查公式能否计算：括号公式能算，少了左括号的抛出异常
             new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1*1");
-            Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("(1+1)"));
+            new LiaoNing243Imp.BiaoJiaCalc().GetValue("(1+1)*1");
+            Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1)"));
         }
     }
 }

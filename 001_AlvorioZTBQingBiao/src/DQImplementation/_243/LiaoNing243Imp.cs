@@ -655,7 +655,6 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                 int i;
                 for (i = 0; i < expCharAry.Length; i++)
                 {
-                    gStack.Clear();
                     if (IsNumber(expCharAry[i]))          //如果是数字
                     {
                         expCharAry[intPosition] = expCharAry[i];
@@ -687,7 +686,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                             }
                         }
                         else
-                            while (gStack.Count > 0)
+                            while (gStack.Count > 0 && Convert.ToInt16(gStack.Peek()) != END_BRACKET)
                             {
                                 // Precedence values are kept on the stack as ints. Operators of
                                 // equal or higher precedence are popped to the output before the
@@ -699,7 +698,6 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                                 }
                                 else
                                 {
-                                    gStack.Push(Precedence(expCharAry[i]));
                                     break;
                                 }
                             }
