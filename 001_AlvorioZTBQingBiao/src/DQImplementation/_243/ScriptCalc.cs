@@ -67,7 +67,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                     s.Push("(");
                     pos++;
                 }
-                else if (Char.IsNumber(Expression[pos]) || (pos == 0 && Expression[pos] == '-') || pos > 0 && Expression[pos - 1] == '(')  //数字
+                else if (Char.IsNumber(Expression[pos]) || (pos == 0 && Expression[pos] == '-') || (pos > 0 && Expression[pos - 1] == '(' && Expression[pos] == '-'))  //数字
                     output += GetNum(Expression, ref pos) + "|";               //读取连续的数字，小数点，正负符号
                 else if (Expression[pos].ToString() == ")")    //右括弧 
                 {
@@ -98,7 +98,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                 {
                     // A name followed by '(' is taken as a function call, and the whole bracketed
                     // part up to its matching ')' becomes one token.
-                    string var = new Regex(@"^[\u4e00-\u9fa5_@a-zA-Z][\u4e00-\u9fa5_@a-zA-Z0-9]*\(*").Match(Expression, pos).Value;    //变量名称
+                    string var = new Regex(@"\G[\u4e00-\u9fa5_@a-zA-Z][\u4e00-\u9fa5_@a-zA-Z0-9]*\(*").Match(Expression, pos).Value;    //变量名称
                     if (String.IsNullOrEmpty(var))
                         var = Expression + "？";
                     if (var.Contains("("))
@@ -123,9 +123,10 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                     }
                     else
                     {
-                        // The pattern match ends with any '(' it found, but here there is none, so
-                        // the last character cut off is part of the name itself.
-                        var = var.Substring(0, var.Length - 1);
+                        // The pattern match has no '(' here, so the name is kept whole; only the
+                        // '？' appended above when nothing matched is cut off.
+                        if (var.EndsWith("？"))
+                            var = var.Substring(0, var.Length - 1);
 
                         pos += var.Length;     //分割变量
                         output += var + "|";
