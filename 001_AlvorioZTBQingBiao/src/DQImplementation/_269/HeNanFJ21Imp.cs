@@ -18,9 +18,8 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._269
                 MethodInfo mf = tp.GetMethod("ExportPdfFile", new Type[] {typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
                 if (mf != null)
                 {
-                    // ExtFile defaults to null, so reaching this call with no ExtFile throws
-                    // before the export runs.
-                    mf.Invoke(obj, new object[] { "", XMLPath, SMPDFFile, CoverPDFFile, OutPDF, XMType, BiaoDuanType, AreaName, ExtFile[0], "" });
+                    // ExtFile defaults to null; with no ExtFile an empty string is passed in its place.
+                    mf.Invoke(obj, new object[] { "", XMLPath, SMPDFFile, CoverPDFFile, OutPDF, XMType, BiaoDuanType, AreaName, ExtFile != null ? ExtFile[0] : "", "" });
                     return;
                 }
                 // Falls back to the single overload named ExportPdfFile and passes only the first
