@@ -50,6 +50,7 @@ namespace TalreNex.Controls
 			// The hint label is attached here rather than in the constructor, so it is added once
 			// the inner text box exists and the control has loaded.
 			duiTextBox.Controls.Add(duiLabelWate);
+			duiLabelWate.Visible = duiTextBox.Text == "";
 			duiTextBox.TextChanged += DuiTextBox_TextChanged;
 		}
 
