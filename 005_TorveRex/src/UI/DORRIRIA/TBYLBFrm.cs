@@ -231,7 +231,9 @@ namespace TorveRex.UI.DORRIRIA
                     foreach (Match match in r1.Matches(html))
                     {
                         string val1 = match.Value;
-                        string v = val1.Replace("\r\n", "<br>").Replace(" ", "&nbsp");
+                        string inner = match.Groups[1].Value;
+                        int innerStart = match.Groups[1].Index - match.Index;
+                        string v = val1.Substring(0, innerStart) + inner.Replace("\r\n", "<br>").Replace(" ", "&nbsp") + val1.Substring(innerStart + inner.Length);
                         if (!string.IsNullOrEmpty(val1) && !string.IsNullOrEmpty(v))
                         {
                             html = html.Replace(val1, v);
@@ -339,6 +341,16 @@ namespace TorveRex.UI.DORRIRIA
                 // An edited form makes the existing PDF out of date, so it is deleted and must be
                 // regenerated.
                 TBContext.ProjectFileInfo.DeletePDF(OpenNodeName, FileCatalog);
+                dv = TBContext.ProjectFileInfo.ExecuteDataView("select * from TBYiLanBiao");
+                values = new Dictionary<string, string>();
+                ArrayList curAl = ComFunction.GetHtmlAllElemnts(webBrowser1.Document);
+                foreach (string ele in curAl)
+                {
+                    if (!values.ContainsKey(ele))
+                    {
+                        values.Add(ele, ComFunction.GetHtmlValue(webBrowser1.Document, ele));
+                    }
+                }
             }
 
             string dw = ComFunction.GetHtmlValue(webBrowser1.Document, "sys_TBDW");
