@@ -295,9 +295,13 @@ namespace LorroLin
 
         private void TxtBoxCurPage_TextChanged(object sender, EventArgs e)
         {
-            // Every edit rebinds, but the typed text is never copied into CurrentPage, so this
-            // only redraws and re-raises the paging event.
-            Bind();
+            // A typed page number becomes CurrentPage and rebinds; text that is not a number is left as typed.
+            int page;
+            if (int.TryParse(txtBoxCurPage.Text.Trim(), out page))
+            {
+                CurrentPage = page;
+                Bind();
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -91,6 +91,9 @@ namespace Enterprise.Tests
             Assert.Equal("BH0001", Column(grid, "BH").Last());
             Call(pager, "btnFirst_Click", pager, EventArgs.Empty);
             Assert.Equal("BH0045", Column(grid, "BH")[0]);
+            // 在页码框里输入页码：跳到那一页
+            Find<TextBox>(pager).Text = "2";
+            Assert.Equal(new[] { "21", "BH0025" }, new[] { Column(grid, "XH")[0], Column(grid, "BH")[0] });
 
             // 每页 50 条：一页装下全部
             pager.PageSize = 50;
