@@ -17,7 +17,7 @@ namespace ColorSpaces
 			this.Signature = IccReader.fhp(data, offset);
 			this.Reserved5 = IccReader.fhp(data, offset + 4);
 			this.Reserved4 = IccReader.fhp(data, offset + 4);
-			this.IlluminantXyz = IccReader.byf(data, offset + 4);
+			this.IlluminantXyz = IccReader.byf(data, offset + 8);
 			this.Reserved2 = IccReader.fhp(data, offset + 12);
 			this.Reserved1 = IccReader.fhp(data, offset + 4);
 			this.Reserved3 = IccReader.fhp(data, offset + 4);
