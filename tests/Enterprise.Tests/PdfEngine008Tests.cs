@@ -315,13 +315,15 @@ namespace Enterprise.Tests
                 StreamObject("/Filter [/ASCII85Decode /FlateDecode]", Ascii85(Zlib(original))),
                 StreamObject("/Filter /FlateDecode /DecodeParms << /Predictor 12 /Columns 4 >>", Zlib(png)),
                 StreamObject("/Filter /FlateDecode /DecodeParms << /Predictor 2 /Columns 4 >>", Zlib(tiff)),
+                // 没有 EOD 的 LZW：最后一个码正好在最后一个字节结束
+                StreamObject("/Filter /LZWDecode", new byte[] { 0x80, 0x0B, 0x60, 0x50, 0x22, 0x0C, 0x0C, 0x84, 0x42 }),
             };
-            var expected = new[] { original, Latin1("-----A---B"), original, original, Latin1("0 0 1   rg 100 100 200 200 re f"), original, pngDecoded, new byte[] { 10, 11, 12, 13, 20, 22, 24, 26 } };
+            var expected = new[] { original, Latin1("-----A---B"), original, original, Latin1("0 0 1   rg 100 100 200 200 re f"), original, pngDecoded, new byte[] { 10, 11, 12, 13, 20, 22, 24, 26 }, Latin1("-----A---BB") };
             var objects = new List<byte[]>
             {
                 Latin1("<< /Type /Catalog /Pages 2 0 R >>"),
                 Latin1("<< /Type /Pages /Kids [3 0 R] /Count 1 >>"),
-                Latin1("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 100 100] /Contents [4 0 R 5 0 R 6 0 R 7 0 R 8 0 R 9 0 R 10 0 R 11 0 R] >>"),
+                Latin1("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 100 100] /Contents [4 0 R 5 0 R 6 0 R 7 0 R 8 0 R 9 0 R 10 0 R 11 0 R 12 0 R] >>"),
             };
             objects.AddRange(streams);
             PdfDocument document = Parse(Write("filters.pdf", BuildPdf("", objects.ToArray())), null);

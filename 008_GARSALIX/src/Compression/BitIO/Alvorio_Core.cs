@@ -235,9 +235,9 @@ namespace Compression.Lzw
             while (!lzwTable.IsFinished())
             {
                 code = reader.ReadBits(codeLength);
-                // Once the input is fully read and no bits remain, decoding ends without emitting
-                // the code read in this pass.
-                if ((input.Length == input.Position) && reader.IsAtEnd())
+                // A read that runs past the end of the input yields -1, which ends decoding
+                // without emitting anything for this pass.
+                if (code < 0)
                 {
                     lzwTable.SetFinished(true);
                 }
