@@ -32,6 +32,15 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			ObjectId = info.GetInt32("RefObjectId");
 			SequenceNumber = info.GetInt32("RefSeqNo");
 		}
+		void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			if (info == null)
+			{
+				throw new ArgumentNullException("info");
+			}
+			info.AddValue("RefObjectId", objectId);
+			info.AddValue("RefSeqNo", sequenceNumber);
+		}
 		public int ObjectId
 		{
 			get
