@@ -276,7 +276,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         public PdfRectangle ToRectangle()
         {
             PdfRectangle rectangle = null;
-            if (this.items.Count == 4)
+            if (this.items.Count == 4 && this.items[0] is PdfNumber && this.items[1] is PdfNumber && this.items[2] is PdfNumber && this.items[3] is PdfNumber)
             {
                 double left = (float) (this.items[0] as PdfNumber).Value;
                 double bottom = (float) (this.items[1] as PdfNumber).Value;
