@@ -222,10 +222,10 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			if ( dictionary["/Length"] != null )
 			{
 				int length = dictionary.GetInt("/Length", 0);
-				// The stream section is only written when /Length and the data agree: zero length
-				// with no data, or a nonzero length with data. A stale nonzero /Length with no
-				// bytes, or data with /Length 0, writes no stream.
-				if ( (length == 0) == (data == null) )
+				// The stream section is written when there is data (its /Length was set above) or
+				// when /Length is zero with no data. A stale nonzero /Length with no bytes writes
+				// no stream.
+				if ( data != null || length == 0 )
 				{
 					method_0(output, "\nstream\n");
 					if ( data != null )
