@@ -1027,6 +1027,7 @@ namespace GARSALIX.Components.PDFRender4NET
             byte[] array = new byte[length];
             System.Runtime.InteropServices.Marshal.Copy(bitmapData.Scan0, array, 0, length);
             pageImage.UnlockBits(bitmapData);
+            pageImage.Dispose();
             Bitmap bitmap = new Bitmap(rect.Width, rect.Height, PixelFormat.Format1bppIndexed);
             BitmapData bitmapData2 = bitmap.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
             length = bitmapData2.Stride * bitmapData2.Height;
