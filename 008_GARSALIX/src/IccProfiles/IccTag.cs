@@ -58,7 +58,7 @@ namespace IccProfiles
 			IccTag.MeasurementSignature = IccTag.ctl("meas");
 			IccTag.SignatureTypeSignature = IccTag.ctl("sig ");
 			IccTag.ViewingConditionsSignature = IccTag.ctl("view");
-			IccTag.DataTypeSignature = IccTag.ctl("Data");
+			IccTag.DataTypeSignature = IccTag.ctl("data");
 		}
 
 		protected internal IccTag(int tagType, byte[] data, int offset, int flags)
