@@ -10,7 +10,7 @@ namespace IccProfiles
 			double step = checked((float)(curve.cqz - 1) / ((float)count - 1f));
 			for (int i = 0; i < count; i++)
 			{
-				double position = (double)i * step;
+				double position = Math.Min((double)i * step, (double)(curve.cqz - 1));
 				double lower = Math.Floor(position);
 				int lowerIndex = (int)lower;
 				double upper = Math.Ceiling(position);
