@@ -11,7 +11,7 @@ namespace PageRendering
 		{
 			this.Signature = IccReader.fhp(data, offset);
 			this.Reserved = IccReader.fhp(data, offset + 4);
-			this.Illuminant = IccReader.fhp(data, offset + 4);
+			this.Illuminant = IccReader.fhp(data, offset + 8);
 		}
 	}
 }
