@@ -14,9 +14,9 @@ namespace PathOperations
 		{
 			this.Signature = IccReader.fhp(data, offset);
 			this.Observer = IccReader.fhp(data, offset + 4);
-			this.Backing = IccReader.byf(data, offset + 4);
+			this.Backing = IccReader.byf(data, offset + 12);
 			this.Geometry = IccReader.byf(data, offset + 12);
-			this.Flare = IccReader.fhp(data, offset + 12);
+			this.Flare = IccReader.fhp(data, offset + 28);
 		}
 	}
 }
