@@ -60,7 +60,7 @@ namespace Pdf.Core
                 patternIndex = patternLength;
                 // Resumes one byte after the match start, so overlapping matches are also found.
                 position = position + patternLength + 1;
-                if (position >= dataLength)
+                if (position > dataLength)
                 {
                     break;
                 }
