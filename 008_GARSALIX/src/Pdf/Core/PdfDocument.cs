@@ -162,16 +162,17 @@ namespace Pdf.Core
             int encryptNumber = 0;
             long infoNumber = 0L;
             long nextNumber = 1L;
-            this.fileId = id;
             if (id == null)
             {
                 id = this.GenerateFileId();
             }
+            this.fileId = id;
             if (encryptor != null)
             {
                 encryptor.FileId = id;
                 encryptor.InitializeEncryption(null);
                 encryptNumber = 1;
+                nextNumber = 2L;
             }
             if (this.infoObject != null)
             {
@@ -487,6 +488,7 @@ namespace Pdf.Core
                                     if (array != null)
                                     {
                                         this.ResolveArray(array);
+                                        newCatalog[key] = array;
                                     }
                                     else
                                     {
