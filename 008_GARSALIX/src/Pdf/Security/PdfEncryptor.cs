@@ -1051,7 +1051,7 @@ namespace Pdf.Security
 			dictionary["/P"] = new PdfNumber((double)((int)this.GetPermissionFlags()));
 			dictionary["/V"] = new PdfNumber((double)version);
 			dictionary["/R"] = new PdfNumber((double)revisionNumber);
-			if (version == 4 && revisionNumber == 4 || version == 5 && revisionNumber == 5)
+			if (version == 4 && revisionNumber == 4 || version == 5 && (revisionNumber == 5 || revisionNumber == 6))
 			{
 				dictionary["/StmF"] = new PdfName("/StdCF");
 				dictionary["/StrF"] = new PdfName("/StdCF");
