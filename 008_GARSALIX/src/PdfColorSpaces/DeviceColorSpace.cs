@@ -16,10 +16,18 @@ internal class DeviceColorSpace : ColorSpace
 	{
 
         this.typeName = type.Trim();
-        // The short name G is normalised so the gray comparison in ToColor matches it.
+        // The short names G, RGB and CMYK are normalised so the comparisons in ToColor match them.
         if (this.typeName == "/G")
         {
             this.typeName = "/DeviceGray";
+        }
+        else if (this.typeName == "/RGB")
+        {
+            this.typeName = "/DeviceRGB";
+        }
+        else if (this.typeName == "/CMYK")
+        {
+            this.typeName = "/DeviceCMYK";
         }
     }
 
