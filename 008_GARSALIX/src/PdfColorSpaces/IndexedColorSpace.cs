@@ -86,9 +86,8 @@ internal class IndexedColorSpace : ColorSpace
     public override ColorValue ToColor(double[] components)
     {
         ColorValue color = new RgbColor(0, 0, 0);
-        // Cache key is only the first component; further components do not change the cached
-        // result.
-        if (this.colorCache.ContainsKey(components[0]))
+        // Cache key is only the first component, so only single-component lookups use the cache.
+        if (components.Length == 1 && this.colorCache.ContainsKey(components[0]))
         {
             color = this.colorCache[components[0]];
         }
@@ -114,7 +113,10 @@ internal class IndexedColorSpace : ColorSpace
                     color = this.baseSpace.ToColor(values);
                 }
             }
-            this.colorCache[components[0]] = color;
+            if (components.Length == 1)
+            {
+                this.colorCache[components[0]] = color;
+            }
         }
         return color;
     }
