@@ -32,8 +32,8 @@ namespace IPCCheckServer.CheckBizlogic
             }
             catch (Exception)
             {                
-                // A thrown exception still reports a pass.
-                return new ChkMsg() { rtnResut = true };
+                // A thrown exception reports a failure.
+                return new ChkMsg() { rtnResut = false };
             }            
         }
     }
