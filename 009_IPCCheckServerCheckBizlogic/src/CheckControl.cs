@@ -23,11 +23,10 @@ namespace IPCCheckServer.CheckBizlogic {
                 else {
                     res = false;
                 }
-                // When there is a second root, its result replaces the first, so the first root's
-                // outcome is lost.
+                // When there is a second root, both roots must pass.
                 if (arr.Length > 1)
                 {
-                    if (IPCCheckServer.Controls.CheckControl.Instance.CheckRoot(arr[1]))
+                    if (res && IPCCheckServer.Controls.CheckControl.Instance.CheckRoot(arr[1]))
                     {
                         res = true;
                     }

@@ -56,7 +56,7 @@ namespace Enterprise.Tests
             CheckMachine.Certificate root = CheckMachine.Cert("CN=Alvorio Test Root", now.AddDays(-1), now.AddYears(5));
             string expiredFile = Path.Combine(CheckMachine.Root, "enc.cer");
             File.WriteAllText(expiredFile, CheckMachine.Cert("CN=手机证书", now.AddYears(-2), now.AddDays(-1)).Pem);
-            CheckMachine.Settings("<CAType>1</CAType><RootCA>Alvorio Test Root,Missing Root</RootCA><SignatureCheckType>9</SignatureCheckType>"
+            CheckMachine.Settings("<CAType>1</CAType><RootCA>Missing Root,Alvorio Test Root</RootCA><SignatureCheckType>9</SignatureCheckType>"
                 + "<MobileCertEnc>" + expiredFile + "</MobileCertEnc><MobileCertSign>" + CheckMachine.Cert("CN=手机签名", now, now.AddDays(9)).Pem + "</MobileCertSign>"
                 + "<AddressList><Address>http://www.example.com</Address><Address>https://127.0.0.1:8443</Address></AddressList>"
                 + "<Versions><Version Name='CheckAlvorioCA'>1.0.0.0</Version></Versions><CheckControls>"
@@ -87,7 +87,7 @@ namespace Enterprise.Tests
                 // Versions 中没有 CheckAlvorioCaDotNet：检测项抛出异常，执行器记为未通过
                 Assert.False(passed("CheckAlvorioCaDotNetVersion"));
                 Assert.Contains("CheckAlvorioCaDotNet", items["CheckAlvorioCaDotNetVersion"].Result.rtnExtends["CheckMsgTip"]);
-                // 第二个根证书不存在，它的结果覆盖第一个
+                // 第一个根证书不存在：第二个在也不通过
                 Assert.False(passed("CheckControl"));
                 Assert.False(passed("CheckFramework"));
                 Assert.True(passed("CheckNSRgeistered"));
