@@ -12,7 +12,7 @@ namespace IPCCheckServer.CheckBizlogic
         /// </summary>
         public override ChkMsg Check(object param)
         {
-            if (System.IO.File.Exists(Environment.SystemDirectory + "System.dll"))
+            if (System.IO.File.Exists(System.IO.Path.Combine(Environment.SystemDirectory, "System.dll")))
             {
                 return new ChkMsg() { rtnResut = true };
             }
