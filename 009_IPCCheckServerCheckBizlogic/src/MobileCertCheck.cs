@@ -52,8 +52,8 @@ namespace IPCCheckServer.CheckBizlogic
             }
             catch
             {
-                // A certificate that throws while parsing is reported as a pass, not a failure.
-                return new ChkMsg { rtnResut = true };
+                // A certificate that throws while parsing is reported as a failure.
+                return new ChkMsg { rtnResut = false };
             }
         }
     }
