@@ -86,6 +86,7 @@ namespace Enterprise.Tests
         [InlineData("DQHeBei", "0", "", "2", true, "QDPDFWriter.ConvertXML2PDF/10")]
         [InlineData("DQShanDong", "197", "DQZiBo", "1", true, "QDPDFWriter.ConvertQDPDF")]
         [InlineData("DQHeBei", "269", "", "1", false, "QDPDFWriter.ExportPdfFile/10")]      // 没有附件：十个参数的方法拿到空串
+        [InlineData("DQHeBei", "59", "", "1", false, "QDPDFWriter.ConvertXML2PDF/10")]
         public void ConvertXML2PDF_TheAreaHandlerPicksTheWriterMethod_AndThePdfsComeOut(string soft, string xsd, string area, string xmType, bool withAttachment, string creator)
         {
             Init("安装地区代码=" + soft, "XSD校验文件区域=" + xsd, "服务地区代码=" + area, "项目类型=" + xmType, "标段类型=1");

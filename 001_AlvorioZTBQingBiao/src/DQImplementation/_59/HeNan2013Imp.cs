@@ -18,9 +18,8 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._59
             MethodInfo mi = tp.GetMethod("ConvertXML2PDF", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) });
             if (mi != null)
             {
-                // ExtFile[0] is read here, so when this overload exists, the default null ExtFile
-                // or an empty array throws.
-                mi.Invoke(obj, new object[] { "", XMLPath, SMPDFFile, CoverPDFFile, OutPDF, XMType, BiaoDuanType, AreaName, ExtFile[0], "" });
+                // ExtFile defaults to null; with no ExtFile an empty string is passed in its place.
+                mi.Invoke(obj, new object[] { "", XMLPath, SMPDFFile, CoverPDFFile, OutPDF, XMType, BiaoDuanType, AreaName, ExtFile != null ? ExtFile[0] : "", "" });
                 return;
             }
             // Falls back to the lookup by name alone; with more than one overload GetMethod throws
