@@ -81,6 +81,7 @@ namespace TalreNex.Controls
 			// The hint label is placed inside the text box so it covers only the typing area and
 			// leaves the icon clear.
 			txtInfo.Controls.Add(duiLabelWate);
+			duiLabelWate.Visible = txtInfo.Text == "";
 			txtInfo.TextChanged += Txt_TextChanged;
 		}
 
