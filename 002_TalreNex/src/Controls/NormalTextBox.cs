@@ -57,7 +57,7 @@ namespace TalreNex.Controls
 		private void DuiTextBox_TextChanged(object sender, EventArgs e)
 		{
 			// The hint shows only for an empty string; any character, including a space, hides it.
-			duiLabelWate.Visible = ((duiTextBox.Text == "") ? true : false);
+			duiLabelWate.Visible = duiTextBox.Text == "";
 		}
 
 		/// <summary>

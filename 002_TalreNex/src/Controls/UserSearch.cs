@@ -99,7 +99,7 @@ namespace TalreNex.Controls
 		private void Txt_TextChanged(object sender, EventArgs e)
 		{
 			// Any non-empty text, even whitespace, hides the hint.
-			duiLabelWate.Visible = ((txtInfo.Text == "") ? true : false);
+			duiLabelWate.Visible = txtInfo.Text == "";
 		}
 
 		protected override void Dispose(bool disposing)
