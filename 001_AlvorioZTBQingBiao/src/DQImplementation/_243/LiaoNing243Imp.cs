@@ -544,11 +544,11 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
             /// <summary>
             /// 优先级定义为"("
             /// </summary>
-            private const int END_BRACKET = 999;
+            private const int LEFT_BRACKET = 999;
             /// <summary>
             /// 优先级定义为")"
             /// </summary>
-            private const int START_BRACKET = 999;
+            private const int RIGHT_BRACKET = 999;
             #endregion
 
             #region 方法实现
@@ -664,21 +664,21 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                     {
                         if (expCharAry[i] == Convert.ToChar("("))
                         {
-                            gStack.Push(END_BRACKET);
+                            gStack.Push(LEFT_BRACKET);
                         }
                         else if (expCharAry[i] == Convert.ToChar(")"))
                         {
                             // Brackets are stored as 999, and ')' pops values until it reaches the
                             // matching 999 marker. If there is no '(' on the stack, Peek throws on
                             // the empty stack, and the caller treats that as an invalid formula.
-                            while (Convert.ToInt16(gStack.Peek()) != END_BRACKET || Convert.ToInt16(gStack.Peek()) != START_BRACKET)
+                            while (Convert.ToInt16(gStack.Peek()) != LEFT_BRACKET || Convert.ToInt16(gStack.Peek()) != RIGHT_BRACKET)
                             {
                                 // Popped entries are precedence ints, and Convert.ToChar turns
                                 // each one into a character with that code. Those characters are
                                 // not digits, so GetValue treats them as operators.
                                 expCharAry[intPosition] = Convert.ToChar(gStack.Pop());
                                 intPosition++;
-                                if (Convert.ToInt16(gStack.Peek()) == END_BRACKET)
+                                if (Convert.ToInt16(gStack.Peek()) == LEFT_BRACKET)
                                 {
                                     gStack.Pop();
                                     break;
@@ -686,7 +686,7 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                             }
                         }
                         else
-                            while (gStack.Count > 0 && Convert.ToInt16(gStack.Peek()) != END_BRACKET)
+                            while (gStack.Count > 0 && Convert.ToInt16(gStack.Peek()) != LEFT_BRACKET)
                             {
                                 // Precedence values are kept on the stack as ints. Operators of
                                 // equal or higher precedence are popped to the output before the
@@ -730,12 +730,12 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                 {
                     case '(':
                         {
-                            return END_BRACKET;
+                            return LEFT_BRACKET;
                         }
 
                     case ')':
                         {
-                            return START_BRACKET;
+                            return RIGHT_BRACKET;
                         }
 
                     case '/':
