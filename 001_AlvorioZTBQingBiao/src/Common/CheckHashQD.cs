@@ -85,15 +85,15 @@ namespace Alvorio.ZTB.QingBiao.Common
             try
             {
                 byte[] readbyte = GetFileData(@file);
-                byte[] readbyte2 = new byte[readbyte.Length - 128];
-                byte[] readbyte1 = new byte[128];
+                byte[] body = new byte[readbyte.Length - 128];
+                byte[] signature = new byte[128];
                 string srcFile = @file;
                 if (ztbFlag != 1)
                 {
-                     Array.Copy(readbyte, 0, readbyte2, 0, readbyte.Length - 128);
-                     Array.Copy(readbyte, readbyte2.Length, readbyte1, 0, 128);
+                     Array.Copy(readbyte, 0, body, 0, readbyte.Length - 128);
+                     Array.Copy(readbyte, body.Length, signature, 0, 128);
                     srcFile = Path.GetTempFileName();
-                    WriteByteToFile(readbyte2, srcFile);
+                    WriteByteToFile(body, srcFile);
                 }
                 string tempDeFilePath = Path.Combine(Path.GetTempPath(), "1.xml");
                 DelSole.DotZLibCompressor.DotZLib.Decompress(srcFile, tempDeFilePath);
@@ -114,9 +114,9 @@ namespace Alvorio.ZTB.QingBiao.Common
                             OtherName = (element.SelectNodes("QingBiao").Item(0) as XmlElement).GetAttribute("ProjectNameForShort");
                         string hashBefore = Sha1(productName + OtherName);
 
-                        string fileHash = Sha1(readbyte2);
+                        string fileHash = Sha1(body);
 
-                        if (CheckHash(hashBefore + fileHash, readbyte1))
+                        if (CheckHash(hashBefore + fileHash, signature))
                         {
                             return tempDeFilePath;
                         }
