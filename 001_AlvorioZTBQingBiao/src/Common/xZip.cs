@@ -134,7 +134,7 @@ namespace Alvorio.ZTB.QingBiao.Common {
             int wStructSize;
             IntPtr hZip;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 1024)]
-            internal string szCommit;
+            internal string szComment;
         }
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
         public struct xcdUnzipPreprocessingFileParamsA {
@@ -380,7 +380,7 @@ namespace Alvorio.ZTB.QingBiao.Common {
                 switch (wXceedMessage) {
                     case XM_ZIPCOMMENT: {
                             xcdZipCommentParamsA S = (xcdZipCommentParamsA)Marshal.PtrToStructure(lParam, typeof(xcdZipCommentParamsA));
-                            strComment = S.szCommit;
+                            strComment = S.szComment;
                         }
                         break;
                     // In memory mode, setting xDestination to 1 sends the entry to
