@@ -353,7 +353,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
-			method_0(output, "<<");
+			WriteString(output, "<<");
 			foreach(DictionaryEntry entry in this.entries)
 			{
 				string key = (string) entry.Key;
@@ -364,18 +364,18 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				if ( indirect != null )
 				{
 					// Indirect values are written as references with generation 0, never inline.
-					method_0(output, string.Format("{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
+					WriteString(output, string.Format("{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
 				}
 				else
 				{
-                    method_0(output, string.Format("{0} ", key));
+                    WriteString(output, string.Format("{0} ", key));
 					((PdfNode) entry.Value).WriteObject(passId, encryptor, output, objectNumber);
-					method_0(output, "\n");
+					WriteString(output, "\n");
 				}
 			}
 			// Hashtable order is unspecified, so entry order in the output may differ between
 			// runs.
-			method_0(output, ">>");
+			WriteString(output, ">>");
 		}
 
 		public override void  Release()

@@ -213,7 +213,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			// The offset is taken before the "obj" header so the xref entry points at the object's
 			// first byte.
 			this.offset = output.Position;
-			method_0(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
+			WriteString(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
 
 			// Write the dictionary
 			dictionary.WriteObject(passId, encryptor, output, this.objectNumber);
@@ -227,15 +227,15 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				// no stream.
 				if ( data != null || length == 0 )
 				{
-					method_0(output, "\nstream\n");
+					WriteString(output, "\nstream\n");
 					if ( data != null )
 					{
                         output.Write(data, 0, data.Length);
 					}
-					method_0(output, "\nendstream");
+					WriteString(output, "\nendstream");
 				}
 			}
-			method_0(output, "\nendobj\n");
+			WriteString(output, "\nendobj\n");
 		}
         public override void WriteXrefEntry(int passId, Stream output)
 		{
@@ -245,7 +245,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			base.WriteXrefEntry(passId, output);
 			// The offset is padded to ten digits, giving the fixed-width xref line, e.g. offset
 			// 1234 becomes "0000001234 00000 n".
-			method_0(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
+			WriteString(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
 		}
 		public override void Release()
 		{

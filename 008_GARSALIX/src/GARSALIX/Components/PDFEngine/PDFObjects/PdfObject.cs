@@ -77,7 +77,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         /// <summary>
         /// The subclasses call the helpers above under these names.
         /// </summary>
-        protected void method_0(Stream stream, string text)
+        protected void WriteString(Stream stream, string text)
         {
             this.WriteAscii(stream, text);
         }
