@@ -193,9 +193,9 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 		}
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long parentNumber)
 		{
-			// method_1 returns true when this pass already wrote the object, so each indirect
+			// IsWritten returns true when this pass already wrote the object, so each indirect
 			// object is emitted once per pass.
-			if ( this.method_1(passId) )
+			if ( this.IsWritten(passId) )
 				return;
 
 			base.WriteObject(passId, encryptor, output, parentNumber);
@@ -239,7 +239,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 		}
         public override void WriteXrefEntry(int passId, Stream output)
 		{
-			if ( method_2(passId) )
+			if ( IsXrefWritten(passId) )
 				return;
 
 			base.WriteXrefEntry(passId, output);

@@ -82,14 +82,14 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             this.WriteAscii(stream, text);
         }
 
-        internal bool method_1(int number)
+        internal bool IsWritten(int passId)
         {
-            return this.HasObjectNumber(number);
+            return this.HasObjectNumber(passId);
         }
 
-        internal bool method_2(int number)
+        internal bool IsXrefWritten(int passId)
         {
-            return this.HasGenerationNumber(number);
+            return this.HasGenerationNumber(passId);
         }
 
         internal static PdfObject smethod_0(XmlNode node)
