@@ -442,7 +442,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			writer.WriteEndElement();
 		}
 
-		internal static PdfDictionary smethod_1(System.Xml.XmlNode node)
+		internal static PdfDictionary ParseDictionary(System.Xml.XmlNode node)
 		{
 			PdfDictionary result = new PdfDictionary();
 			if ( node.Name == "dictionary" )
@@ -460,7 +460,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 							PdfObject value = new PdfNull();
 							if ( child.ChildNodes.Count > 0 )
 							{
-								value = PdfObject.smethod_0(child.ChildNodes[0]);
+								value = PdfObject.ParseValue(child.ChildNodes[0]);
 							}
 							result[name] = value;
 						}

@@ -320,7 +320,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			writer.WriteEndElement();
 		}
 
-        internal static PdfObject smethod_1(System.Xml.XmlNode node)
+        internal static PdfObject ParseIndirectObject(System.Xml.XmlNode node)
 		{
 			PdfIndirectObject result = new PdfIndirectObject();
 			// Any other element name yields an empty object with a fresh dictionary and no stream.
@@ -330,7 +330,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				{
 					if ( node.ChildNodes[i].Name == "dictionary" )
 					{
-						result.SetDictionary(PdfDictionary.smethod_1(node.ChildNodes[i]));
+						result.SetDictionary(PdfDictionary.ParseDictionary(node.ChildNodes[i]));
 					}
 					if ( node.ChildNodes[i].Name == "stream" )
 					{

@@ -92,7 +92,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             return this.HasGenerationNumber(passId);
         }
 
-        internal static PdfObject smethod_0(XmlNode node)
+        internal static PdfObject ParseValue(XmlNode node)
         {
             return FromXml(node);
         }
@@ -138,11 +138,11 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             }
             if (node.Name == "dictionary")
             {
-                return PdfDictionary.smethod_1(node);
+                return PdfDictionary.ParseDictionary(node);
             }
             if (node.Name == "cosObject")
             {
-                return PdfIndirectObject.smethod_1(node);
+                return PdfIndirectObject.ParseIndirectObject(node);
             }
             return null;
         }
