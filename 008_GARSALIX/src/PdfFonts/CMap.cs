@@ -64,29 +64,29 @@ namespace PdfFonts
 			ArrayList ranges = new ArrayList();
 			ArrayList operands = new ArrayList();
 			int position = 0;
-			int codeSpacePos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("begincodespacerange"), data);
+			int codeSpacePos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("begincodespacerange"), data);
 			if (codeSpacePos == -1)
 			{
 				// The int.MaxValue sentinel keeps a missing keyword from winning the Math.Min that
 				// picks the starting position.
 				codeSpacePos = 2147483647;
 			}
-			int cidRangePos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("begincidrange"), data);
+			int cidRangePos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("begincidrange"), data);
 			if (cidRangePos == -1)
 			{
 				cidRangePos = 2147483647;
 			}
-			int bfRangePos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("beginbfrange"), data);
+			int bfRangePos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("beginbfrange"), data);
 			if (bfRangePos == -1)
 			{
 				bfRangePos = 2147483647;
 			}
-			int cidCharPos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("begincidchar"), data);
+			int cidCharPos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("begincidchar"), data);
 			if (cidCharPos == -1)
 			{
 				cidCharPos = 2147483647;
 			}
-			int bfCharPos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("beginbfchar"), data);
+			int bfCharPos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("beginbfchar"), data);
 			if (bfCharPos == -1)
 			{
 				bfCharPos = 2147483647;

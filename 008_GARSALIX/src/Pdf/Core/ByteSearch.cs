@@ -77,7 +77,7 @@ namespace Pdf.Core
         /// The start index of the first occurrence of pattern in data, or -1; data shorter than
         /// the pattern has none.
         /// </summary>
-        internal static int smethod_0(byte[] pattern, byte[] data)
+        internal static int IndexOf(byte[] pattern, byte[] data)
         {
             for (int start = 0; start + pattern.Length <= data.Length; start++)
             {
