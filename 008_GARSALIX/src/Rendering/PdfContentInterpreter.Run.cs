@@ -96,7 +96,7 @@ namespace Rendering
 			int position = 0;
 			while (!aborted && content != null)
 			{
-				byte[] token = ByteIntReader.smethod_23(content, position, out position);
+				byte[] token = ByteIntReader.ReadNextToken(content, position, out position);
 				if (token == null)
 				{
 					break;

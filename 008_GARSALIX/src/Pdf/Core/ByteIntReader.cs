@@ -30,12 +30,12 @@ namespace Pdf.Core
             return value == 40 || value == 41 || value == 60 || value == 62 || value == 91 || value == 93 || value == 123 || value == 125 || value == 47 || value == 37;
         }
 
-        internal static bool smethod_1(byte value)
+        internal static bool IsPdfDelimiter(byte value)
         {
             return IsDelimiter(value);
         }
 
-        internal static bool smethod_2(byte value)
+        internal static bool IsPdfWhitespace(byte value)
         {
             return IsWhitespace(value);
         }
@@ -91,7 +91,7 @@ namespace Pdf.Core
             return value;
         }
 
-        internal static int smethod_13(byte[] data, int start, out int position)
+        internal static int ReadNextInt(byte[] data, int start, out int position)
         {
             return ReadInt(data, start, out position);
         }
@@ -260,7 +260,7 @@ namespace Pdf.Core
             return items;
         }
 
-        internal static ArrayList smethod_5(byte[] data)
+        internal static ArrayList GetArrayItems(byte[] data)
         {
             return SplitArray(data);
         }
@@ -344,7 +344,7 @@ namespace Pdf.Core
             return Slice(data, start, position);
         }
 
-        internal static byte[] smethod_23(byte[] data, int start, out int position)
+        internal static byte[] ReadNextToken(byte[] data, int start, out int position)
         {
             return ReadToken(data, start, out position);
         }
