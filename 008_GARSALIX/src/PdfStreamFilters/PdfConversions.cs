@@ -24,7 +24,7 @@ namespace PdfStreamFilters
             return builder.ToString();
         }
 
-        internal static string smethod_7(byte[] data)
+        internal static string BytesToHexString(byte[] data)
         {
             return ToHexString(data);
         }
@@ -70,7 +70,7 @@ namespace PdfStreamFilters
             return bytes;
         }
 
-        internal static byte[] smethod_11(string text)
+        internal static byte[] TextToBytes(string text)
         {
             return StringToBytes(text);
         }
@@ -78,7 +78,7 @@ namespace PdfStreamFilters
         /// <summary>
         /// PDF date, e.g. "D:20240131235959+08'00'".
         /// </summary>
-        internal static string smethod_3(DateTime value)
+        internal static string DateToString(DateTime value)
         {
             TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(value);
             string sign = (offset < TimeSpan.Zero) ? "-" : "+";

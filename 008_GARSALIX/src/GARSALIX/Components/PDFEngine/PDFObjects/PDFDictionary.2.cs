@@ -253,7 +253,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public void SetDate(string key, DateTime value)
         {
-            this.SetString(key, PdfConversions.smethod_3(value));
+            this.SetString(key, PdfConversions.DateToString(value));
         }
 
         public void SetString(string key, string value)
