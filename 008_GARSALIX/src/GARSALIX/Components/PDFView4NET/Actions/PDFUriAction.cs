@@ -7,7 +7,7 @@ namespace GARSALIX.Components.PDFView4NET.Actions
 	{
 		public PDFUriAction()
 		{
-			method_0()["/S"] = new PdfName("/URI");
+			GetDictionary()["/S"] = new PdfName("/URI");
 			actionType = PDFActionType.Uri;
 		}
 		public PDFUriAction(string uri) : this()
@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDFView4NET.Actions
 		{
 			get
 			{
-				return method_0().GetString("/URI", "");
+				return GetDictionary().GetString("/URI", "");
 			}
 			set
 			{
@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDFView4NET.Actions
 				{
 					throw new System.ArgumentNullException("URI", "URI property of a PDFUriAction cannot be null");
 				}
-				method_0().SetString("/URI", value);
+				GetDictionary().SetString("/URI", value);
 			}
 		}
 		protected override void ExecuteAction(PDFDocument document, PDFPageView pageView)
