@@ -68,7 +68,7 @@ namespace PdfStreamFilters
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			for (int i = 0; i < name.Length; i++)
 			{
-				if (Pdf.Core.ByteIntReader.IsPdfWhitespace((byte)name[i]) || Pdf.Core.ByteIntReader.IsDelimiter((byte)name[i]) || (byte)name[i] > '\u007f' || name[i] == '#')
+				if (Pdf.Core.ByteIntReader.IsWhitespace((byte)name[i]) || Pdf.Core.ByteIntReader.IsDelimiter((byte)name[i]) || (byte)name[i] > '\u007f' || name[i] == '#')
 				{
 					stringBuilder.AppendFormat("#{0:X2}", (byte)name[i]);
 				}

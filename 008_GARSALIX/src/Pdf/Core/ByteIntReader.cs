@@ -30,11 +30,6 @@ namespace Pdf.Core
             return value == 40 || value == 41 || value == 60 || value == 62 || value == 91 || value == 93 || value == 123 || value == 125 || value == 47 || value == 37;
         }
 
-        internal static bool IsPdfWhitespace(byte value)
-        {
-            return IsWhitespace(value);
-        }
-
         /// <summary>
         /// True when the bytes are exactly "N G R", whitespace around them aside.
         /// </summary>
