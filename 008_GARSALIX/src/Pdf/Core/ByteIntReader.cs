@@ -81,11 +81,6 @@ namespace Pdf.Core
             return value;
         }
 
-        internal static int ReadNextInt(byte[] data, int start, out int position)
-        {
-            return ReadInt(data, start, out position);
-        }
-
         public static double ReadDouble(byte[] data, int start, out int position)
         {
             position = SkipSpaces(data, start);

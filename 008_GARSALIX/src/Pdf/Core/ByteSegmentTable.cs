@@ -63,8 +63,8 @@ namespace Pdf.Core
 			int position = 0;
             for (int i = 0; i < this.segmentCount; i++)
 			{
-                offsets[2 * i] = ByteIntReader.ReadNextInt(header, position, out position);
-                offsets[2 * i + 1] = ByteIntReader.ReadNextInt(header, position, out position);
+                offsets[2 * i] = ByteIntReader.ReadInt(header, position, out position);
+                offsets[2 * i + 1] = ByteIntReader.ReadInt(header, position, out position);
 			}
 		}
 		public byte[] GetObjectData(int index)
