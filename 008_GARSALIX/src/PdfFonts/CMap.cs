@@ -262,7 +262,7 @@ namespace PdfFonts
 			{
 				if (target[0] == 91)
 				{
-					ArrayList arrayList = ByteIntReader.GetArrayItems(target);
+					ArrayList arrayList = ByteIntReader.SplitArray(target);
 					for (int j = 0; j < arrayList.Count; j++)
 					{
 						byte[] array = (byte[])arrayList[j];

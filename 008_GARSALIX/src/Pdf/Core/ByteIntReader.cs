@@ -245,11 +245,6 @@ namespace Pdf.Core
             return items;
         }
 
-        internal static ArrayList GetArrayItems(byte[] data)
-        {
-            return SplitArray(data);
-        }
-
         public static int[] ParseIntArray(byte[] data)
         {
             ArrayList items = SplitArray(data);
