@@ -94,7 +94,7 @@ namespace PdfFonts
 			position = Math.Min(Math.Min(Math.Min(codeSpacePos, cidRangePos), Math.Min(bfRangePos, cidCharPos)), bfCharPos);
 			if (position < 2147483647)
 			{
-				byte[] token = ByteIntReader.ReadNextToken(data, position, out position);
+				byte[] token = ByteIntReader.ReadToken(data, position, out position);
 				while (token != null)
 				{
 					if (token.Length > 0)
@@ -125,7 +125,7 @@ namespace PdfFonts
 								beginBfRange = false;
 								beginCidRange = false;
 								beginCodeSpace = false;
-								token = ByteIntReader.ReadNextToken(data, position, out position);
+								token = ByteIntReader.ReadToken(data, position, out position);
 								continue;
 							}
 						}
@@ -213,7 +213,7 @@ namespace PdfFonts
 						}
 					}
 					operands.Add(token);
-					token = ByteIntReader.ReadNextToken(data, position, out position);
+					token = ByteIntReader.ReadToken(data, position, out position);
 				}
 			}
 			return cmap;

@@ -96,7 +96,7 @@ namespace Rendering
 			int position = 0;
 			while (!aborted && content != null)
 			{
-				byte[] token = ByteIntReader.ReadNextToken(content, position, out position);
+				byte[] token = ByteIntReader.ReadToken(content, position, out position);
 				if (token == null)
 				{
 					break;

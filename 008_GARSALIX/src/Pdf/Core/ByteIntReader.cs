@@ -324,16 +324,11 @@ namespace Pdf.Core
             return Slice(data, start, position);
         }
 
-        internal static byte[] ReadNextToken(byte[] data, int start, out int position)
-        {
-            return ReadToken(data, start, out position);
-        }
-
         /// <summary>
         /// Reads the next token; null at the end of the data. A stray closing delimiter gives an
         /// empty token and is left for the caller to step over.
         /// </summary>
-        private static byte[] ReadToken(byte[] data, int start, out int position)
+        internal static byte[] ReadToken(byte[] data, int start, out int position)
         {
             position = SkipWhitespace(data, start);
             if (position >= data.Length)
