@@ -24,11 +24,6 @@ namespace PdfStreamFilters
             return builder.ToString();
         }
 
-        internal static string BytesToHexString(byte[] data)
-        {
-            return ToHexString(data);
-        }
-
         public static string BytesToString(byte[] data)
         {
             if (data == null)

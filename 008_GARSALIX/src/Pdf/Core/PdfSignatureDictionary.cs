@@ -38,7 +38,7 @@ namespace Pdf.Core
 			PdfString contents = source["/Contents"] as PdfString;
 			if ( contents != null && contents.GetRawBytes() != null )
 			{
-				string text = PdfConversions.BytesToHexString(contents.GetRawBytes());
+				string text = PdfConversions.ToHexString(contents.GetRawBytes());
 				SetNameText("/Contents", text);
 			}
 			// A blank-filled bracket reserves fixed space in the file for the byte range written
