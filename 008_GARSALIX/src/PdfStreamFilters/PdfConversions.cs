@@ -65,11 +65,6 @@ namespace PdfStreamFilters
             return bytes;
         }
 
-        internal static byte[] TextToBytes(string text)
-        {
-            return StringToBytes(text);
-        }
-
         /// <summary>
         /// PDF date, e.g. "D:20240131235959+08'00'".
         /// </summary>

@@ -89,7 +89,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         public override void WriteObject(int level, Pdf.Security.PdfEncryptor encryptor, System.IO.Stream stream, long objectNumber)
         {
             // Text is converted first, but raw bytes replace it whenever set.
-            byte[] b = PdfStreamFilters.PdfConversions.TextToBytes(this.text);
+            byte[] b = PdfStreamFilters.PdfConversions.StringToBytes(this.text);
             if (this.rawBytes != null)
             {
                 b = this.rawBytes;
