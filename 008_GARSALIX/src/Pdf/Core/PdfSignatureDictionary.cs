@@ -68,18 +68,18 @@ namespace Pdf.Core
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
 			string[] keys = this.GetKeys();
-			WriteString(output, "<<\r\n");
+			WriteAscii(output, "<<\r\n");
 			foreach(string key in keys)
 			{
 				PdfObject value = this.GetObject(key);
 				PdfIndirectObject indirect = value as PdfIndirectObject;
 				if ( indirect != null )
 				{
-					WriteString(output, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
+					WriteAscii(output, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
 				}
 				else
 				{
-					WriteString(output, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} ", new object[]{key}));
+					WriteAscii(output, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} ", new object[]{key}));
 					// Positions are taken after the key and its space, so they mark the value's
 					// first byte; contentsEnd marks just past it.
 					if ( key == "/ByteRange" )
@@ -93,10 +93,10 @@ namespace Pdf.Core
 					if ( key == "/Contents" )
 						this.contentsEnd = output.Position;
 
-					WriteString(output, "\n");
+					WriteAscii(output, "\n");
 				}
 			}
-			WriteString(output, ">>");
+			WriteAscii(output, ">>");
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
 			// Always writes the PDF keyword null; the held value never reaches the output.
-			WriteString(output, "null");
+			WriteAscii(output, "null");
 		}
 
 		public override PdfObject Clone(Hashtable clones)

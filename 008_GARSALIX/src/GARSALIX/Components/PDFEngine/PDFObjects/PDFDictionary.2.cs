@@ -353,7 +353,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
-			WriteString(output, "<<");
+			WriteAscii(output, "<<");
 			foreach(DictionaryEntry entry in this.entries)
 			{
 				string key = (string) entry.Key;
@@ -364,18 +364,18 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				if ( indirect != null )
 				{
 					// Indirect values are written as references with generation 0, never inline.
-					WriteString(output, string.Format("{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
+					WriteAscii(output, string.Format("{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
 				}
 				else
 				{
-                    WriteString(output, string.Format("{0} ", key));
+                    WriteAscii(output, string.Format("{0} ", key));
 					((PdfNode) entry.Value).WriteObject(passId, encryptor, output, objectNumber);
-					WriteString(output, "\n");
+					WriteAscii(output, "\n");
 				}
 			}
 			// Hashtable order is unspecified, so entry order in the output may differ between
 			// runs.
-			WriteString(output, ">>");
+			WriteAscii(output, ">>");
 		}
 
 		public override void  Release()
@@ -460,7 +460,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 							PdfObject value = new PdfNull();
 							if ( child.ChildNodes.Count > 0 )
 							{
-								value = PdfObject.ParseValue(child.ChildNodes[0]);
+								value = PdfObject.FromXml(child.ChildNodes[0]);
 							}
 							result[name] = value;
 						}

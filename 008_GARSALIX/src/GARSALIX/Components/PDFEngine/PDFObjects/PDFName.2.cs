@@ -77,7 +77,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public override void WriteObject(int passId, PdfEncryptor encryptor, System.IO.Stream output, long objectNumber)
         {
-            WriteString(output, this.ToString());
+            WriteAscii(output, this.ToString());
         }
 
         public override PdfObject Clone(System.Collections.Hashtable clones)

@@ -82,7 +82,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
-			WriteString(output, this.ToString());
+			WriteAscii(output, this.ToString());
 		}
 
 		public override PdfObject Clone(Hashtable clones)

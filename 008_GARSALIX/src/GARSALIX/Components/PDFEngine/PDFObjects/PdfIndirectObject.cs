@@ -193,9 +193,9 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 		}
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long parentNumber)
 		{
-			// IsWritten returns true when this pass already wrote the object, so each indirect
+			// HasObjectNumber returns true when this pass already wrote the object, so each indirect
 			// object is emitted once per pass.
-			if ( this.IsWritten(passId) )
+			if ( this.HasObjectNumber(passId) )
 				return;
 
 			base.WriteObject(passId, encryptor, output, parentNumber);
@@ -213,7 +213,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			// The offset is taken before the "obj" header so the xref entry points at the object's
 			// first byte.
 			this.offset = output.Position;
-			WriteString(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
+			WriteAscii(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
 
 			// Write the dictionary
 			dictionary.WriteObject(passId, encryptor, output, this.objectNumber);
@@ -227,25 +227,25 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				// no stream.
 				if ( data != null || length == 0 )
 				{
-					WriteString(output, "\nstream\n");
+					WriteAscii(output, "\nstream\n");
 					if ( data != null )
 					{
                         output.Write(data, 0, data.Length);
 					}
-					WriteString(output, "\nendstream");
+					WriteAscii(output, "\nendstream");
 				}
 			}
-			WriteString(output, "\nendobj\n");
+			WriteAscii(output, "\nendobj\n");
 		}
         public override void WriteXrefEntry(int passId, Stream output)
 		{
-			if ( IsXrefWritten(passId) )
+			if ( HasGenerationNumber(passId) )
 				return;
 
 			base.WriteXrefEntry(passId, output);
 			// The offset is padded to ten digits, giving the fixed-width xref line, e.g. offset
 			// 1234 becomes "0000001234 00000 n".
-			WriteString(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
+			WriteAscii(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
 		}
 		public override void Release()
 		{

@@ -74,29 +74,6 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             return this.Clone(null);
         }
 
-        /// <summary>
-        /// The subclasses call the helpers above under these names.
-        /// </summary>
-        protected void WriteString(Stream stream, string text)
-        {
-            this.WriteAscii(stream, text);
-        }
-
-        internal bool IsWritten(int passId)
-        {
-            return this.HasObjectNumber(passId);
-        }
-
-        internal bool IsXrefWritten(int passId)
-        {
-            return this.HasGenerationNumber(passId);
-        }
-
-        internal static PdfObject ParseValue(XmlNode node)
-        {
-            return FromXml(node);
-        }
-
         internal virtual void WriteXml(XmlTextWriter writer)
         { }
 

@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
-			WriteString(output, ToString());
+			WriteAscii(output, ToString());
 		}
 
 		public override PdfObject Clone(Hashtable clones)
