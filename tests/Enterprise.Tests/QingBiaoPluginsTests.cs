@@ -239,9 +239,9 @@ namespace Enterprise.Tests
         {
             var output = new MemoryStream();
             output.Write(BitConverter.GetBytes(raw.Length), 0, 4);
-            var zlib = new ns2.DeflateOutputStream(output, new ns2.DeflateSettings());
+            var zlib = new ICSharpCode.SharpZipLib.Zip.Compression.Streams.DeflaterOutputStream(output, new ICSharpCode.SharpZipLib.Zip.Compression.Deflater());
             zlib.Write(raw, 0, raw.Length);
-            zlib.vmethod_0();
+            zlib.Finish();
             return output.ToArray();
         }
 

@@ -332,7 +332,9 @@ namespace PdfStreamFilters
 			System.IO.MemoryStream output = new System.IO.MemoryStream();
 			try
 			{
-				ns2.InflateStream stream = new ns2.InflateStream(new System.IO.MemoryStream(data));
+				// A zlib header, when present, is skipped and the rest read as raw deflate, so a missing Adler-32 is no error.
+				int headerLength = (data.Length > 1 && (data[0] & 0x0F) == 8 && ((data[0] << 8) + data[1]) % 31 == 0) ? 2 : 0;
+				ICSharpCode.SharpZipLib.Zip.Compression.Streams.InflaterInputStream stream = new ICSharpCode.SharpZipLib.Zip.Compression.Streams.InflaterInputStream(new System.IO.MemoryStream(data, headerLength, data.Length - headerLength), new ICSharpCode.SharpZipLib.Zip.Compression.Inflater(true));
 				int count = 16384;
 				byte[] buffer = new byte[16384];
 				while (true)
@@ -866,10 +868,10 @@ namespace PdfStreamFilters
 				return null;
 			}
 			System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
-			ns2.DeflateOutputStream deflateStream = new ns2.DeflateOutputStream(memoryStream, new ns2.DeflateSettings());
+			ICSharpCode.SharpZipLib.Zip.Compression.Streams.DeflaterOutputStream deflateStream = new ICSharpCode.SharpZipLib.Zip.Compression.Streams.DeflaterOutputStream(memoryStream, new ICSharpCode.SharpZipLib.Zip.Compression.Deflater());
 			deflateStream.Write(data, 0, data.Length);
 			deflateStream.Flush();
-			deflateStream.vmethod_0();
+			deflateStream.Finish();
 			memoryStream.Seek(0L, System.IO.SeekOrigin.Begin);
 			byte[] result = memoryStream.ToArray();
 			memoryStream.Close();

@@ -1,6 +1,6 @@
 // 替身：DelSole.DotZLibCompressor.DotZLib（外部库，无法获得）。
 // 压缩文件的格式：4 字节（小端）原文长度，随后是 zlib 数据流（ComFunction.IsZlibFile 在第 4、5 字节认 zlib 头）。
-// 解压交给 System.IO.Compression（ns2.InflateStream）；不是这种格式时抛出异常，调用方据此当作未压缩文件。
+// 跳过 zlib 头，解压交给 SharpZipLib（InflaterInputStream，裸 deflate）；不是这种格式时抛出异常，调用方据此当作未压缩文件。
 using System;
 using System.IO;
 
@@ -17,7 +17,7 @@ namespace DelSole.DotZLibCompressor
             }
             int length = BitConverter.ToInt32(data, 0);
             MemoryStream output = new MemoryStream();
-            using (Stream inflate = new ns2.InflateStream(new MemoryStream(data, 4, data.Length - 4)))
+            using (Stream inflate = new ICSharpCode.SharpZipLib.Zip.Compression.Streams.InflaterInputStream(new MemoryStream(data, 6, data.Length - 6), new ICSharpCode.SharpZipLib.Zip.Compression.Inflater(true)))
             {
                 inflate.CopyTo(output);
             }
