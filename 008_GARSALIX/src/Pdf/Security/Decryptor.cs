@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Modes;
+using Org.BouncyCastle.Crypto.Paddings;
+using Org.BouncyCastle.Crypto.Parameters;
 
 namespace Pdf.Security
 {
@@ -10,7 +14,7 @@ namespace Pdf.Security
     {
         // Fields
         //*******
-        private CipherEngine cipherEngine;
+        private PaddedBufferedBlockCipher cipherEngine;
 
         private byte[] block = new byte[16];
 
@@ -18,8 +22,8 @@ namespace Pdf.Security
         //********
         public Decryptor(bool encrypt, byte[] key, byte[] iv)
         {
-            this.cipherEngine = new CipherEngine();
-            this.cipherEngine.method_0(encrypt, iv, key);
+            this.cipherEngine = new PaddedBufferedBlockCipher(new CbcBlockCipher(new AesEngine()), new Pkcs7Padding());
+            this.cipherEngine.Init(encrypt, new ParametersWithIV(new KeyParameter(key), iv));
             // When encrypting, the IV is fed through first and its output dropped.
             if (encrypt)
             {
@@ -32,7 +36,7 @@ namespace Pdf.Security
         private byte[] ProcessBytes(byte[] input, int offset, int length)
         {
             // Sizes the output for this input length; zero leaves the buffer null.
-            int item = this.cipherEngine.method_2(length);
+            int item = this.cipherEngine.GetUpdateOutputSize(length);
             byte[] buffer = null;
             if (item > 0)
             {
@@ -43,7 +47,7 @@ namespace Pdf.Security
                 item = 0;
             }
 
-            this.cipherEngine.method_4(input, offset, length, buffer, 0);
+            this.cipherEngine.ProcessBytes(input, offset, length, buffer, 0);
             return buffer;
         }
 
@@ -51,11 +55,11 @@ namespace Pdf.Security
         {
             // Final output may be shorter than reserved, so it is trimmed to the count actually
             // written.
-            int dataOutputSize = this.cipherEngine.method_1(0);
+            int dataOutputSize = this.cipherEngine.GetOutputSize(0);
             byte[] outBuffer = new byte[dataOutputSize];
 
             int length = 0;
-            length = this.cipherEngine.method_5(outBuffer, 0);
+            length = this.cipherEngine.DoFinal(outBuffer, 0);
             if (length != outBuffer.Length)
             {
                 byte[] lastBlock = new byte[length];

@@ -4,6 +4,11 @@ using System.Security.Cryptography;
 using System.Text;
 using GARSALIX.Components.PDFEngine.PDFObjects;
 using ns7;
+using Org.BouncyCastle.Crypto.Digests;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Modes;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Security;
 
 namespace Pdf.Security
 {
@@ -69,7 +74,7 @@ namespace Pdf.Security
 
 		private int objectKeyLength;
 
-		private BlockCipher hasher;
+		private MD5Digest hasher;
 
 		private byte[] userEncryptedKey;
 
@@ -368,7 +373,7 @@ namespace Pdf.Security
 		}
 		internal void InitializeEncryption(byte[] ownerValue)
 		{
-			this.hasher = new BlockCipher();
+			this.hasher = new MD5Digest();
 			if (this.keySize != KeyBits.Bits256)
 			{
 				this.PadPasswords();
@@ -410,8 +415,8 @@ namespace Pdf.Security
 				array3 = this.ComputeHashR6(bytes, array3, null);
 			}
 			byte[] iv = new byte[16];
-			AesEngine aes = new AesEngine();
-			aes.Init(true, iv, array3);
+			CbcBlockCipher aes = new CbcBlockCipher(new AesEngine());
+			aes.Init(true, new ParametersWithIV(new KeyParameter(array3), iv));
 			this.userEncryptedKey = new byte[32];
 			aes.ProcessBlock(key, 0, this.userEncryptedKey, 0);
 			aes.ProcessBlock(key, 16, this.userEncryptedKey, 16);
@@ -445,8 +450,8 @@ namespace Pdf.Security
 				array3 = this.ComputeHashR6(bytes, array3, this.userEntry);
 			}
 			byte[] iv = new byte[16];
-			AesEngine aes = new AesEngine();
-			aes.Init(true, iv, array3);
+			CbcBlockCipher aes = new CbcBlockCipher(new AesEngine());
+			aes.Init(true, new ParametersWithIV(new KeyParameter(array3), iv));
 			this.ownerEncryptedKey = new byte[32];
 			aes.ProcessBlock(key, 0, this.ownerEncryptedKey, 0);
 			aes.ProcessBlock(key, 16, this.ownerEncryptedKey, 16);
@@ -466,8 +471,8 @@ namespace Pdf.Security
 			byte[] random = CreateRandomBytes(4);
 			Array.Copy(random, 0, array, 12, random.Length);
 			this.perms = new byte[16];
-			AesKeyEngine engine = new AesKeyEngine();
-			engine.Init(true, key);
+			AesEngine engine = new AesEngine();
+			engine.Init(true, new KeyParameter(key));
 			engine.ProcessBlock(array, 0, this.perms, 0);
 		}
 		private void PadPasswords()
@@ -522,14 +527,14 @@ namespace Pdf.Security
 				memoryStream.WriteByte(255);
 				memoryStream.WriteByte(255);
 			}
-			byte[] array2 = this.hasher.Digest(memoryStream.ToArray());
+			byte[] array2 = DigestUtilities.DoFinal(this.hasher, memoryStream.ToArray());
 			Array.Copy(array2, 0, this.encryptionKey, 0, this.encryptionKey.Length);
 			if (this.keySize == KeyBits.Bits128 || this.revision == 3)
 			{
 				for (int i = 0; i < 50; i++)
 				{
-					Array.Copy(this.hasher.Digest(this.encryptionKey), 0, this.encryptionKey, 0, this.encryptionKey.Length);
-					this.hasher.Initialize();
+					Array.Copy(DigestUtilities.DoFinal(this.hasher, this.encryptionKey), 0, this.encryptionKey, 0, this.encryptionKey.Length);
+					this.hasher.Reset();
 				}
 			}
 		}
@@ -537,12 +542,12 @@ namespace Pdf.Security
 		{
 			if (ownerValue == null)
 			{
-				byte[] array = this.hasher.Digest(this.paddedOwnerPassword);
+				byte[] array = DigestUtilities.DoFinal(this.hasher, this.paddedOwnerPassword);
 				if (this.keySize == KeyBits.Bits128 || this.revision == 3)
 				{
 					for (int i = 0; i < 50; i++)
 					{
-						array = this.hasher.Digest(array);
+						array = DigestUtilities.DoFinal(this.hasher, array);
 					}
 				}
 				byte[] array2 = new byte[this.keyLength];
@@ -585,7 +590,7 @@ namespace Pdf.Security
 			{
 				memoryStream.Write(this.fileId, 0, this.fileId.Length);
 			}
-			byte[] array = this.hasher.Digest(memoryStream.ToArray());
+			byte[] array = DigestUtilities.DoFinal(this.hasher, memoryStream.ToArray());
 			Array.Copy(array, 0, this.userEntry, 0, 16);
 			this.Rc4Init(this.encryptionKey, 0, this.encryptionKey.Length);
 			this.Rc4Crypt(this.userEntry, 0, this.userEntry.Length, this.userEntry);
@@ -619,7 +624,7 @@ namespace Pdf.Security
 			{
 				memoryStream.Write(this.aesSalt, 0, this.aesSalt.Length);
 			}
-			byte[] array2 = this.hasher.Digest(memoryStream.ToArray());
+			byte[] array2 = DigestUtilities.DoFinal(this.hasher, memoryStream.ToArray());
 			byte[] array3 = new byte[this.objectKeyLength];
 			Array.Copy(array2, 0, array3, 0, this.objectKeyLength);
 			return array3;
@@ -780,14 +785,14 @@ namespace Pdf.Security
 			{
 				this.ownerPassword = Encoding.UTF8.GetBytes(this.unicodeOwnerPassword);
 			}
-			this.hasher = new BlockCipher();
+			this.hasher = new MD5Digest();
 			this.PadPasswords();
-			byte[] array7 = this.hasher.Digest(this.paddedOwnerPassword);
+			byte[] array7 = DigestUtilities.DoFinal(this.hasher, this.paddedOwnerPassword);
 			if (this.keySize == KeyBits.Bits128 || this.revision == 3)
 			{
 				for (int j = 0; j < 50; j++)
 				{
-					array7 = this.hasher.Digest(array7);
+					array7 = DigestUtilities.DoFinal(this.hasher, array7);
 				}
 			}
 			int num3 = (this.keySize == KeyBits.Bits128) ? 16 : 5;
@@ -926,13 +931,13 @@ namespace Pdf.Security
 				}
 			}
 			byte[] key2 = new byte[16];
-			AesEngine aes = new AesEngine();
-			aes.Init(false, key2, array6);
+			CbcBlockCipher aes = new CbcBlockCipher(new AesEngine());
+			aes.Init(false, new ParametersWithIV(new KeyParameter(array6), key2));
 			this.fileKey = new byte[32];
 			aes.ProcessBlock(key, 0, this.fileKey, 0);
 			aes.ProcessBlock(key, 16, this.fileKey, 16);
-			AesKeyEngine engine = new AesKeyEngine();
-			engine.Init(false, this.fileKey);
+			AesEngine engine = new AesEngine();
+			engine.Init(false, new KeyParameter(this.fileKey));
 			engine.ProcessBlock(permsValue, 0, array2, 0);
 		}
 		protected byte[] ComputeHashR6(byte[] password, byte[] hash, byte[] userKey)
@@ -966,8 +971,8 @@ namespace Pdf.Security
 				num2 = num;
 				Buffer.BlockCopy(hash, 0, key, 0, 16);
 				Buffer.BlockCopy(hash, 16, array3, 0, 16);
-				AesEngine aes = new AesEngine();
-				aes.Init(true, array3, key);
+				CbcBlockCipher aes = new CbcBlockCipher(new AesEngine());
+				aes.Init(true, new ParametersWithIV(new KeyParameter(key), array3));
 				for (num = 0; num < num2; num += 16)
 				{
 					aes.ProcessBlock(array2, num, array4, num);
