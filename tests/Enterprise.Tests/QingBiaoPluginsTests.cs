@@ -85,6 +85,8 @@ namespace Enterprise.Tests
         [InlineData("DQAnHui", "147", "京", "1", false, "QDPDFWriter.CreatePDF2")]
         [InlineData("DQHeBei", "0", "", "2", true, "QDPDFWriter.ConvertXML2PDF/10")]
         [InlineData("DQShanDong", "197", "DQZiBo", "1", true, "QDPDFWriter.ConvertQDPDF")]
+        [InlineData("DQHeBei", "269", "", "1", false, "QDPDFWriter.ExportPdfFile/10")]      // 没有附件：十个参数的方法拿到空串
+        [InlineData("DQHeBei", "59", "", "1", false, "QDPDFWriter.ConvertXML2PDF/10")]
         public void ConvertXML2PDF_TheAreaHandlerPicksTheWriterMethod_AndThePdfsComeOut(string soft, string xsd, string area, string xmType, bool withAttachment, string creator)
         {
             Init("安装地区代码=" + soft, "XSD校验文件区域=" + xsd, "服务地区代码=" + area, "项目类型=" + xmType, "标段类型=1");
@@ -183,6 +185,8 @@ namespace Enterprise.Tests
             string good = Path.Combine(dir, "good.zlib");
             File.WriteAllBytes(good, signed);
             Assert.Equal("", AlvoRioQD.QDImportCheck(good));
+            // 检查不改动投标人的文件：签名还在
+            Assert.Equal(signed, File.ReadAllBytes(good));
 
             // 签名之后改了内容
             byte[] changed = QingBiaoFiles.DotZLib(Encoding.UTF8.GetBytes(xml.Replace("某河道", "另一河道")));
@@ -235,9 +239,9 @@ namespace Enterprise.Tests
         {
             var output = new MemoryStream();
             output.Write(BitConverter.GetBytes(raw.Length), 0, 4);
-            var zlib = new ns2.DeflateOutputStream(output, new ns2.DeflateSettings());
+            var zlib = new ICSharpCode.SharpZipLib.Zip.Compression.Streams.DeflaterOutputStream(output, new ICSharpCode.SharpZipLib.Zip.Compression.Deflater());
             zlib.Write(raw, 0, raw.Length);
-            zlib.vmethod_0();
+            zlib.Finish();
             return output.ToArray();
         }
 

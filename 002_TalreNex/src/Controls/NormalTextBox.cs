@@ -50,13 +50,14 @@ namespace TalreNex.Controls
 			// The hint label is attached here rather than in the constructor, so it is added once
 			// the inner text box exists and the control has loaded.
 			duiTextBox.Controls.Add(duiLabelWate);
+			duiLabelWate.Visible = duiTextBox.Text == "";
 			duiTextBox.TextChanged += DuiTextBox_TextChanged;
 		}
 
 		private void DuiTextBox_TextChanged(object sender, EventArgs e)
 		{
 			// The hint shows only for an empty string; any character, including a space, hides it.
-			duiLabelWate.Visible = ((duiTextBox.Text == "") ? true : false);
+			duiLabelWate.Visible = duiTextBox.Text == "";
 		}
 
 		/// <summary>

@@ -81,6 +81,7 @@ namespace TalreNex.Controls
 			// The hint label is placed inside the text box so it covers only the typing area and
 			// leaves the icon clear.
 			txtInfo.Controls.Add(duiLabelWate);
+			duiLabelWate.Visible = txtInfo.Text == "";
 			txtInfo.TextChanged += Txt_TextChanged;
 		}
 
@@ -98,7 +99,7 @@ namespace TalreNex.Controls
 		private void Txt_TextChanged(object sender, EventArgs e)
 		{
 			// Any non-empty text, even whitespace, hides the hint.
-			duiLabelWate.Visible = ((txtInfo.Text == "") ? true : false);
+			duiLabelWate.Visible = txtInfo.Text == "";
 		}
 
 		protected override void Dispose(bool disposing)

@@ -64,29 +64,29 @@ namespace PdfFonts
 			ArrayList ranges = new ArrayList();
 			ArrayList operands = new ArrayList();
 			int position = 0;
-			int codeSpacePos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("begincodespacerange"), data);
+			int codeSpacePos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("begincodespacerange"), data);
 			if (codeSpacePos == -1)
 			{
 				// The int.MaxValue sentinel keeps a missing keyword from winning the Math.Min that
 				// picks the starting position.
 				codeSpacePos = 2147483647;
 			}
-			int cidRangePos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("begincidrange"), data);
+			int cidRangePos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("begincidrange"), data);
 			if (cidRangePos == -1)
 			{
 				cidRangePos = 2147483647;
 			}
-			int bfRangePos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("beginbfrange"), data);
+			int bfRangePos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("beginbfrange"), data);
 			if (bfRangePos == -1)
 			{
 				bfRangePos = 2147483647;
 			}
-			int cidCharPos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("begincidchar"), data);
+			int cidCharPos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("begincidchar"), data);
 			if (cidCharPos == -1)
 			{
 				cidCharPos = 2147483647;
 			}
-			int bfCharPos = ByteSearch.smethod_0(Encoding.UTF8.GetBytes("beginbfchar"), data);
+			int bfCharPos = ByteSearch.IndexOf(Encoding.UTF8.GetBytes("beginbfchar"), data);
 			if (bfCharPos == -1)
 			{
 				bfCharPos = 2147483647;
@@ -94,7 +94,7 @@ namespace PdfFonts
 			position = Math.Min(Math.Min(Math.Min(codeSpacePos, cidRangePos), Math.Min(bfRangePos, cidCharPos)), bfCharPos);
 			if (position < 2147483647)
 			{
-				byte[] token = ByteIntReader.smethod_23(data, position, out position);
+				byte[] token = ByteIntReader.ReadToken(data, position, out position);
 				while (token != null)
 				{
 					if (token.Length > 0)
@@ -125,7 +125,7 @@ namespace PdfFonts
 								beginBfRange = false;
 								beginCidRange = false;
 								beginCodeSpace = false;
-								token = ByteIntReader.smethod_23(data, position, out position);
+								token = ByteIntReader.ReadToken(data, position, out position);
 								continue;
 							}
 						}
@@ -213,7 +213,7 @@ namespace PdfFonts
 						}
 					}
 					operands.Add(token);
-					token = ByteIntReader.smethod_23(data, position, out position);
+					token = ByteIntReader.ReadToken(data, position, out position);
 				}
 			}
 			return cmap;
@@ -262,7 +262,7 @@ namespace PdfFonts
 			{
 				if (target[0] == 91)
 				{
-					ArrayList arrayList = ByteIntReader.smethod_5(target);
+					ArrayList arrayList = ByteIntReader.SplitArray(target);
 					for (int j = 0; j < arrayList.Count; j++)
 					{
 						byte[] array = (byte[])arrayList[j];

@@ -24,11 +24,6 @@ namespace PdfStreamFilters
             return builder.ToString();
         }
 
-        internal static string smethod_7(byte[] data)
-        {
-            return ToHexString(data);
-        }
-
         public static string BytesToString(byte[] data)
         {
             if (data == null)
@@ -70,15 +65,10 @@ namespace PdfStreamFilters
             return bytes;
         }
 
-        internal static byte[] smethod_11(string text)
-        {
-            return StringToBytes(text);
-        }
-
         /// <summary>
         /// PDF date, e.g. "D:20240131235959+08'00'".
         /// </summary>
-        internal static string smethod_3(DateTime value)
+        internal static string DateToString(DateTime value)
         {
             TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(value);
             string sign = (offset < TimeSpan.Zero) ? "-" : "+";

@@ -30,16 +30,6 @@ namespace Pdf.Core
             return value == 40 || value == 41 || value == 60 || value == 62 || value == 91 || value == 93 || value == 123 || value == 125 || value == 47 || value == 37;
         }
 
-        internal static bool smethod_1(byte value)
-        {
-            return IsDelimiter(value);
-        }
-
-        internal static bool smethod_2(byte value)
-        {
-            return IsWhitespace(value);
-        }
-
         /// <summary>
         /// True when the bytes are exactly "N G R", whitespace around them aside.
         /// </summary>
@@ -89,11 +79,6 @@ namespace Pdf.Core
         {
             int value = (int) ReadDouble(data, start, out position);
             return value;
-        }
-
-        internal static int smethod_13(byte[] data, int start, out int position)
-        {
-            return ReadInt(data, start, out position);
         }
 
         public static double ReadDouble(byte[] data, int start, out int position)
@@ -260,11 +245,6 @@ namespace Pdf.Core
             return items;
         }
 
-        internal static ArrayList smethod_5(byte[] data)
-        {
-            return SplitArray(data);
-        }
-
         public static int[] ParseIntArray(byte[] data)
         {
             ArrayList items = SplitArray(data);
@@ -344,16 +324,11 @@ namespace Pdf.Core
             return Slice(data, start, position);
         }
 
-        internal static byte[] smethod_23(byte[] data, int start, out int position)
-        {
-            return ReadToken(data, start, out position);
-        }
-
         /// <summary>
         /// Reads the next token; null at the end of the data. A stray closing delimiter gives an
         /// empty token and is left for the caller to step over.
         /// </summary>
-        private static byte[] ReadToken(byte[] data, int start, out int position)
+        internal static byte[] ReadToken(byte[] data, int start, out int position)
         {
             position = SkipWhitespace(data, start);
             if (position >= data.Length)

@@ -253,7 +253,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public void SetDate(string key, DateTime value)
         {
-            this.SetString(key, PdfConversions.smethod_3(value));
+            this.SetString(key, PdfConversions.DateToString(value));
         }
 
         public void SetString(string key, string value)
@@ -353,7 +353,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long objectNumber)
 		{
-			method_0(output, "<<");
+			WriteAscii(output, "<<");
 			foreach(DictionaryEntry entry in this.entries)
 			{
 				string key = (string) entry.Key;
@@ -364,18 +364,18 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				if ( indirect != null )
 				{
 					// Indirect values are written as references with generation 0, never inline.
-					method_0(output, string.Format("{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
+					WriteAscii(output, string.Format("{0} {1} 0 R\n", new object[]{key, indirect.GetObjectNumber()}));
 				}
 				else
 				{
-                    method_0(output, string.Format("{0} ", key));
+                    WriteAscii(output, string.Format("{0} ", key));
 					((PdfNode) entry.Value).WriteObject(passId, encryptor, output, objectNumber);
-					method_0(output, "\n");
+					WriteAscii(output, "\n");
 				}
 			}
 			// Hashtable order is unspecified, so entry order in the output may differ between
 			// runs.
-			method_0(output, ">>");
+			WriteAscii(output, ">>");
 		}
 
 		public override void  Release()
@@ -442,7 +442,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			writer.WriteEndElement();
 		}
 
-		internal static PdfDictionary smethod_1(System.Xml.XmlNode node)
+		internal static PdfDictionary ParseDictionary(System.Xml.XmlNode node)
 		{
 			PdfDictionary result = new PdfDictionary();
 			if ( node.Name == "dictionary" )
@@ -460,7 +460,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 							PdfObject value = new PdfNull();
 							if ( child.ChildNodes.Count > 0 )
 							{
-								value = PdfObject.smethod_0(child.ChildNodes[0]);
+								value = PdfObject.FromXml(child.ChildNodes[0]);
 							}
 							result[name] = value;
 						}

@@ -193,9 +193,9 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 		}
         public override void WriteObject(int passId, PdfEncryptor encryptor, Stream output, long parentNumber)
 		{
-			// method_1 returns true when this pass already wrote the object, so each indirect
+			// HasObjectNumber returns true when this pass already wrote the object, so each indirect
 			// object is emitted once per pass.
-			if ( this.method_1(passId) )
+			if ( this.HasObjectNumber(passId) )
 				return;
 
 			base.WriteObject(passId, encryptor, output, parentNumber);
@@ -213,7 +213,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			// The offset is taken before the "obj" header so the xref entry points at the object's
 			// first byte.
 			this.offset = output.Position;
-			method_0(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
+			WriteAscii(output, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", new object[]{this.objectNumber}));
 
 			// Write the dictionary
 			dictionary.WriteObject(passId, encryptor, output, this.objectNumber);
@@ -222,30 +222,30 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			if ( dictionary["/Length"] != null )
 			{
 				int length = dictionary.GetInt("/Length", 0);
-				// The stream section is only written when /Length and the data agree: zero length
-				// with no data, or a nonzero length with data. A stale nonzero /Length with no
-				// bytes, or data with /Length 0, writes no stream.
-				if ( (length == 0) == (data == null) )
+				// The stream section is written when there is data (its /Length was set above) or
+				// when /Length is zero with no data. A stale nonzero /Length with no bytes writes
+				// no stream.
+				if ( data != null || length == 0 )
 				{
-					method_0(output, "\nstream\n");
+					WriteAscii(output, "\nstream\n");
 					if ( data != null )
 					{
                         output.Write(data, 0, data.Length);
 					}
-					method_0(output, "\nendstream");
+					WriteAscii(output, "\nendstream");
 				}
 			}
-			method_0(output, "\nendobj\n");
+			WriteAscii(output, "\nendobj\n");
 		}
         public override void WriteXrefEntry(int passId, Stream output)
 		{
-			if ( method_2(passId) )
+			if ( HasGenerationNumber(passId) )
 				return;
 
 			base.WriteXrefEntry(passId, output);
 			// The offset is padded to ten digits, giving the fixed-width xref line, e.g. offset
 			// 1234 becomes "0000001234 00000 n".
-			method_0(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
+			WriteAscii(output, string.Format("{0:0000000000} 00000 n \n", this.offset));
 		}
 		public override void Release()
 		{
@@ -320,7 +320,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 			writer.WriteEndElement();
 		}
 
-        internal static PdfObject smethod_1(System.Xml.XmlNode node)
+        internal static PdfObject ParseIndirectObject(System.Xml.XmlNode node)
 		{
 			PdfIndirectObject result = new PdfIndirectObject();
 			// Any other element name yields an empty object with a fresh dictionary and no stream.
@@ -330,7 +330,7 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
 				{
 					if ( node.ChildNodes[i].Name == "dictionary" )
 					{
-						result.SetDictionary(PdfDictionary.smethod_1(node.ChildNodes[i]));
+						result.SetDictionary(PdfDictionary.ParseDictionary(node.ChildNodes[i]));
 					}
 					if ( node.ChildNodes[i].Name == "stream" )
 					{

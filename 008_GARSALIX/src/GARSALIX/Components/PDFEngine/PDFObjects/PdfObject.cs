@@ -74,29 +74,6 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             return this.Clone(null);
         }
 
-        /// <summary>
-        /// The subclasses call the helpers above under these names.
-        /// </summary>
-        protected void method_0(Stream stream, string text)
-        {
-            this.WriteAscii(stream, text);
-        }
-
-        internal bool method_1(int number)
-        {
-            return this.HasObjectNumber(number);
-        }
-
-        internal bool method_2(int number)
-        {
-            return this.HasGenerationNumber(number);
-        }
-
-        internal static PdfObject smethod_0(XmlNode node)
-        {
-            return FromXml(node);
-        }
-
         internal virtual void WriteXml(XmlTextWriter writer)
         { }
 
@@ -138,11 +115,11 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             }
             if (node.Name == "dictionary")
             {
-                return PdfDictionary.smethod_1(node);
+                return PdfDictionary.ParseDictionary(node);
             }
             if (node.Name == "cosObject")
             {
-                return PdfIndirectObject.smethod_1(node);
+                return PdfIndirectObject.ParseIndirectObject(node);
             }
             return null;
         }
