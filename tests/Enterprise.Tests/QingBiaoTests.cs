@@ -149,6 +149,13 @@ namespace Enterprise.Tests
             Assert.Equal("HB2019", AlvoRioQD.GetQDVersion(zb, out final));
             Assert.Equal(zb, final);
             Assert.Equal(zb, AlvoRioQD.GetOrgEconXml(zb));
+            // 版本类型取 "Ver"+类型 的版本属性
+            AlvoRioQD.context.GetVersionType = "Default";
+            Assert.Equal("HB2019", ((QDCommon)AlvoRioQD.qdBase).GetQDXmlVersion(zb));
+
+            // 读投标清单的版本不改招标清单的解密路径
+            Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=1", "标段类型=1", "PDFWriter程序=" + zb, "招标清单=" + Write("tb.xml", HeBeiList("HB2019")));
+            Assert.Equal(zb, AlvoRioQD.context.ZBDecryptQDPath);
 
             Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=1", "标段类型=1", "招标造价文件类型=Zip");
             string zbZip = Zip("zb.zip", "招标清单.xml", HeBeiList("HBZIP"));

@@ -797,9 +797,6 @@ namespace Alvorio.ZTB.QingBiao.Common
             }
 
             strVersion = GetQDXmlVersion(FinalQDPath);
-            // ZBDecryptQDPath is written here even for TB and QD calls, so it holds the path of
-            // whichever list was read last.
-            context.ZBDecryptQDPath = FinalQDPath;
             if (econ == TBContext.Econ.TB)
             {
                 context.TBQDVersion = strVersion;
@@ -811,6 +808,7 @@ namespace Alvorio.ZTB.QingBiao.Common
             else
             {
                 context.ZBQDVersion = strVersion;
+                context.ZBDecryptQDPath = FinalQDPath;
             }
             return strVersion;
         }
@@ -856,9 +854,9 @@ namespace Alvorio.ZTB.QingBiao.Common
 
             if (!string.IsNullOrEmpty(AlvoRioQD.context.GetVersionType))
             {
-                // When GetVersionType is set, the key "QDVersion_"+type must be one of the keys
+                // When GetVersionType is set, the key "Ver"+type must be one of the keys
                 // collected above, or this throws KeyNotFoundException.
-                strVersion = dicQDVersionTarget["QDVersion_" + AlvoRioQD.context.GetVersionType];
+                strVersion = dicQDVersionTarget["Ver" + AlvoRioQD.context.GetVersionType];
             }
             else
             {
