@@ -268,6 +268,9 @@ namespace Enterprise.Tests
             new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1*1");
             new LiaoNing243Imp.BiaoJiaCalc().GetValue("(1+1)*1");
             Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1)"));
+            // 多余的运算符、不是费用代号的字母：公式有误
+            Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1+"));
+            Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+ABC"));
         }
     }
 }

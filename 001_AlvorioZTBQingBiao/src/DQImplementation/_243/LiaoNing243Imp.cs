@@ -577,9 +577,9 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                     }
                     else
                     {
-                        // An operator needs two values on the stack. With fewer than two, the
-                        // operator is skipped, and a formula with no operands makes the final Pop
-                        // throw. The caller reports that throw as a bad formula.
+                        // An operator needs two values on the stack. With fewer than two (an
+                        // extra operator, or letters that are no cost code) the formula is wrong,
+                        // and the caller reports the throw as a bad formula.
                         if (valueStack.Count > 1)
                         {
                             double dbValueTwo = Convert.ToDouble(valueStack.Pop());
@@ -615,6 +615,10 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                                     }
                             }
                             valueStack.Push(value);
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("公式有误");
                         }
                     }
                 }
@@ -669,23 +673,21 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                         else if (expCharAry[i] == Convert.ToChar(")"))
                         {
                             // Brackets are stored as 999, and ')' pops values until it reaches the
-                            // matching 999 marker. If there is no '(' on the stack, Peek throws on
-                            // the empty stack, and the caller treats that as an invalid formula.
-                            while (Convert.ToInt16(gStack.Peek()) != LEFT_BRACKET || Convert.ToInt16(gStack.Peek()) != RIGHT_BRACKET)
+                            // matching 999 marker, which is then dropped. If there is no '(' on the
+                            // stack, Peek throws on the empty stack, and the caller treats that as
+                            // an invalid formula.
+                            while (Convert.ToInt16(gStack.Peek()) != LEFT_BRACKET)
                             {
                                 // Popped entries are precedence ints, and Convert.ToChar turns
                                 // each one into a character with that code. Those characters are
                                 // not digits, so GetValue treats them as operators.
                                 expCharAry[intPosition] = Convert.ToChar(gStack.Pop());
                                 intPosition++;
-                                if (Convert.ToInt16(gStack.Peek()) == LEFT_BRACKET)
-                                {
-                                    gStack.Pop();
-                                    break;
-                                }
                             }
+                            gStack.Pop();
                         }
                         else
+                        {
                             while (gStack.Count > 0 && Convert.ToInt16(gStack.Peek()) != LEFT_BRACKET)
                             {
                                 // Precedence values are kept on the stack as ints. Operators of
@@ -701,7 +703,8 @@ namespace Alvorio.ZTB.QingBiao.DQImplementation._243
                                     break;
                                 }
                             }
-                        gStack.Push(Precedence(expCharAry[i]));
+                            gStack.Push(Precedence(expCharAry[i]));
+                        }
                     }
                 }
                 while (gStack.Count > 0)
