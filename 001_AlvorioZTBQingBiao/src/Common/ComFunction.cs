@@ -294,11 +294,15 @@ namespace Alvorio.ZTB.QingBiao.Common
 				while (enumerator2.MoveNext())
 				{
 					KeyValuePair<string, string> keyValuePair = enumerator2.Current;
+					// Only ReadNodeName is "element|attribute"; ReadType and DefaultType are not read
+					// from the file.
+					if (keyValuePair.Key != "DwgcType")
+					{
+						continue;
+					}
 					XmlReader xmlReader = XmlReader.Create(xmlPath);
 					try
 					{
-						// ReadNodeName is "element|attribute". A fresh reader is created for each
-						// dictionary entry because XmlReader only reads forward.
 						result = ComFunction.XmlReaderGetAttribute(xmlReader, keyValuePair.Value.Split(new char[]
 						{
 							'|'
