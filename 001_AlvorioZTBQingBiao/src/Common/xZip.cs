@@ -240,7 +240,8 @@ namespace Alvorio.ZTB.QingBiao.Common {
 
         /// <summary>
         /// The flag must be false before unzipping, or the preprocessing callback would redirect
-        /// entries to memory instead of the folder.
+        /// entries to memory instead of the folder. A non-zero native result (a wrong password, a
+        /// damaged archive) throws IOException.
         /// </summary>
         public void UnZip(String strPathTo, String strPass) {
             if (!Directory.Exists(strPathTo))
@@ -260,7 +261,9 @@ namespace Alvorio.ZTB.QingBiao.Common {
             XzSetSkipIfNotExisting(this.hUnzip, false);
             XzSetSkipIfOlderDate(this.hUnzip, false);
             XzSetSkipIfOlderVersion(this.hUnzip, false);
-            XzUnzip(this.hUnzip);
+            int result = XzUnzip(this.hUnzip);
+            if (result != 0)
+                throw new IOException("XzUnzip: " + result);
         }
 
         /// <summary>
@@ -293,7 +296,7 @@ namespace Alvorio.ZTB.QingBiao.Common {
         /// <summary>
         /// Entries are gathered in the callback into DicbufMemo, which is cleared first; the same
         /// dictionary instance is returned, so a later call on this object empties what an earlier
-        /// caller holds.
+        /// caller holds. A non-zero native result throws IOException.
         /// </summary>
         public Dictionary<String, byte[]> UnZipToMemo(String strPass) {
             bolUnZipMemo = true;
@@ -309,7 +312,9 @@ namespace Alvorio.ZTB.QingBiao.Common {
             XzSetSkipIfNotExisting(this.hUnzip, false);
             XzSetSkipIfOlderDate(this.hUnzip, false);
             XzSetSkipIfOlderVersion(this.hUnzip, false);
-            XzUnzip(this.hUnzip);
+            int result = XzUnzip(this.hUnzip);
+            if (result != 0)
+                throw new IOException("XzUnzip: " + result);
             return DicbufMemo;
         }
 
