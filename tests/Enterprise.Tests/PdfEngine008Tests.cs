@@ -284,6 +284,22 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void XmlForm_ReadsBackAReference()
+        {
+            var dictionary = new PdfDictionary();
+            dictionary["/Parent"] = new PdfReference(12, 0);
+            var text = new StringWriter();
+            using (var writer = new System.Xml.XmlTextWriter(text))
+            {
+                dictionary.WriteXml(writer);
+            }
+            var xml = new System.Xml.XmlDocument();
+            xml.LoadXml(text.ToString());
+            var back = (PdfDictionary)PdfObject.FromXml(xml.DocumentElement);
+            Assert.Equal("12 0 R", Assert.IsType<PdfReference>(back["/Parent"]).ToString());
+        }
+
+        [Fact]
         public void Open_DamagedStartxref_RebuildsTheXref()
         {
             string text = Encoding.GetEncoding(28591).GetString(ThreePagePdf());

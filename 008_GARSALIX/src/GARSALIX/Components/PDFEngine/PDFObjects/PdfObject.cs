@@ -121,6 +121,12 @@ namespace GARSALIX.Components.PDFEngine.PDFObjects
             {
                 return PdfIndirectObject.ParseIndirectObject(node);
             }
+            if (node.Name == "indirectReference")
+            {
+                // WriteXml writes "id seq R", e.g. "12 0 R".
+                string[] parts = node.InnerText.Split(' ');
+                return new PdfReference(int.Parse(parts[0], CultureInfo.InvariantCulture), int.Parse(parts[1], CultureInfo.InvariantCulture));
+            }
             return null;
         }
 
