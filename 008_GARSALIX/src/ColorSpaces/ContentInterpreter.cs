@@ -343,7 +343,7 @@ namespace ColorSpaces
                     PDFCosObject obj3 = obj2 as PDFCosObject;
                     if (obj3 != null)
                     {
-                        long num2 = obj3.ana();
+                        long num2 = obj3.GetObjectNumber();
                         string key = num2.ToString(CultureInfo.InvariantCulture);
                         // Key "0" is never read back from the cache, so every object with that
                         // number builds its font anew.
