@@ -169,6 +169,10 @@ namespace Enterprise.Tests
             string tbFile = AlvoRioQD.GetOrgEconTBFile(Zip("tb.zip", "TBSaveData.vb", HeBeiList("HB2019")));
             Assert.Equal("TBSaveData.vb", Path.GetFileName(tbFile));
             Assert.Contains("某住宅楼", File.ReadAllText(tbFile));
+
+            // 货物项目的 Zip 招标清单同样从解开的文件取版本
+            Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=HW", "招标造价文件类型=Zip");
+            Assert.Equal("HBZIP", AlvoRioQD.GetQDVersion(zbZip, out final));
         }
 
         [Fact]

@@ -741,7 +741,7 @@ namespace Alvorio.ZTB.QingBiao.Common
                     }
                     break;
                 case AssemblyData.clsProjectHW:
-                    string strClearFilePath = "";
+                    string strClearFilePath = FinalQDPath;
                     if (ecType == TBContext.EconType.Unknown)
                     {
                         try
