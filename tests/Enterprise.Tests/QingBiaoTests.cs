@@ -138,6 +138,12 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { "serviceinformation", "分包情况" }, AlvoRioQD.GetQDHashTable()[AssemblyData.PdfPage.SMFenBD]);
             Init("安装地区代码=DQNoSuchArea", "项目类型=1", "标段类型=1");
             Assert.Equal("*.xml", AlvoRioQD.GetEconTBFileFilter("*.xml"));
+
+            // 没给招标清单筛选时，清单的扩展名按组态的 *.xml 形式比较：SD2016 的清单用 223
+            Init("安装地区代码=DQShanDong", "XSD校验文件区域=134", "项目类型=1");
+            AlvoRioQD.context.QDVersion = "SD2016";
+            ComFunction.ResetXSDCodeByQDFilter(Write("zb.xml", "<招标文件 投标标书版本号=\"SD2016\" />"));
+            Assert.Equal("223", AlvoRioQD.context.XSDCheckArea);
         }
 
         [Fact]

@@ -1145,7 +1145,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 			new QDCommonImp().GetQDVersion(TBQDPath, out qdVersion, TBContext.Econ.TB);
 			if (string.IsNullOrEmpty(AlvoRioQD.context.TBQDFilter))
 			{
-				AlvoRioQD.context.TBQDFilter = Path.GetExtension(TBQDPath);
+				AlvoRioQD.context.TBQDFilter = "*" + Path.GetExtension(TBQDPath);
 			}
 			XmlNode xmlNodeByAreaName = ComFunction.GetXmlNodeByAreaName();
 			if (xmlNodeByAreaName != null)
@@ -1158,8 +1158,8 @@ namespace Alvorio.ZTB.QingBiao.Common
 						{
 							'|'
 						});
-						// The filter is compared without its leading dot and without case, for
-						// example ".XML" against "xml".
+						// The filter is compared without a leading dot and without case, for
+						// example "*.XML" against "*.xml".
 						if (AlvoRioQD.context.TBQDFilter.TrimStart(new char[]
 						{
 							'.'
