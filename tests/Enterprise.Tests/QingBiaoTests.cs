@@ -179,6 +179,11 @@ namespace Enterprise.Tests
             // 货物项目的 Zip 招标清单同样从解开的文件取版本
             Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=HW", "招标造价文件类型=Zip");
             Assert.Equal("HBZIP", AlvoRioQD.GetQDVersion(zbZip, out final));
+
+            // 服务项目的清单解不开时沿用原文件
+            Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=FW");
+            Assert.Equal("", AlvoRioQD.GetQDVersion(zbZip, out final));
+            Assert.Equal(zbZip, final);
         }
 
         [Fact]

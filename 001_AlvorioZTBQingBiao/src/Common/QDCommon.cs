@@ -733,6 +733,10 @@ namespace Alvorio.ZTB.QingBiao.Common
                             // For service projects an unknown type is tried as an OCX archive. If
                             // extraction fails, the original path is kept.
                             FinalQDPath = ComFunction.GetEconTBFile(TBContext.EconType.OCXZip,QDPath);
+                            if (!File.Exists(FinalQDPath))
+                            {
+                                FinalQDPath = QDPath;
+                            }
                         }
                         catch
                         {
