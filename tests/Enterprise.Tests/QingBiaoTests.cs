@@ -138,6 +138,12 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { "serviceinformation", "分包情况" }, AlvoRioQD.GetQDHashTable()[AssemblyData.PdfPage.SMFenBD]);
             Init("安装地区代码=DQNoSuchArea", "项目类型=1", "标段类型=1");
             Assert.Equal("*.xml", AlvoRioQD.GetEconTBFileFilter("*.xml"));
+
+            // 没给招标清单筛选时，清单的扩展名按组态的 *.xml 形式比较：SD2016 的清单用 223
+            Init("安装地区代码=DQShanDong", "XSD校验文件区域=134", "项目类型=1");
+            AlvoRioQD.context.QDVersion = "SD2016";
+            ComFunction.ResetXSDCodeByQDFilter(Write("zb.xml", "<招标文件 投标标书版本号=\"SD2016\" />"));
+            Assert.Equal("223", AlvoRioQD.context.XSDCheckArea);
         }
 
         [Fact]
@@ -149,6 +155,13 @@ namespace Enterprise.Tests
             Assert.Equal("HB2019", AlvoRioQD.GetQDVersion(zb, out final));
             Assert.Equal(zb, final);
             Assert.Equal(zb, AlvoRioQD.GetOrgEconXml(zb));
+            // 版本类型取 "Ver"+类型 的版本属性
+            AlvoRioQD.context.GetVersionType = "Default";
+            Assert.Equal("HB2019", ((QDCommon)AlvoRioQD.qdBase).GetQDXmlVersion(zb));
+
+            // 读投标清单的版本不改招标清单的解密路径
+            Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=1", "标段类型=1", "PDFWriter程序=" + zb, "招标清单=" + Write("tb.xml", HeBeiList("HB2019")));
+            Assert.Equal(zb, AlvoRioQD.context.ZBDecryptQDPath);
 
             Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=1", "标段类型=1", "招标造价文件类型=Zip");
             string zbZip = Zip("zb.zip", "招标清单.xml", HeBeiList("HBZIP"));
@@ -162,6 +175,15 @@ namespace Enterprise.Tests
             string tbFile = AlvoRioQD.GetOrgEconTBFile(Zip("tb.zip", "TBSaveData.vb", HeBeiList("HB2019")));
             Assert.Equal("TBSaveData.vb", Path.GetFileName(tbFile));
             Assert.Contains("某住宅楼", File.ReadAllText(tbFile));
+
+            // 货物项目的 Zip 招标清单同样从解开的文件取版本
+            Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=HW", "招标造价文件类型=Zip");
+            Assert.Equal("HBZIP", AlvoRioQD.GetQDVersion(zbZip, out final));
+
+            // 服务项目的清单解不开时沿用原文件
+            Init("安装地区代码=DQHeBei", "XSD校验文件区域=248", "项目类型=FW");
+            Assert.Equal("", AlvoRioQD.GetQDVersion(zbZip, out final));
+            Assert.Equal(zbZip, final);
         }
 
         [Fact]
@@ -261,6 +283,9 @@ namespace Enterprise.Tests
             new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1*1");
             new LiaoNing243Imp.BiaoJiaCalc().GetValue("(1+1)*1");
             Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1)"));
+            // 多余的运算符、不是费用代号的字母：公式有误
+            Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+1+"));
+            Assert.ThrowsAny<Exception>(() => new LiaoNing243Imp.BiaoJiaCalc().GetValue("1+ABC"));
         }
     }
 }

@@ -294,11 +294,15 @@ namespace Alvorio.ZTB.QingBiao.Common
 				while (enumerator2.MoveNext())
 				{
 					KeyValuePair<string, string> keyValuePair = enumerator2.Current;
+					// Only ReadNodeName is "element|attribute"; ReadType and DefaultType are not read
+					// from the file.
+					if (keyValuePair.Key != "DwgcType")
+					{
+						continue;
+					}
 					XmlReader xmlReader = XmlReader.Create(xmlPath);
 					try
 					{
-						// ReadNodeName is "element|attribute". A fresh reader is created for each
-						// dictionary entry because XmlReader only reads forward.
 						result = ComFunction.XmlReaderGetAttribute(xmlReader, keyValuePair.Value.Split(new char[]
 						{
 							'|'
@@ -1141,7 +1145,7 @@ namespace Alvorio.ZTB.QingBiao.Common
 			new QDCommonImp().GetQDVersion(TBQDPath, out qdVersion, TBContext.Econ.TB);
 			if (string.IsNullOrEmpty(AlvoRioQD.context.TBQDFilter))
 			{
-				AlvoRioQD.context.TBQDFilter = Path.GetExtension(TBQDPath);
+				AlvoRioQD.context.TBQDFilter = "*" + Path.GetExtension(TBQDPath);
 			}
 			XmlNode xmlNodeByAreaName = ComFunction.GetXmlNodeByAreaName();
 			if (xmlNodeByAreaName != null)
@@ -1154,8 +1158,8 @@ namespace Alvorio.ZTB.QingBiao.Common
 						{
 							'|'
 						});
-						// The filter is compared without its leading dot and without case, for
-						// example ".XML" against "xml".
+						// The filter is compared without a leading dot and without case, for
+						// example "*.XML" against "*.xml".
 						if (AlvoRioQD.context.TBQDFilter.TrimStart(new char[]
 						{
 							'.'
